@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class EffectParticle : MonoBehaviour {
+	public ParticleSystem[] particleSystems;
+	
+	public void enable(bool b){
+		foreach(ParticleSystem ps in particleSystems){
+			// Null slots in the array are skipped.
+			if(ps != null) ps.enableEmission = b;
+		}
+	}
+}

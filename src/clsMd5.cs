@@ -1,0 +1,20 @@
+using System.Text;
+using System.Security.Cryptography;
+
+/// <summary>
+/// Hashes with MD5 and returns uppercase hex pairs joined by dashes, 47 chars in all.
+/// </summary>
+public sealed class clsMd5
+{
+    public string Encrypt(string originalData)
+    {
+        byte[] sorgun, sonuc;
+        MD5CryptoServiceProvider md = new MD5CryptoServiceProvider();
+        // UnicodeEncoding.Default is Encoding.Default, the platform's default encoding. The same
+        // key may hash differently on another platform.
+        sorgun = UnicodeEncoding.Default.GetBytes(originalData);
+        sonuc = md.ComputeHash(sorgun);
+
+        return System.BitConverter.ToString(sonuc);
+    }
+}
