@@ -80,7 +80,7 @@ public class AudioController : MonoBehaviour {
 	}
 	
 	void onGameStateChanged(GameController.gameState lastGameState, GameController.gameState currentGameState){
-		if(currentGameState == GameController.gameState.mainMenu){
+		if(currentGameState == GameController.gameState.startMenu){
 			this.audio.Stop();
 			this.audio.clip = AudioContainer.getMusic("title");
 			this.audio.Play();

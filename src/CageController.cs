@@ -22,11 +22,11 @@ public class CageController : MonoBehaviour {
 	/// </summary>
 	void HandleGameControllerOnGameStateChanged (GameController.gameState arg1, GameController.gameState arg2)
 	{
-		if(arg1 == GameController.gameState.mainMenu){
+		if(arg1 == GameController.gameState.startMenu){
 			this.stop();
 		}
 
-		if(arg2 == GameController.gameState.mainMenu){
+		if(arg2 == GameController.gameState.startMenu){
 			this.playIdle();
 		}else if(arg2 == GameController.gameState.opening){
 			this.playActive();

@@ -533,7 +533,7 @@ public class CameraController : MonoBehaviour {
 	
 	void onGameStateChanged (GameController.gameState oldState, GameController.gameState newState)
 	{
-		if (newState == GameController.gameState.title)
+		if (newState == GameController.gameState.startMenu)
 		{
 			reset ();
 			camMode = CameraController.cameraMode.title;

@@ -21,7 +21,7 @@ public class ChallengeHomeBtn : MonoBehaviour {
 	
 	
 	
-	void Onclick()
+	void OnClick()
 	{
 		TurnBaseController.LoadMatches();
 		

@@ -104,7 +104,7 @@ public class ChallengeResultPanel : MonoBehaviour {
 		GameController.GetInstance().ChallengeRoundNumber = (int)(Mathf.Floor (temp)+1);
 		Debug.Log("-- challengeRoundNumber" + GameController.GetInstance().ChallengeRoundNumber.ToString());
 		Debug.Log("-- " + GameController.GetInstance().currentGameState.ToString());
-		if(GameController.GetInstance().currentGameState == GameController.GameState.GameState_ChallengeResult)
+		if(GameController.GetInstance().currentGameState == GameController.gameState.challenge)
 		{
 			Debug.Log("-- ShowResultPanel1");
 			ShowResultPanel();

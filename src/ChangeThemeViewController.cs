@@ -86,14 +86,14 @@ public class ChangeThemeViewController : MonoBehaviour
 
 	private void addListeners()
 	{
-		RoadController.OnThemeChangeCompleted = (Action<RoadTheme>)Delegate.Combine(RoadController.OnThemeChangeCompleted, new Action<RoadTheme>(onThemeChangedCompleted));
-		GameController.OnGameStateChanged = (Action<GameController.gameState, GameController.gameState>)Delegate.Combine(GameController.OnGameStateChanged, new Action<GameController.gameState, GameController.gameState>(HandleGameControllerOnGameStateChanged));
+		RoadController.OnThemeChangeCompleted += onThemeChangedCompleted;
+		GameController.OnGameStateChanged += HandleGameControllerOnGameStateChanged;
 	}
 
 	private void removeListeners()
 	{
-		RoadController.OnThemeChangeCompleted = (Action<RoadTheme>)Delegate.Remove(RoadController.OnThemeChangeCompleted, new Action<RoadTheme>(onThemeChangedCompleted));
-		GameController.OnGameStateChanged = (Action<GameController.gameState, GameController.gameState>)Delegate.Remove(GameController.OnGameStateChanged, new Action<GameController.gameState, GameController.gameState>(HandleGameControllerOnGameStateChanged));
+		RoadController.OnThemeChangeCompleted -= onThemeChangedCompleted;
+		GameController.OnGameStateChanged -= HandleGameControllerOnGameStateChanged;
 	}
 
 	/// <summary>

@@ -120,12 +120,12 @@ public class ChaserController : MonoBehaviour
 		configureAnimations();
 		PlayerController.PlayerEvent = (PlayerController.PlayerEventHandler)Delegate.Combine(PlayerController.PlayerEvent, new PlayerController.PlayerEventHandler(playerEvent));
 		audio.volume = PlayerData.settingsSoundVolume;
-		GameController.OnGameStateChanged = (Action<GameController.gameState, GameController.gameState>)Delegate.Combine(GameController.OnGameStateChanged, new Action<GameController.gameState, GameController.gameState>(onGameStateChanged));
+		GameController.OnGameStateChanged += onGameStateChanged;
 	}
 
 	private void OnDestroy()
 	{
-		GameController.OnGameStateChanged = (Action<GameController.gameState, GameController.gameState>)Delegate.Remove(GameController.OnGameStateChanged, new Action<GameController.gameState, GameController.gameState>(onGameStateChanged));
+		GameController.OnGameStateChanged -= onGameStateChanged;
 	}
 
 	private void Update()
@@ -184,7 +184,7 @@ public class ChaserController : MonoBehaviour
 				audio.Play();
 			}
 		}
-		if (GameController.GetInstance().isFlappy && GameController.GetCurrentGameState() != GameController.gameState.stage)
+		if (GameController.GetInstance().isFlappy && GameController.GetCurrentGameState() != GameController.gameState.startMenu)
 		{
 			base.transform.localScale = Vector3.Lerp(Vector3.one, new Vector3(2f, 2f, 2f), 10f);
 			base.gameObject.GetComponentInChildren<SkinnedMeshRenderer>().enabled = true;
@@ -357,7 +357,7 @@ public class ChaserController : MonoBehaviour
 			}
 		}
 		// Entering the stage puts the chaser back at its start pose.
-		if (currentState == GameController.gameState.stage)
+		if (currentState == GameController.gameState.startMenu)
 		{
 			base.transform.localScale = Vector3.one;
 			base.transform.position = new Vector3(0f, 0.8f, -3f);

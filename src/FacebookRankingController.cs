@@ -60,7 +60,7 @@ public class FacebookRankingController : MonoBehaviour {
 	void onGameStateChanged(GameController.gameState oldState, GameController.gameState newState){
 		if(newState == GameController.gameState.facebookList){
 			this.Init();
-		}else if(newState == GameController.gameState.mainMenu){
+		}else if(newState == GameController.gameState.startMenu){
 			resetFBFDScore();
 		}
 	}

@@ -1301,7 +1301,7 @@ public class GameController : MonoBehaviour {
 		// SetGUIStates; otherwise a scene that allows continues either asks to continue or, in
 		// fortune-teller mode, opens a Death incident; otherwise the run ends at the mission
 		// report.
-		if (eventType == PlayerController.playerEventType.dying)
+		if (eventType == PlayerController.playerEventType.playerDied)
 		{
             if (GlobalSettings.GetInstance().infinityLife == true)
             {
@@ -3433,5 +3433,7 @@ public class GameController : MonoBehaviour {
         privacy = 21,
         challenge = 22,
         runModeSelection = 23,
+        none = 24,
+        demo = 25,
     }
 }

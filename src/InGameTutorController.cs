@@ -61,12 +61,12 @@ public class InGameTutorController : MonoBehaviour {
             disableTutor();
             return;
         }        
-        GameCharSceneSetting.GameControlType gameControlType = GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().gameControlType;
+        GameControlType gameControlType = GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().gameControlType;
         // The bound check above uses inGameTutorData, so inGameTutorData_Btn needs at least as
         // many entries when it is chosen.
         InGameTutorData[] temp_inGameTutorData = inGameTutorData;
         if (inGameTutorData_Btn.Length > 0) {
-            temp_inGameTutorData = (gameControlType == GameCharSceneSetting.GameControlType.Swipe) ? inGameTutorData : inGameTutorData_Btn;
+            temp_inGameTutorData = (gameControlType == GameControlType.Swipe) ? inGameTutorData : inGameTutorData_Btn;
         }
         
         for (int i = 0; i < temp_inGameTutorData.Length; i++) {            
@@ -107,7 +107,7 @@ public class InGameTutorController : MonoBehaviour {
         if (roadIndex == 0) return;
         if (roadIndex > 3) return;
 
-        if (GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().gameControlType == GameCharSceneSetting.GameControlType.Swipe) {
+        if (GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().gameControlType == GameControlType.Swipe) {
             tt_FingerPrint.Reset();
             this.uis_fingerPrint.enabled = true;
             if (roadIndex == 3) {
@@ -162,7 +162,7 @@ public class InGameTutorController : MonoBehaviour {
     /// swipe sprite.
     /// </summary>
     public void onRoadHintTriggered (RoadCell.cellType type, RoadCell.cellDirection direction) {
-        if (GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().gameControlType == GameCharSceneSetting.GameControlType.Swipe) {
+        if (GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().gameControlType == GameControlType.Swipe) {
             tt_FingerPrint.Reset();
             if (type == RoadCell.cellType.L_Tile) {
                 switch (direction) {

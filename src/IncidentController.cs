@@ -62,7 +62,7 @@ public class IncidentController : MonoBehaviour
 	{
 		// Only one chance box can be active at a time, and it goes only on a road cell with no
 		// coin, bomb or powerup.
-		if(cell.type == RoadCell.RoadType.Road && UnityEngine.Random.Range(0.0f, 1.0f) <= GlobalSettings.GetInstance().incidentAppearChance)
+		if(cell.type == RoadCell.cellType.I_Tile && UnityEngine.Random.Range(0.0f, 1.0f) <= GlobalSettings.GetInstance().incidentAppearChance)
 		{
 			IncidentType iT = IncidentType.Chance;
 			if(isActive(iT) == false)

@@ -295,7 +295,7 @@ public class MunerisController : MonoBehaviour {
 
     private void onUITransFinished(UIViewType type)
     {
-        if (type != UIViewType.Title && type != UIViewType.none){
+        if (type != UIViewType.Title && type != UIViewType.None){
             reportEventsOnHold = false;
             StartCoroutine(reportEvents());
         }

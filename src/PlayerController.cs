@@ -338,7 +338,7 @@ public partial class PlayerController : MonoBehaviour {
 
 				if (gameController.isFlappy) {
 					
-					if ((gameController.currentGameState == GameController.gameState.start)) { 
+					if ((gameController.currentGameState == GameController.gameState.startMenu)) { 
 						for (int i = 0; i < clipsIdle.Count; i++) {
 							// Each idle clip that has reached 90% triggers a new random idle clip.
 							if (animation [clipsIdle [i].name].normalizedTime >= 0.9f) {
@@ -879,7 +879,7 @@ public partial class PlayerController : MonoBehaviour {
 		if( _currentCell != null && _currentCell.type == RoadCell.cellType.I_Tile_Tunnel)
 		{
 
-			if(RoadController.GetInstance().themeChangeState != RoadController.ThemeChangeState.NONE
+			if(RoadController.GetInstance().themeChangeState != RoadController.themeChangeStates.NONE
 			   && OnTunnelEntered != null){
 			  OnTunnelEntered(true);
 			}

@@ -182,7 +182,7 @@ public class PowerupsController : MonoBehaviour
 		// Needs all of these: the type not already placed, a centre cell, the type unlocked, a
 		// chance roll under powerupAppearChance, and a cell free of incidents, coins and bombs.
 		if(isActive(pT) == false	
-			&& cell.type == CellType.CELL_CENTER
+			&& cell.type == RoadCell.cellType.I_Tile
 			&& isUnlocked(pT)
 			&& UnityEngine.Random.Range(0f,1f)<=GlobalSettings.GetInstance().powerupAppearChance
 			&& pT != PowerupType.CoinValue

@@ -349,7 +349,7 @@ public class PurchaseController : MonoBehaviour,
     }
 	
 	public void purchaseCharacter(string character){
-        if (GameCharSceneSetting.GetGameCharSceneSetting().getBuyCharCurrencyType(character) == CurrencyType.Coin){
+        if (GameCharSceneSetting.GetGameCharSceneSetting().getBuyCharCurrencyType(character) == CurrencyType.Coins){
 		    //if the character can be bought by coins
     		int money = PlayerData.currency;
     		int requireMoney = getRequiredCoinsForPurchase(character);

@@ -275,7 +275,7 @@ public class TurnBaseController : MonoBehaviour
                 Debug.Log("-- set _currentMatch to null");
                 Debug.Log("-- matchInfoDict.Count:" + matchInfoDict.Count.ToString());
                 _currentMatch = null;
-                if (GameController.GetCurrentGameState() == GameState.MainMenu)
+                if (GameController.GetCurrentGameState() == GameController.gameState.startMenu)
                 {
                     Debug.Log("-- show challenge panel1");
                     reulstPanel.ui_challenge.SetActive(true);

@@ -1,0 +1,7 @@
+public enum AchievementItem {
+	coinslevelone,
+	coinsleveltwo,
+	coinslevelthree,
+	coinslevelfour,
+	coinslevelfive
+}

@@ -1,0 +1,4 @@
+public enum CurrencyType {
+	Coins,
+	IAP
+}

@@ -1,0 +1,6 @@
+public enum GameSeries {
+	Tintin,
+	AstroBoy_Run,
+	MegaMan_Run,
+	EinsteinBoy_Run
+}

@@ -1,0 +1,5 @@
+public enum GoogleGameBtnType {
+	Login,
+	LeaderBoard,
+	Achievement
+}

@@ -1,0 +1,6 @@
+public enum LeaderboardItem {
+	TotalScore,
+	SwingScore,
+	SpinScore,
+	TwirlScore
+}
