@@ -84,6 +84,15 @@ public class BombsController : MonoBehaviour {
 	
 	public void attachbombsToCell (RoadCell cell)
 	{
+		// Only on coin-free cells, at half the obstacle chance, so power-ups and incidents still find free cells.
+		if (cell.coinObject != null || getPool (cell.type) == null || Random.Range (0f, 1f) > GlobalSettings.GetInstance ().obstacleAppearChance * 0.5f)
+			return;
+		StaticModel_PoolItem i = fetchTile (cell.type);
+		if (i == null)
+			return;
+		i.prefabInstance.transform.position = cell.mesh.transform.position;
+		i.prefabInstance.transform.rotation = cell.mesh.transform.rotation;
+		cell.bombObject = i.prefabInstance;
 	}
 	
 	public void releasebombs (RoadCell cell)

@@ -1,0 +1,127 @@
+// Stand-in for Prime31's Google Play game services plug-in (PlayGameServices, GPGManager): sign-in succeeds for one
+// local player, scores (the best per leaderboard) and achievements are kept in memory, the show* calls log what the
+// device would show. As on the device, the answers arrive as GPGManager events on the next frame.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class GPGPlayerInfo
+{
+	public string playerId { get; private set; }
+	internal GPGPlayerInfo(string playerId) { this.playerId = playerId; }
+}
+
+public static class PlayGameServices
+{
+	const string LocalPlayerId = "local-player";
+	static bool _signedIn, _debugLog;
+	static readonly Dictionary<string, long> _scores = new Dictionary<string, long>();
+	static readonly HashSet<string> _achievements = new HashSet<string>();
+
+	static void Log(string message) { if (_debugLog) Debug.Log("[PlayGameServices] " + message); }
+
+	public static void enableDebugLog(bool shouldEnable) { _debugLog = shouldEnable; }
+
+	public static void init(string clientId, bool requestAppStateScope, bool fetchMetadataAfterAuthentication, bool pauseUnityWhileShowingFullScreenViews)
+	{
+		Log("init " + clientId);
+	}
+
+	public static void authenticate()
+	{
+		Log("authenticate");
+		GPGManager.Post(() => _signedIn = true);
+		GPGManager.RaiseAuthenticationSucceeded(LocalPlayerId);
+	}
+
+	public static bool isSignedIn() { return _signedIn; }
+
+	/// <summary>The signed-in player; the id is null while nobody is signed in.</summary>
+	public static GPGPlayerInfo getLocalPlayerInfo() { return new GPGPlayerInfo(_signedIn ? LocalPlayerId : null); }
+
+	public static void submitScore(string leaderboardId, long score)
+	{
+		Log("submitScore " + leaderboardId + " " + score);
+		if (!_signedIn)
+		{
+			GPGManager.RaiseSubmitScoreFailed(leaderboardId, "Not signed in");
+			return;
+		}
+		long best;
+		bool newBest = !_scores.TryGetValue(leaderboardId, out best) || score > best;
+		if (newBest) _scores[leaderboardId] = score;
+		GPGManager.RaiseSubmitScoreSucceeded(leaderboardId, new Dictionary<string, object> {
+			{ "leaderboardId", leaderboardId }, { "score", score }, { "newBest", newBest } });
+	}
+
+	public static void unlockAchievement(string achievementId, bool showsCompletionNotification)
+	{
+		Log("unlockAchievement " + achievementId);
+		if (!_signedIn) return;
+		if (_achievements.Add(achievementId) && showsCompletionNotification) Debug.Log("[Play Games] Achievement unlocked: " + achievementId);
+	}
+
+	public static void showLeaderboard(string leaderboardId)
+	{
+		long best;
+		Debug.Log("[Play Games] Leaderboard " + leaderboardId + ": " + (_scores.TryGetValue(leaderboardId, out best) ? "your best " + best : "no score"));
+	}
+
+	public static void showLeaderboards()
+	{
+		Debug.Log("[Play Games] Leaderboards: " + (_scores.Count == 0 ? "no score" : string.Join(", ", _scores.Select(p => p.Key + " " + p.Value))));
+	}
+
+	public static void showAchievements()
+	{
+		Debug.Log("[Play Games] Achievements unlocked: " + (_achievements.Count == 0 ? "none" : string.Join(", ", _achievements)));
+	}
+}
+
+/// <summary>The plug-in's receiver of the device's answers: it raises them as events on the next frame.</summary>
+public class GPGManager : MonoBehaviour
+{
+	public static event Action<string> authenticationSucceededEvent;
+	public static event Action<string> authenticationFailedEvent;
+	public static event Action userSignedOutEvent;
+	public static event Action<string, Dictionary<string, object>> submitScoreSucceededEvent;
+	public static event Action<string, string> submitScoreFailedEvent;
+
+	static readonly Queue<Action> _posted = new Queue<Action>();
+
+	/// <summary>Queues an answer (answers keep their order) for the next frame, making the receiver object when there is none.</summary>
+	internal static void Post(Action answer)
+	{
+		_posted.Enqueue(answer);
+		if (FindObjectOfType(typeof(GPGManager)) != null) return;
+		var go = new GameObject("GPGManager");
+		go.AddComponent<GPGManager>();
+		DontDestroyOnLoad(go);
+	}
+
+	void Update()
+	{
+		for (int n = _posted.Count; n > 0; n--)
+		{
+			Action answer = _posted.Dequeue();
+			try { answer(); }
+			catch (Exception e) { Debug.LogException(e); }
+		}
+	}
+
+	internal static void RaiseAuthenticationSucceeded(string playerId)
+	{
+		Post(() => { if (authenticationSucceededEvent != null) authenticationSucceededEvent(playerId); });
+	}
+
+	internal static void RaiseSubmitScoreSucceeded(string leaderboardId, Dictionary<string, object> result)
+	{
+		Post(() => { if (submitScoreSucceededEvent != null) submitScoreSucceededEvent(leaderboardId, result); });
+	}
+
+	internal static void RaiseSubmitScoreFailed(string leaderboardId, string error)
+	{
+		Post(() => { if (submitScoreFailedEvent != null) submitScoreFailedEvent(leaderboardId, error); });
+	}
+}
