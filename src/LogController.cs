@@ -38,6 +38,7 @@ public class LogController : MonoBehaviour {
 		_instance = this;
 		
 		_logCallback = new MunerisLogCallback();
+		Muneris.Muneris.AddCallback(_logCallback);
 	}
 	
 	/// <summary>

@@ -14,6 +14,7 @@ public class DialogManager
 	}
 
 	static DialogManager _instance;
+	static DialogManager() { Host.Resetting += () => _instance = null; }
 	readonly Queue<Dialog> _dialogs = new Queue<Dialog>();
 	string _decideLabel = "Yes", _cancelLabel = "No";
 

@@ -17,6 +17,7 @@ namespace Muneris.BannerAd
 	public static class BannerAds
 	{
 		static BannerSize? _registered;
+		static BannerAds() { Host.Resetting += () => _registered = null; }
 
 		public static void RegisterBannerAd(BannerSize size) { _registered = size; }
 

@@ -11,6 +11,7 @@ namespace Muneris.AppEvent
 	public static class AppEvents
 	{
 		static readonly List<string> _reported = new List<string>();
+		static AppEvents() { Host.Resetting += () => _reported.Clear(); }
 
 		/// <summary>The names of the events reported so far, oldest first.</summary>
 		public static IList<string> Reported { get { return _reported.AsReadOnly(); } }

@@ -9,6 +9,7 @@ namespace Muneris
 	public static class Muneris
 	{
 		static readonly List<object> _callbacks = new List<object>();
+		static Muneris() { Host.Resetting += () => _callbacks.Clear(); }
 
 		/// <summary>Registers an object; the SDK answers through every callback interface it implements.</summary>
 		public static void AddCallback(object callback)

@@ -91,6 +91,7 @@ public static class GPGTurnBasedMultiplayer
 {
 	const string LocalParticipant = "p_1", OtherParticipant = "p_2";
 	static readonly List<GPGTurnBasedMatch> _matches = new List<GPGTurnBasedMatch>();
+	static GPGTurnBasedMultiplayer() { Host.Resetting += () => _matches.Clear(); }
 
 	static GPGTurnBasedMatch Find(string matchId) { return _matches.FirstOrDefault(m => m.matchId == matchId); }
 

@@ -18,6 +18,7 @@ public static class PlayGameServices
 	static bool _signedIn, _debugLog;
 	static readonly Dictionary<string, long> _scores = new Dictionary<string, long>();
 	static readonly HashSet<string> _achievements = new HashSet<string>();
+	static PlayGameServices() { Host.Resetting += () => { _signedIn = false; _scores.Clear(); _achievements.Clear(); }; }
 
 	static void Log(string message) { if (_debugLog) Debug.Log("[PlayGameServices] " + message); }
 
@@ -89,6 +90,7 @@ public class GPGManager : MonoBehaviour
 	public static event Action<string, string> submitScoreFailedEvent;
 
 	static readonly Queue<Action> _posted = new Queue<Action>();
+	static GPGManager() { Host.Resetting += () => _posted.Clear(); }
 
 	/// <summary>Queues an answer (answers keep their order) for the next frame, making the receiver object when there is none.</summary>
 	internal static void Post(Action answer)

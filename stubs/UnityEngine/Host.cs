@@ -69,6 +69,8 @@ namespace UnityEngine
 		/// <summary>Forgets every object, scene and setting: a fresh engine, as when the player starts.</summary>
 		public static void Reset()
 		{
+			foreach (GameObject go in _objects.ToList()) if (!go._destroyed && go.transform.parent == null) Safe(() => DestroyGameObject(go));
+			if (Resetting != null) Resetting();
 			_objects.Clear(); _behaviours.Clear(); _coroutines.Clear(); _invokes.Clear(); _pendingDestroy.Clear();
 			_sceneBuilders.Clear(); _sceneOrder.Clear(); _resources.Clear();
 			_loading = 0; _pendingScene = null; _pendingOperation = null; _inFrame = false; quitRequested = false;
@@ -77,6 +79,9 @@ namespace UnityEngine
 			Application.loadedLevelName = "";
 			PlayerPrefs.Reload();
 		}
+
+		/// <summary>Raised by Reset, for the stand-ins that keep state of their own.</summary>
+		public static event Action Resetting;
 
 		/// <summary>Loads the first scene, as the player does at start.</summary>
 		public static void Start(string scene)
@@ -103,11 +108,11 @@ namespace UnityEngine
 			_inFrame = false;
 		}
 
-		/// <summary>Runs frames of dt seconds until the given game time has passed.</summary>
+		/// <summary>Runs frames of dt seconds until the given real time has passed.</summary>
 		public static void Run(float seconds, float dt = 1f / 30f)
 		{
-			float end = Time.time + seconds;
-			while (Time.time < end - 1e-5f && !quitRequested) Step(dt);
+			float end = Time.realtimeSinceStartup + seconds;
+			while (Time.realtimeSinceStartup < end - 1e-5f && !quitRequested) Step(dt);
 		}
 
 		static void EndFrame()
@@ -227,6 +232,7 @@ namespace UnityEngine
 				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1 })
 					if (req != null && go.GetComponent(req) == null) AddComponent(go, req);
 			Component c = (Component)Activator.CreateInstance(type, true);
+			InitSerialized(c, 0);
 			c._gameObject = go;
 			go._components.Add(c);
 			if (c is Behaviour && !go._isAsset) _behaviours.Add((Behaviour)c);
@@ -379,6 +385,7 @@ namespace UnityEngine
 			{
 				if (c is Transform) continue;
 				Component nc = (Component)Activator.CreateInstance(c.GetType(), true);
+				InitSerialized(nc, 0);
 				nc._gameObject = go;
 				go._components.Add(nc);
 				if (nc is Behaviour) _behaviours.Add((Behaviour)nc);
@@ -400,10 +407,39 @@ namespace UnityEngine
 				bool engineType = t.Namespace == "UnityEngine";
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) continue;
-					if (!engineType && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+					if (!Serialised(f, engineType)) continue;
 					object v;
 					if (TryCopyValue(f.FieldType, f.GetValue(src), map, out v)) f.SetValue(dst, v);
+				}
+			}
+		}
+
+		static bool Serialised(FieldInfo f, bool engineType)
+		{
+			return !f.IsNotSerialized && !f.IsInitOnly && !f.IsLiteral && (engineType || f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+		}
+
+		/// <summary>What the engine's serialiser gives a new object: no serialised string, array, list or serialisable
+		/// class is null.</summary>
+		static void InitSerialized(object o, int depth)
+		{
+			if (depth > 6) return;
+			for (Type t = o.GetType(); t != null && t != typeof(object); t = t.BaseType)
+			{
+				if (t.Namespace == "UnityEngine") continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!Serialised(f, false) || f.GetValue(o) != null) continue;
+					Type ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(o, "");
+					else if (ft.IsArray && ft.GetArrayRank() == 1 && Serialisable(ft.GetElementType())) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Serialisable(ft.GetGenericArguments()[0])) f.SetValue(o, Activator.CreateInstance(ft));
+					else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && Serialisable(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						object v = Activator.CreateInstance(ft);
+						InitSerialized(v, depth + 1);
+						f.SetValue(o, v);
+					}
 				}
 			}
 		}
