@@ -93,17 +93,7 @@ public static partial class Scenes
 		gameController.floor = Make("Floor", null, typeof(MeshRenderer));
 
 		CoinsController coins = Add<CoinsController>("CoinsController", null);
-		GameObject set = Make("CoinSet", null, typeof(CoinSetController));
-		var setCoins = new List<CoinController>();
-		for (int i = 0; i < 5; i++)
-		{
-			CoinController coin = Make("Coin" + i, set, typeof(MeshRenderer), typeof(CoinController)).GetComponent<CoinController>();
-			coin.transform.localPosition = new Vector3(0, 0.5f, -2f + i);
-			coin.shadow = Make("Shadow", coin.gameObject, typeof(MeshRenderer));
-			setCoins.Add(coin);
-		}
-		set.GetComponent<CoinSetController>().coins = setCoins.ToArray();
-		coins.coinSets = new[] { Host.MakePrefab(set) };
+		coins.coinSets = new[] { CoinSet("CoinLine", CoinController.CoinValue.One), CoinSet("CoinStar", CoinController.CoinValue.Three) };
 
 		BombsController bombs = Add<BombsController>("BombsController", null);
 		bombs.poolInstanceCount = 4;
@@ -115,11 +105,54 @@ public static partial class Scenes
 			if (f.FieldType == typeof(GameObject))
 			{
 				GameObject pu = Make(f.Name, null, typeof(MeshRenderer), typeof(AudioSource), typeof(PowerupController));
+				string kind = f.Name.Substring("prefab".Length);
+				pu.GetComponent<PowerupController>().powerupType = kind == "Invisibilty" ? PowerupsController.PowerupType.Invisible
+					: (PowerupsController.PowerupType)Enum.Parse(typeof(PowerupsController.PowerupType), kind);
 				f.SetValue(powerups, Host.MakePrefab(pu));
 			}
 
 		IncidentController incidents = Add<IncidentController>("IncidentController", null);
-		incidents.prefabChance = Prefab("ChanceBox", typeof(MeshRenderer), typeof(AudioSource));
+		GameObject box = Make("ChanceBox", null, typeof(MeshRenderer), typeof(AudioSource));
+		ChanceButton chance = box.AddComponent<ChanceButton>();
+		chance.incidentType = IncidentController.IncidentType.Chance;
+		chance._renderer = new Renderer[] { box.GetComponent<MeshRenderer>() };
+		chance.boxMat = new[] { new Material { name = "BoxChance" }, new Material { name = "BoxInvis" }, new Material { name = "BoxUtil" }, new Material { name = "BoxRandom" } };
+		incidents.prefabChance = Host.MakePrefab(box);
+
+		// Tilt eases the runner sideways at this rate: a full tilt leans past a bomb or a hole in about a fifth of a second.
+		UnityEngine.Object.FindObjectOfType<GlobalSettings>().playerTiltSensitivity = 5f;
+		BuildCage();
+	}
+
+	/// <summary>A pooled set of five coins in a line along the cell at the runner's height: the middle coin is worth
+	/// the given value, the others one.</summary>
+	static GameObject CoinSet(string name, CoinController.CoinValue middle)
+	{
+		GameObject set = Make(name, null, typeof(CoinSetController));
+		var setCoins = new List<CoinController>();
+		for (int i = 0; i < 5; i++)
+		{
+			CoinController coin = Make("Coin" + i, set, typeof(MeshRenderer), typeof(CoinController)).GetComponent<CoinController>();
+			coin.transform.localPosition = new Vector3(0, 0.8f, -2f + i);
+			coin.coinValue = i == 2 ? middle : CoinController.CoinValue.One;
+			coin.shadow = Make("Shadow", coin.gameObject, typeof(MeshRenderer));
+			setCoins.Add(coin);
+		}
+		set.GetComponent<CoinSetController>().coins = setCoins.ToArray();
+		return Host.MakePrefab(set);
+	}
+
+	/// <summary>The cage the runner waits in on the title screen; it opens as a run starts.</summary>
+	static void BuildCage()
+	{
+		GameObject cage = Make("Cage", null, typeof(AudioSource));
+		GameObject model = Make("CageModel", cage, typeof(MeshRenderer), typeof(Animation));
+		Animation anim = model.GetComponent<Animation>();
+		anim.playAutomatically = false;
+		AnimationClip standby = Clip("standby_0");
+		standby.wrapMode = WrapMode.Loop;
+		foreach (AnimationClip c in new[] { standby, Clip("active_0", 1.5f) }) anim.AddClip(c, c.name);
+		cage.AddComponent<CageController>().ani = anim;
 	}
 
 	static void BuildChaser(GameController gameController)
@@ -138,5 +171,6 @@ public static partial class Scenes
 			anim.AddClip(c, c.name);
 		Wire(chaser);
 		gameController.chaserController = chaser;
+		BuildRunHud(gameController);
 	}
 }

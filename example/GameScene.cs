@@ -30,6 +30,8 @@ public static partial class Scenes
 		Make("UI Camera", UI, typeof(UICamera));
 
 		GameObject game = Make("GameController", null, typeof(AudioSource));
+		game.audio.clip = AudioContainer.getMusic("title");
+		game.audio.loop = true;
 		GameController gameController = game.AddComponent<GameController>();
 		GameControllerObject = gameController;
 		gameController.isMathsFortuneTeller = true;
@@ -143,6 +145,8 @@ public static partial class Scenes
 		PropertyLabel("OwnedCoins", cont, UIPropertyType.string_OwnedCoins);
 		GuiButton(GuiEvents.GuiEventType.Continue, cont);
 		GuiButton(GuiEvents.GuiEventType.GameOver, cont);
+		MenuControllerObject.iapBtn = Button("ContinueCoins", cont, typeof(IAPBtn)).GetComponent<IAPBtn>();
+		MenuControllerObject.iapBtn.priceLabel = Add<UILabel>("ContinueCoinsPrice", MenuControllerObject.iapBtn.gameObject);
 
 		GameObject over = View("GameOverScreen", UIViewType.GameOver);
 		gameController.gameoverDeathReason = Add<UILabel>("DeathReason", over);

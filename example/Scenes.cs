@@ -27,6 +27,11 @@ public static partial class Scenes
 
 		DevicesLanguageChecking language = Add<DevicesLanguageChecking>("DevicesLanguageChecking", null);
 		language.localization = localization;
+		// The game's font hands on to a replacement for the language: Korean, another set for English, a dynamic one else.
+		language.fontReferences = new[] { Prefab("GameFont", typeof(UIFont)).GetComponent<UIFont>() };
+		language.koreanFontReplacements = new[] { Prefab("GameFont_Korean", typeof(UIFont)).GetComponent<UIFont>() };
+		language.thaiFontReplacements = new[] { Prefab("GameFont_Thai", typeof(UIFont)).GetComponent<UIFont>() };
+		language.dynamicFontReplacements = new[] { Prefab("GameFont_Dynamic", typeof(UIFont)).GetComponent<UIFont>() };
 
 		LogController log = Add<LogController>("LogController", null);
 		log.logDisplay = Make("LogDisplay", log.gameObject);
@@ -34,7 +39,7 @@ public static partial class Scenes
 		log.uiLabel_message = Add<UILabel>("LogCommand", log.logDisplay);
 		log.logDisplay.SetActive(false);
 		Add<MunerisController>("MunerisController", null);
-		Add<PurchaseController>("PurchaseController", null).purchaseAmount = new[] { 1000, 5000, 12000 };
+		Add<PurchaseController>("PurchaseController", null).purchaseAmount = new[] { 1000, 5000, 12000, 30000, 80000 };
 		Add<GameServiceController>("GameServiceController", null);
 		Add<GoogleGameController>("GoogleGameController", null);
 		Add<TurnBaseController>("TurnBaseController", null);
@@ -63,8 +68,13 @@ public static partial class Scenes
 			info.charPricing.Add(new CharPricingInfo { charType = Characters[i], currencyType = CurrencyType.Coins, price = prices[i],
 				iapIndex = Characters[i] + "_pack", productId = Characters[i], iapPricing = "" });
 		}
-		info.iapInfo = new List<IAPInfo> { new IAPInfo { packageId = "coins_pack", priceWithCurreny = "" }, new IAPInfo { packageId = "all_animals_pack", priceWithCurreny = "" } };
+		info.iapInfo = new List<IAPInfo>();
+		foreach (string package in new[] { "coinPack1", "coinPack2", "coinPack3", "coinPack4", "coinPack5", "fullPack" })
+			info.iapInfo.Add(new IAPInfo { packageId = package, priceWithCurreny = "" });
 		info.missionAchievementList = new List<MissionAchievement>();
+		// This build's missions: the maths, score, distance and coin missions that close the list, each an achievement.
+		for (var m = MissionsController.MissionList.Chance10; m < MissionsController.MissionList.NONE; m++)
+			info.missionAchievementList.Add(new MissionAchievement { missionKey = m, missionGoogleKey = "achievement_" + m });
 		return info;
 	}
 }

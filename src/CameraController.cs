@@ -588,8 +588,10 @@ public class CameraController : MonoBehaviour {
 		{
 			for (int i=0; i < 4; ++i)
 			{
-				if(RoadController.GetInstance().roadThemes[RoadController.GetInstance().roadThemesIndex].t_skybox!=null) {
-					_skybox.material.SetTexture (shaderFaceParams[i], RoadController.GetInstance().roadThemes[RoadController.GetInstance().roadThemesIndex].t_skybox);
+				// The switch begins before the road moves on, so the sky is the next theme's.
+				RoadTheme next = RoadController.GetInstance().roadThemes[(RoadController.GetInstance().roadThemesIndex + 1) % RoadController.GetInstance().roadThemes.Count];
+				if(next.t_skybox!=null) {
+					_skybox.material.SetTexture (shaderFaceParams[i], next.t_skybox);
 				}
 			}
 		}

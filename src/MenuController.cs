@@ -111,8 +111,7 @@ public class MenuController : MonoBehaviour
         addProperty(UIPropertyType.string_TopScoreWithSwing, PlayerData.highestScoreWithSwing.ToString());
         addProperty(UIPropertyType.string_TopScoreWithTwirl, PlayerData.highestScoreWithTwirl.ToString());
 
-        // Seeded from AchievedMissionsCount, while later updates use currentMultiplier.
-        addProperty(UIPropertyType.string_Multiplier, "x" + GameController.GetInstance().AchievedMissionsCount);
+        addProperty(UIPropertyType.string_Multiplier, "x" + GameController.GetInstance().currentMultiplier);
         addProperty(UIPropertyType.int_Distance, 0);
 
         addProperty(UIPropertyType.string_HealthHelm, "0");

@@ -295,6 +295,13 @@ public partial class PlayerController : MonoBehaviour {
 		// reset the progress again
 		_cellProgress = 0f;
 		
+		// On a junction whose branch was not taken, take one now, so the road goes on from its end.
+		if(_currentCell.type == RoadCell.cellType.T_Tile && (RoadController.GetInstance().hasTCell || !_currentCell.isValidTurnDirection(pendingDirection)))
+		{
+			if(!_currentCell.isValidTurnDirection(pendingDirection)) pendingDirection = RoadController.GetInstance().getDirectionAfterT_Random(_currentCell);
+			RoadController.GetInstance().markBranchVisited(_currentCell, pendingDirection);
+		}
+		
 		// Create a new one at the right end
 		RoadController.GetInstance().createRandomCell();
 		

@@ -41,6 +41,16 @@ public class QuestionContinueController : MonoBehaviour {
 		removeListener();
 	}
 	
+	void OnEnable()
+	{
+		updateQuestion(MultipleChoiceController.GetInstance().getRandomQA());
+	}
+	
+	void OnDisable()
+	{
+		closeQuestionPage();
+	}
+	
 	void onCountDownUpdated(int i)
 	{
 		updateCountDownLabel(i);

@@ -639,8 +639,8 @@ public class RoadController : MonoBehaviour
 			cellDir=_lastCreatedCell.direction;
 		}
 
-		// Tunnel tiles and respite tiles skip all the overrides below.
-		if(cellType!=RoadCell.cellType.I_Tile_Tunnel && _newThemeRespite==0)
+		// Tunnel tiles, respite tiles and a junction's first branch tiles (their side is given) skip all the overrides below.
+		if(cellType!=RoadCell.cellType.I_Tile_Tunnel && _newThemeRespite==0 && (_lastCreatedCell==null || _lastCreatedCell.type!=RoadCell.cellType.T_Tile))
 		{
 			//add an i-tile if it's about to run out of i-tiles
 			if(_createdCells==(numCellsPassedToAddCellType-2) || 

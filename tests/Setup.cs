@@ -13,6 +13,26 @@ public abstract class GameTest : IDisposable
 	{
 		Host.dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Host.Reset();
+		FreshStatics();
+	}
+
+	static System.Collections.Generic.Dictionary<FieldInfo, object> _initialStatics;
+
+	/// <summary>The game's static state as a new process has it: each test is a fresh start of the program.</summary>
+	static void FreshStatics()
+	{
+		if (_initialStatics == null)
+		{
+			_initialStatics = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+			foreach (Type t in typeof(GameController).Assembly.GetTypes())
+			{
+				if (t.ContainsGenericParameters) continue;
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) _initialStatics[f] = f.GetValue(null);
+			}
+		}
+		foreach (var p in _initialStatics) p.Key.SetValue(null, p.Value);
 	}
 
 	public void Dispose()

@@ -110,6 +110,7 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return _playing; } }
 		public float time { get { return _time; } set { _time = value; } }
+		void OnEnable() { if (playOnAwake) Play(); }
 		public void Play() { _playing = clip != null; _time = 0f; }
 		public void Play(ulong delay) { Play(); }
 		public void Stop() { _playing = false; _time = 0f; }
@@ -416,16 +417,19 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>The engine's immediate-mode GUI. Nothing is drawn and no one can press its buttons.</summary>
+	/// <summary>The engine's immediate-mode GUI. Nothing is drawn: the texts of a frame's OnGUI pass are kept for the
+	/// host (Host.GUITexts), and a button is pressed when the host names it (Host.PressGUIButton).</summary>
 	public static class GUI
 	{
 		public static GUISkin skin = new GUISkin();
 		public static Color color = Color.white;
-		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static void Box(Rect position, string text) { }
-		public static bool Button(Rect position, string text) { return false; }
-		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
+		internal static readonly List<string> drawn = new List<string>();
+		internal static string pressed;
+		public static void Label(Rect position, string text) { drawn.Add(text); }
+		public static void Label(Rect position, string text, GUIStyle style) { drawn.Add(text); }
+		public static void Box(Rect position, string text) { drawn.Add(text); }
+		public static bool Button(Rect position, string text) { drawn.Add(text); return text == pressed; }
+		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, text); }
 		public static string TextArea(Rect position, string text) { return text; }
 		public static string TextArea(Rect position, string text, GUIStyle style) { return text; }
 		public static string TextField(Rect position, string text) { return text; }

@@ -76,6 +76,7 @@ namespace UnityEngine
 			_loading = 0; _pendingScene = null; _pendingOperation = null; _inFrame = false; quitRequested = false;
 			Time.Reset();
 			Input.Reset();
+			GUI.drawn.Clear(); GUI.pressed = null;
 			Application.loadedLevelName = "";
 			PlayerPrefs.Reload();
 		}
@@ -102,7 +103,9 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines(false);
 			foreach (Behaviour b in Snapshot()) if (Runs(b) && b._started) Call(b, "LateUpdate");
+			GUI.drawn.Clear();
 			foreach (Behaviour b in Snapshot()) if (Runs(b) && b._started) Call(b, "OnGUI");
+			GUI.pressed = null;
 			RunCoroutines(true);
 			EndFrame();
 			_inFrame = false;
@@ -670,6 +673,10 @@ namespace UnityEngine
 		/// <summary>The touches the next frame reports (none: the finger is up).</summary>
 		public static void SetTouches(params Touch[] touches) { Input.QueueTouches(touches); }
 		public static void SetAcceleration(Vector3 a) { Input.acceleration = a; }
+		/// <summary>The finger presses the immediate-mode GUI button with this text in the next frame's OnGUI pass.</summary>
+		public static void PressGUIButton(string text) { GUI.pressed = text; }
+		/// <summary>The texts the last OnGUI pass drew (labels, boxes, buttons).</summary>
+		public static IList<string> GUITexts { get { return GUI.drawn.AsReadOnly(); } }
 		public static void SetScreen(int width, int height, float dpi) { Screen.width = width; Screen.height = height; Screen.dpi = dpi; }
 		/// <summary>Sends the application's pause or focus change to every object, as the device does.</summary>
 		public static void Pause(bool paused)

@@ -398,8 +398,8 @@ namespace UnityEngine
 			if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
 		}
-		/// <summary>The engine's old call: turns about an axis through the world origin.</summary>
-		public void RotateAround(Vector3 axis, float angle) { RotateAround(Vector3.zero, axis, angle); }
+		/// <summary>The engine's old call: spins in place about a world axis through the object, by angle radians.</summary>
+		public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation; }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);

@@ -1,0 +1,144 @@
+using UnityEngine;
+using Xunit;
+using State = GameController.gameState;
+
+/// <summary>D: death, continue and the end of a run.</summary>
+public class EndOfRunTests : GameTest
+{
+	/// <summary>The run goes on, unsteered, until the player falls.</summary>
+	static void UntilDeath()
+	{
+		for (int i = 0; i < 200 && (GameController.GetCurrentGameState() == State.playing || GameController.GetCurrentGameState() == State.opening); i++)
+			Do("wait 0.5");
+	}
+
+	/// <summary>The player turns the Life Wizard down with the back key.</summary>
+	static void DeclineTheWizard()
+	{
+		Do("key Escape");
+		Do("wait 3");
+	}
+
+	static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
+
+	[Fact]
+	public void ADeathOffersTheWizardThenAContinueAndEndsOnTheGameOverScreenWithItsReason()
+	{
+		Random.seed = 5;
+		StartGame();
+		FinishRoadStartup();
+		Play.Run();
+		UntilDeath();
+		Assert.Equal(State.incident, GameController.GetCurrentGameState());
+		Assert.NotEqual(PlayerController.playerCollisionResult.none, GameController.GetInstance().playerController.deathReason);
+		DeclineTheWizard();
+		Assert.Equal(State.askForContinue, GameController.GetCurrentGameState());
+		Assert.Equal("100", Label("ContinuePrice"));
+		Do("key Escape");
+		Assert.Equal(State.missionReport, GameController.GetCurrentGameState());
+		Do("tap PopupOK");
+		Do("tap Restart");
+		Assert.Equal(State.gameOver, GameController.GetCurrentGameState());
+		Assert.NotEqual("", Label("DeathReason"));
+		Assert.StartsWith("UI_gameover_pic_", GameController.GetInstance().gameOverDeathPic.spriteName);
+	}
+
+	[Fact]
+	public void EachContinueCostsOneStepMoreAndBoughtCoinsLetItGoOn()
+	{
+		Random.seed = 5;
+		StartGame();
+		FinishRoadStartup();
+		PlayerData.currency = 250;
+		Play.Run();
+		UntilDeath();
+		DeclineTheWizard();
+		Do("tap Continue");
+		Assert.Equal(State.playing, GameController.GetCurrentGameState());
+		Assert.Equal(150, PlayerData.currency);
+
+		UntilDeath();
+		DeclineTheWizard();
+		Assert.Equal("200", Label("ContinuePrice"));
+		Do("tap Continue");
+		Assert.Equal(State.askForContinue, GameController.GetCurrentGameState());
+		Assert.Equal(150, PlayerData.currency);
+
+		Do("tap ContinueCoins");
+		Do("wait 1");
+		Assert.Equal(150, PlayerData.currency);
+		Muneris.VirtualStore.VirtualStore.DeliverPurchase("coinPack1", "Coins", 1000);
+		Do("tap PopupOK");
+		Assert.Equal("1150", Label("OwnedCoins"));
+		Do("tap Continue");
+		Assert.Equal(State.playing, GameController.GetCurrentGameState());
+		Assert.Equal(950, PlayerData.currency);
+	}
+
+	/// <summary>From a death to the mission report, turning down the wizard and the continue.</summary>
+	static void ToTheReport()
+	{
+		UntilDeath();
+		DeclineTheWizard();
+		Do("key Escape");
+	}
+
+	[Fact]
+	public void TheEndOfARunBanksItsCoinsKeepsTheModesBestRecordsItAndAsksForARatingAfterTheSecond()
+	{
+		Random.seed = 5;
+		StartGame();
+		FinishRoadStartup();
+		Play.Run();
+		ToTheReport();
+		Assert.Equal(State.missionReport, GameController.GetCurrentGameState());
+		int coins = GameController.GetInstance().currentCoins, score = GameController.GetInstance().currentScore;
+		Assert.True(coins > 0 && score > 0);
+		Assert.Equal(1, PlayerData.totalGames);
+		Assert.Equal(coins, PlayerData.currency);
+		Assert.Equal(score, PlayerData.highestScoreWithSpin);
+		Assert.Equal(0, PlayerData.highestScoreWithTwirl);
+		Assert.Single(PlayerData.getLast10MathsResult());
+		Assert.False(DialogManager.Instance.HasPendingDialog);
+
+		Do("tap PopupOK");
+		Do("tap Restart");
+		Do("tap UnlockCharacterClose");
+		Do("tap BackMenuFromGameOver");
+		Do("tap Start");
+		Do("tap PlayWithTwirlMode");
+		ToTheReport();
+		Assert.Equal(2, PlayerData.totalGames);
+		Assert.Equal(GameController.GetInstance().currentScore, PlayerData.highestScoreWithTwirl);
+		Assert.Equal(score, PlayerData.highestScoreWithSpin);
+		Assert.Equal(2, PlayerData.getLast10MathsResult().Count);
+		Assert.Equal("Please rate us in the store.", DialogManager.Instance.PendingMessage);
+	}
+
+	[Fact]
+	public void TheGameOverScreenRestartsInTheSameModeOrGoesBackToTheMenu()
+	{
+		Random.seed = 5;
+		StartGame();
+		FinishRoadStartup();
+		Do("tap PopupOK");
+		Do("tap Start");
+		Do("tap PlayWithSwingMode");
+		ToTheReport();
+		Do("tap PopupOK");
+		Do("tap Restart");
+		Assert.Equal(State.gameOver, GameController.GetCurrentGameState());
+		Do("tap UnlockCharacterClose");
+		Do("tap RestartImmediately");
+		Do("wait 1.5");
+		Assert.Equal(State.playing, GameController.GetCurrentGameState());
+		Assert.Equal(CameraController.RunningCameraMode.Swing, GameController.GetInstance().cameracontroller.runningCameraMode);
+		Assert.Equal(0, GameController.GetInstance().currentCoins);
+		ToTheReport();
+		Do("tap PopupOK");
+		Do("tap Restart");
+		Do("tap BackMenuFromGameOver");
+		Assert.Equal(State.startMenu, GameController.GetCurrentGameState());
+		Assert.NotNull(GameObject.Find("Start"));
+	}
+}

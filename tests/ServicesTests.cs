@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using Xunit;
+using Muneris.AppEvent;
+using State = GameController.gameState;
+
+/// <summary>H: Google Play, challenges, the friends' ranking, analytics and ads.</summary>
+public class ServicesTests : GameTest
+{
+	/// <summary>Runs the game's steps with the engine's log written to a string.</summary>
+	static string Logged(Action steps)
+	{
+		var log = new StringWriter();
+		TextWriter old = Debug.output;
+		Debug.output = log;
+		try { steps(); }
+		finally { Debug.output = old; }
+		return log.ToString();
+	}
+
+	[Fact]
+	public void SignInSendsTheDoneMissionsAsAchievementsAndTheLeaderboardFollowsTheRunsMode()
+	{
+		// What an earlier session left: best scores and a mission done.
+		PlayerData.highestScore = 900;
+		PlayerData.highestScoreWithSpin = 700;
+		PlayerData.setMission(MissionsController.MissionList.Score10, true);
+		string log = Logged(() =>
+		{
+			StartGame();
+			FinishRoadStartup();
+			Do("tap PopupOK");
+			Do("tap Options");
+			Do("tap GooglePlayAchievement");
+			Do("tap GooglePlayLeaderBoard");
+			Do("tap AllLeaderboards");
+			// The Play Games controller writes what it does in the popup, which holds the screen until closed.
+			Do("tap PopupOK");
+			Do("tap MainMenu");
+			Do("wait 0.5");
+			Play.Run();
+			Do("wait 2");
+			Do("tap Pause");
+			Do("tap MainMenu");
+			Do("wait 0.5");
+			Do("tap LeaderBoard");
+		});
+		Assert.Contains("[Play Games] Achievements unlocked: achievement_Score10", log);
+		Assert.Contains("[Play Games] Leaderboard leaderboard_total: no score", log);
+		Assert.Contains("[Play Games] Leaderboards: YOUR_TOTAL_SCORE_LEADERBOARD_ID 900", log);
+		Assert.Contains("[Play Games] Leaderboard YOUR_SPIN_SCORE_LEADERBOARD_ID: your best 700", log);
+		Assert.Contains("submitScore YOUR_TOTAL_SCORE_LEADERBOARD_ID 900", log);
+	}
+
+	[Fact]
+	public void AChallengeRoundIsPlayedItsScoreSentAndTheOtherPlayersTurnBringsTheNextRound()
+	{
+		UnityEngine.Random.seed = 5;
+		StartGame();
+		FinishRoadStartup();
+		Do("tap PopupOK");
+		Do("tap Challenge");
+		Do("tap NewChallenge");
+		Do("wait 1");
+		Assert.Equal(State.challenge, GameController.GetCurrentGameState());
+		Assert.Equal("Your Turn", Play.Label("ChallengeCaption"));
+		Assert.Equal("Play", Play.Label("ChallengeNext/Label"));
+
+		Do("tap ChallengeNext");
+		Play.ToTheEnd();
+		if (GameController.GetCurrentGameState() == State.missionReport)
+		{
+			Do("tap PopupOK");
+			Do("tap Restart");
+		}
+		Do("wait 0.5");
+		Assert.Equal(State.challenge, GameController.GetCurrentGameState());
+		int score = GameController.GetInstance().currentScore;
+		Assert.Equal(score + " pts", Play.Label("Turn1/Score"));
+		Assert.Equal("Waiting", Play.Label("ChallengeCaption"));
+		Assert.Equal("Quit Match", Play.Label("ChallengeNext/Label"));
+
+		GPGTurnBasedMatch match = TurnBaseController.instance._currentMatch;
+		Turn mine = TurnBaseController.instance.turnList[0];
+		string data = mine.playerID + ";" + mine.score + ";" + mine.turnNum + ";" + mine.turnLevel + ";p_2;" + (score + 1) + ";" + mine.turnNum + ";" + mine.turnLevel;
+		GPGTurnBasedMultiplayer.PlayOtherTurn(match.matchId, Encoding.UTF8.GetBytes(data));
+		Do("wait 1");
+		Assert.Equal((score + 1) + " pts", Play.Label("Turn2/Score"));
+		Assert.Equal(Color.yellow, GameObject.Find("Turn2/Score").GetComponent<UILabel>().color);
+		Assert.Equal("Your Turn", Play.Label("ChallengeCaption"));
+		Assert.Equal("Play", Play.Label("ChallengeNext/Label"));
+		Assert.Equal(2, GameController.GetInstance().ChallengeRoundNumber);
+	}
+
+	[Fact]
+	public void TheResultsGoByTotalsAfterThreeRoundsAndQuittingLeavesTheMatch()
+	{
+		StartGame();
+		Do("tap PopupOK");
+		Do("tap Challenge");
+		Do("tap NewChallenge");
+		Do("wait 1");
+		ChallengeResultPanel panel = TurnBaseController.reulstPanel;
+		string me = TurnBaseController.playerID;
+		// Two rounds to one for me, but the other player's totals are higher.
+		var turns = Turn.ParseToList(me + ";10;0;5;p_2;5;0;5;" + me + ";1;1;7;p_2;50;1;7;" + me + ";10;2;9;p_2;5;2;9;" + me + ";1");
+		Assert.Equal(6, turns.Count);
+		panel.UpdateRoundUI(turns, false, false);
+		Assert.Equal("You lose", Play.Label("ChallengeCaption"));
+		Assert.Equal("Player2Win", panel.ChallengeResult);
+		Assert.False(Play.Shown("ChallengeNext"));
+		turns[3].score = 11;
+		panel.UpdateRoundUI(turns, false, false);
+		Assert.Equal("Draw", panel.ChallengeResult);
+
+		// Not my turn: the button quits the match and goes back to the title.
+		panel.UpdateRoundUI(turns.Take(1).ToList(), false, false);
+		string matchId = TurnBaseController.instance._currentMatch.matchId;
+		Do("tap ChallengeNext");
+		Assert.Equal(State.startMenu, GameController.GetCurrentGameState());
+		Assert.Throws<InvalidOperationException>(() => GPGTurnBasedMultiplayer.PlayOtherTurn(matchId, new byte[0]));
+	}
+
+	[Fact]
+	public void TheFriendsRankingOpensWithTheFacebookLoginButton()
+	{
+		string log = Logged(() =>
+		{
+			StartGame();
+			Do("tap PopupOK");
+			Do("tap Options");
+			Do("tap Facebook");
+			Assert.Equal(State.facebookList, GameController.GetCurrentGameState());
+			Assert.True(Play.Shown("FriendsRanking"));
+			Assert.Equal("Login Facebook", Play.Label("LoginLabel"));
+			Assert.False(GameObject.Find("Loading").GetComponent<UILabel>().enabled);
+			Do("tap FacebookLogin");
+			Do("tap MainMenu");
+		});
+		Assert.Contains("FB Leaderboard: init", log);
+		Assert.Equal(State.startMenu, GameController.GetCurrentGameState());
+	}
+
+	[Fact]
+	public void AnalyticsEventsGoOutAfterAScreensShowAndTheSecondDayIsReported()
+	{
+		PlayerData.firstTimeLoginDate = DateTime.Now.AddHours(-25).ToString();
+		StartGame();
+		Assert.Contains("Playto2ndDay", AppEvents.Reported);
+		Do("tap PopupOK");
+		Do("tap Mission");
+		Assert.DoesNotContain("Mission - Check Mission", AppEvents.Reported);
+		Do("wait 2");
+		Assert.Contains("Mission - Check Mission", AppEvents.Reported);
+		Assert.Contains("Game - Session Start", AppEvents.Reported);
+		// Each event also asks for a takeover and a banner; there is none, and the log console hears so.
+		Assert.Contains("OnTakeoverFail", LogController.GetInstance().uiLabel_log.text);
+		Assert.Contains("OnBannerAdFail", LogController.GetInstance().uiLabel_log.text);
+	}
+}

@@ -1,0 +1,116 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+using Muneris.AppEvent;
+
+/// <summary>G: settings, language and the views.</summary>
+public class SettingsTests : GameTest
+{
+	[Fact]
+	public void SlidersSetMusicSoundAndSensitivityAndTheGameUsesThem()
+	{
+		StartGame();
+		Do("tap PopupOK");
+		Do("tap Options");
+		Do("slide MusicVolume 0.3");
+		Do("slide SoundVolume 0.4");
+		Do("slide Sensitivity 0.5");
+		Assert.Equal(0.3f, PlayerData.settingsMusicVolume);
+		Assert.Equal(0.4f, PlayerData.settingsSoundVolume);
+		Assert.Equal(0.5f, PlayerData.settingsSensitivity);
+		Assert.Equal(0.3f, GameController.GetInstance().audio.volume);
+		Assert.Equal(0.4f, MissionsController.GetInstance().audio.volume);
+		Do("tap MainMenu");
+		Assert.Equal(0.4f, GameObject.Find("MainMenu").audio.volume);
+	}
+
+	[Fact]
+	public void SettingsButtonsAskForSupportMoreGamesRatingAndOpenThePrivacyPolicy()
+	{
+		var log = new StringWriter();
+		TextWriter old = Debug.output;
+		Debug.output = log;
+		try
+		{
+			StartGame();
+			Do("tap PopupOK");
+			Do("tap Options");
+			Do("tap Support");
+			Do("tap MoreGame");
+			Do("tap RateUs");
+			Do("tap LoginFb");
+			Do("tap Privacy");
+		}
+		finally { Debug.output = old; }
+		Assert.Contains("customersupport", AppEvents.Reported);
+		Assert.Contains("moreapps", AppEvents.Reported);
+		Assert.Contains("rateus", AppEvents.Reported);
+		Assert.Equal("Login Facebook", Play.Label("LoginFb/Wording"));
+		Assert.Equal("Example Games Privacy Policy", Play.Label("PrivacyPolicyLabel"));
+		Assert.Contains("OpenURL: https://example.com/privacy", log.ToString());
+	}
+
+	[Fact]
+	public void TheDeviceLanguagePicksTheTextAndFontsAndOneTheBuildLacksFallsBackToEnglish()
+	{
+		StartGame();
+		Assert.Equal("English", Localization.instance.currentLanguage);
+		Assert.Equal("Play", Play.Label("PlayLabel"));
+		Assert.Equal("Font_Korean", LocalizedFontSettings.Fonts["Korean"].name);
+
+		// The boot scene's font references (kept as assets) hand on to the set the language picked.
+		Host.Reset();
+		Application.systemLanguage = SystemLanguage.Korean;
+		try
+		{
+			Scenes.Register();
+			Host.Start(Scenes.Boot);
+			DevicesLanguageChecking language = Object.FindObjectOfType<DevicesLanguageChecking>();
+			Assert.Equal("English", Localization.instance.currentLanguage);
+			Assert.Equal("GameFont_Thai", language.fontReferences[0].replacement.name);
+		}
+		finally { Application.systemLanguage = SystemLanguage.English; }
+	}
+
+	[Fact]
+	public void AViewScalesInWhenShownAndHidesOnlyWhenItsOffTweenEnds()
+	{
+		StartGame();
+		Do("tap PopupOK");
+		int reported = AppEvents.Reported.Count;
+		Do("tap Options");
+		GameObject settings = GameObject.Find("Settings");
+		Assert.True(settings.transform.localScale.x < 1f);
+		Assert.Equal(reported, AppEvents.Reported.Count);
+		Do("wait 0.5");
+		Assert.Equal(1f, settings.transform.localScale.x);
+		// The end of a view's show lets the analytics events wait for it go out.
+		Assert.Contains("Game - Session Start", AppEvents.Reported);
+
+		Do("tap MainMenu");
+		Assert.True(settings.activeSelf);
+		Assert.True(settings.transform.localScale.x < 1f);
+		Do("wait 0.5");
+		Assert.False(settings.activeSelf);
+		Assert.Equal(GameController.gameState.startMenu, GameController.GetCurrentGameState());
+		Assert.True(Play.Shown("Title"));
+	}
+
+	[Fact]
+	public void TheMapBetweenThemesScalesInCountsTheWayToTheNextAndSlidesOut()
+	{
+		UnityEngine.Random.seed = 5;
+		StartGame();
+		FinishRoadStartup();
+		GlobalSettings.GetInstance().numCellsToSwitchTheme = 4;
+		Play.Run();
+		for (int i = 0; i < 40 && !Play.Shown("ThemeMap"); i++) Do("wait 0.5");
+		Assert.Equal("Desert", Play.Label("ThemeName"));
+		Assert.False(GameController.GetInstance().playerController.turnEnable);
+		Do("wait 1.5");
+		Assert.Equal("40M", Play.Label("DistanceToNext"));
+		Do("wait 3");
+		Assert.False(Play.Shown("ThemeMap"));
+		Assert.Equal(GameController.gameState.playing, GameController.GetCurrentGameState());
+	}
+}

@@ -1,0 +1,46 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A: start-up, from the boot scene to the title.</summary>
+public class StartTests : GameTest
+{
+	[Fact]
+	public void BootSignsInLoadsTheGameSceneAndUnlocksEveryPricedCharacter()
+	{
+		StartGame();
+		Assert.Equal(Scenes.Game, Application.loadedLevelName);
+		Assert.True(PlayGameServices.isSignedIn());
+		Assert.All(Scenes.Characters, c => Assert.True(PlayerData.getCharacterUnlocked(c), c));
+		Assert.Null(Object.FindObjectOfType<InitController>());
+	}
+
+	[Fact]
+	public void BuildSettingsComeFromTheInfoFiledUnderTheBundleID()
+	{
+		StartGame();
+		GameCharSceneSetting setting = GameCharSceneSetting.GetGameCharSceneSetting();
+		Assert.Equal(Scenes.BundleID, AppConfigController.GetCurrentAppConfig().bundleID);
+		Assert.Equal(Scenes.Game, setting.getGameCharSceneInfo().gameScene);
+		Assert.Equal(10000, setting.getCharPricing("lizard"));
+		Assert.Equal(0, setting.getCharPricing("nobody"));
+		Assert.Equal("penguin", setting.productIdToChar("penguin"));
+		Assert.Equal("English", Localization.instance.currentLanguage);
+	}
+
+	[Fact]
+	public void TheTitleShowsTheOwnedCharacterTheBankTheBestScoreAndTheVersionWithItsMusic()
+	{
+		PlayerData.highestScore = 1234;
+		StartGame();
+		Assert.Equal(GameController.gameState.startMenu, GameController.GetCurrentGameState());
+		Assert.Equal("panda", GameController.GetInstance().playerController.playerCharacter);
+		Assert.Equal("1234", Play.Label("TopScore"));
+		Assert.Equal("x1", Play.Label("Multiplier"));
+		Assert.Equal("v1.0.0", Play.Label("uiLabel_VersionNum"));
+		AudioSource music = GameController.GetInstance().audio;
+		Assert.True(music.isPlaying);
+		Assert.Equal("title", music.clip.name);
+		Assert.NotNull(Object.FindObjectOfType<PPAController>());
+	}
+}
