@@ -110,12 +110,13 @@ public static class Program
 		return "swiped " + direction;
 	}
 
-	/// <summary>The active views, the visible labels' text and any dialog waiting for an answer.</summary>
+	/// <summary>The active views, the buttons a tap reaches, the visible labels' text and any dialog waiting for an answer.</summary>
 	public static string ShowScreen()
 	{
 		StringWriter o = new StringWriter();
 		o.WriteLine("state: " + (GameController.GetInstance() != null ? GameController.GetCurrentGameState().ToString() : Application.loadedLevelName));
 		o.WriteLine("views: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<UIViewComponent>().Select(v => v.name)));
+		o.WriteLine("buttons: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<Collider>().Where(c => UICamera.IsTouchable(c.gameObject)).Select(c => c.name).Distinct()));
 		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.enabled && l.text != ""))
 			o.WriteLine("  " + l.name + ": " + l.text.Replace("\n", " "));
 		if (DialogManager.Instance.HasPendingDialog)

@@ -29,7 +29,7 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void TheTitleShowsTheOwnedCharacterTheBankTheBestScoreAndTheVersionWithItsMusic()
+	public void TheTitleShowsTheOwnedCharacterTheBestScoreTheMultiplierAndTheVersionWithItsMusic()
 	{
 		PlayerData.highestScore = 1234;
 		StartGame();
