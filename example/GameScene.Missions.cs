@@ -287,6 +287,27 @@ public static partial class Scenes
 			d.gameController = gc;
 		}
 		debug.SetActive(false);
+
+		// The pool's test scene and NGUI's inventory example, switched off like the debug panel.
+		Test_Pool pool = Add<Test_Pool>("PoolTest", UI);
+		pool.prefab = Prefab("Rock", typeof(MeshRenderer));
+		pool.gameObject.SetActive(false);
+		GameObject inventory = Make("InventoryExample", UI);
+		InvDatabase items = Add<InvDatabase>("Items", inventory);
+		items.items.Add(new InvBaseItem { id = 0, name = "Sword", slot = InvBaseItem.Slot.Weapon, minItemLevel = 3, maxItemLevel = 5 });
+		items.items.Add(new InvBaseItem { id = 1, name = "Buckler", slot = InvBaseItem.Slot.Shield });
+		GameObject hero = Make("Hero", inventory);
+		hero.AddComponent<EquipItems>().itemIDs = new[] { 0, 1, 7 };
+		UIEquipmentSlot weapon = Button("WeaponSlot", inventory, typeof(UIEquipmentSlot)).GetComponent<UIEquipmentSlot>();
+		weapon.equipment = hero.AddComponent<InvEquipment>();
+		weapon.slot = InvBaseItem.Slot.Weapon;
+		weapon.label = Add<UILabel>("WeaponLabel", weapon.gameObject);
+		UIStorageSlot bag = Button("BagSlot", inventory, typeof(UIStorageSlot), typeof(UIItemStorage)).GetComponent<UIStorageSlot>();
+		bag.storage = bag.GetComponent<UIItemStorage>();
+		bag.label = Add<UILabel>("BagLabel", bag.gameObject);
+		Button("EquipRandom", inventory, typeof(EquipRandomItem)).GetComponent<EquipRandomItem>().equipment = Add<InvEquipment>("Other", inventory);
+		Add<InvAttachmentPoint>("Hand", inventory).transform.position = new Vector3(1, 2, 3);
+		inventory.SetActive(false);
 	}
 }
 

@@ -81,9 +81,9 @@ public class DevToolsTests : GameTest
 	[Fact]
 	public void APoolLendsItsItemsUntilNoneIsFreeAndTakesThemBack()
 	{
-		GameObject prefab = Host.MakePrefab(new GameObject("Rock", typeof(MeshRenderer)));
-		Test_Pool test = new GameObject("Test").AddComponent<Test_Pool>();
-		test.prefab = prefab;
+		StartGame();
+		Test_Pool test = Scenes.UI.transform.Find("PoolTest").GetComponent<Test_Pool>();
+		test.gameObject.SetActive(true);
 		Host.Step(0.1f);
 		Assert.Equal(new[] { "MAX:10", "USE:0", "FRE:10" }, Host.GUITexts.Take(3));
 		Host.PressGUIButton("GET");
@@ -98,7 +98,7 @@ public class DevToolsTests : GameTest
 		Assert.Equal("USE:1", Host.GUITexts[1]);
 
 		StaticModel_Pool pool = new StaticModel_Pool();
-		pool.initialise(2, prefab);
+		pool.initialise(2, test.prefab);
 		IPoolItem a = pool.fetch(), b = pool.fetch();
 		Assert.NotSame(a.prefabInstance, b.prefabInstance);
 		Assert.Null(pool.fetch());
@@ -116,43 +116,29 @@ public class DevToolsTests : GameTest
 	[Fact]
 	public void TheInventoryExampleEquipsItemsFillsSlotsAndAttachesModels()
 	{
-		InvDatabase db = new GameObject("Items").AddComponent<InvDatabase>();
-		db.items.Add(new InvBaseItem { id = 0, name = "Sword", slot = InvBaseItem.Slot.Weapon, minItemLevel = 3, maxItemLevel = 5 });
-		db.items.Add(new InvBaseItem { id = 1, name = "Buckler", slot = InvBaseItem.Slot.Shield });
-		GameObject hero = new GameObject("Hero");
-		hero.AddComponent<EquipItems>().itemIDs = new[] { 0, 1, 7 };
+		StartGame();
+		Scenes.UI.transform.Find("InventoryExample").gameObject.SetActive(true);
 		Host.Step(0.1f);
-		InvEquipment equipment = hero.GetComponent<InvEquipment>();
+		InvEquipment equipment = GameObject.Find("Hero").GetComponent<InvEquipment>();
 		InvGameItem sword = equipment.GetItem(InvBaseItem.Slot.Weapon);
 		Assert.Equal("Sword", sword.baseItem.name);
 		Assert.InRange(sword.itemLevel, 3, 5);
 		Assert.Equal("Buckler", equipment.GetItem(InvBaseItem.Slot.Shield).baseItem.name);
-		Assert.Null(hero.GetComponent<EquipItems>());
+		Assert.Null(GameObject.Find("Hero").GetComponent<EquipItems>());
 
-		UIEquipmentSlot weapon = new GameObject("WeaponSlot").AddComponent<UIEquipmentSlot>();
-		weapon.equipment = equipment;
-		weapon.slot = InvBaseItem.Slot.Weapon;
-		weapon.label = weapon.gameObject.AddComponent<UILabel>();
-		UIStorageSlot bag = new GameObject("BagSlot").AddComponent<UIStorageSlot>();
-		bag.storage = bag.gameObject.AddComponent<UIItemStorage>();
-		bag.label = new GameObject("BagLabel").AddComponent<UILabel>();
-		Host.Step(0.1f);
-		Assert.Equal(sword.name, weapon.label.text);
-		weapon.SendMessage("OnClick");
-		bag.SendMessage("OnClick");
-		Host.Step(0.1f);
-		Assert.Equal("", weapon.label.text);
-		Assert.Equal(sword.name, bag.label.text);
-		Assert.Same(sword, bag.storage.GetItem(0));
+		Assert.Equal(sword.name, Play.Label("WeaponLabel"));
+		Do("tap WeaponSlot");
+		Do("tap BagSlot");
+		Assert.Equal("", Play.Label("WeaponLabel"));
+		Assert.Equal(sword.name, Play.Label("BagLabel"));
+		Assert.Same(sword, GameObject.Find("BagSlot").GetComponent<UIItemStorage>().GetItem(0));
 
-		EquipRandomItem random = new GameObject("Random").AddComponent<EquipRandomItem>();
-		random.equipment = new GameObject("Other").AddComponent<InvEquipment>();
-		random.SendMessage("OnClick");
-		Assert.NotNull(random.equipment.GetItem(InvBaseItem.Slot.Weapon) ?? random.equipment.GetItem(InvBaseItem.Slot.Shield));
+		Do("tap EquipRandom");
+		InvEquipment other = GameObject.Find("Other").GetComponent<InvEquipment>();
+		Assert.NotNull(other.GetItem(InvBaseItem.Slot.Weapon) ?? other.GetItem(InvBaseItem.Slot.Shield));
 
-		InvAttachmentPoint hand = new GameObject("Hand").AddComponent<InvAttachmentPoint>();
-		hand.transform.position = new Vector3(1, 2, 3);
-		GameObject model = Host.MakePrefab(new GameObject("SwordModel"));
+		InvAttachmentPoint hand = GameObject.Find("Hand").GetComponent<InvAttachmentPoint>();
+		GameObject model = Scenes.UI.transform.Find("PoolTest").GetComponent<Test_Pool>().prefab;
 		GameObject held = hand.Attach(model);
 		Assert.Same(hand.transform, held.transform.parent);
 		Assert.Equal(new Vector3(1, 2, 3), held.transform.position);

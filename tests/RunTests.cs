@@ -462,7 +462,7 @@ public class RunTests : GameTest
 			{
 				RoadCell cell = new RoadCell();
 				cell.initialise(null, new Vector3(0f, 0f, 600f), dir, type, RoadTheme.roadThemeSubSet.A, null, 0);
-				if (bomb) cell.bombObject = new GameObject("bomb");
+				if (bomb) cell.bombObject = BombsController.GetInstance().fetchTile(type).prefabInstance;
 				p.cellProgress = progress;
 				p.currentAction = action;
 				p.tiltEnable = lean == LEFT;

@@ -32,7 +32,15 @@ public abstract class GameTest : IDisposable
 					if (!f.IsLiteral && !f.IsInitOnly) _initialStatics[f] = f.GetValue(null);
 			}
 		}
-		foreach (var p in _initialStatics) p.Key.SetValue(null, p.Value);
+		foreach (var p in _initialStatics) p.Key.SetValue(null, Fresh(p.Value));
+	}
+
+	/// <summary>A new empty log or collection where the program starts with one; any other value as it starts.</summary>
+	static object Fresh(object initial)
+	{
+		bool empty = initial is System.Text.StringBuilder ? ((System.Text.StringBuilder)initial).Length == 0
+			: initial is System.Collections.ICollection && !(initial is Array) && ((System.Collections.ICollection)initial).Count == 0;
+		return empty && initial.GetType().GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(initial.GetType()) : initial;
 	}
 
 	public void Dispose()

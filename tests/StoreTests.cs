@@ -236,11 +236,9 @@ public class StoreTests : GameTest
 		Assert.Equal(GameController.gameState.startMenu, State);
 		Assert.Equal(1, PlayerData.numCollectedStamp);
 
-		dailyBonusDebug nextDay = SceneKit.Button("NextDay", null, typeof(dailyBonusDebug)).GetComponent<dailyBonusDebug>();
-		nextDay.dbc = UnityEngine.Object.FindObjectOfType<DailyBonusController>();
-		nextDay.ddb = dailyBonusDebug.debugdb.addDay;
-		Do("tap NextDay");
-		Do("wait 1");
+		// A day later: the saved time of the next stamp has come.
+		PlayerData.nextCollectStampTime = TimeManager.GetTargetDateTime(-1).ToString();
+		LeaveAndComeBack();
 		Assert.Equal(GameController.gameState.dailyBonus, State);
 		Assert.Equal(2, PlayerData.numCollectedStamp);
 	}
