@@ -126,11 +126,11 @@ namespace UnityEngine
 		public Component GetComponent(string type) { return _components.FirstOrDefault(c => c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return _components.OfType<T>().ToArray(); }
 		public Component[] GetComponents(Type type) { return _components.Where(c => type.IsInstanceOfType(c)).ToArray(); }
-		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type) { return transform.GetComponentsInChildren(type, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return transform.GetComponentsInChildren(type, includeInactive); }
+		public T GetComponentInChildren<T>() { return transform.FirstInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>() { return transform.AllInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.AllInChildren<T>(includeInactive); }
+		public Component[] GetComponentsInChildren(Type type) { return transform.AllInChildren(type, false); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return transform.AllInChildren(type, includeInactive); }
 
 		public void SendMessage(string methodName) { Host.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { Host.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
@@ -415,7 +415,7 @@ namespace UnityEngine
 			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, worldUp);
 		}
 
-		internal T GetComponentInChildren<T>()
+		internal T FirstInChildren<T>()
 		{
 			foreach (Transform t in SelfAndDescendants())
 			{
@@ -425,12 +425,12 @@ namespace UnityEngine
 			}
 			return default(T);
 		}
-		internal T[] GetComponentsInChildren<T>(bool includeInactive)
+		internal T[] AllInChildren<T>(bool includeInactive)
 		{
 			return SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
 				.SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
 		}
-		internal Component[] GetComponentsInChildren(Type type, bool includeInactive)
+		internal Component[] AllInChildren(Type type, bool includeInactive)
 		{
 			return SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
 				.SelectMany(t => t.gameObject.GetComponents(type)).ToArray();
