@@ -73,12 +73,12 @@ public class FBLeaderboardController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only beats of the stored best are sent. If postScore refuses (another request is in flight,
+	/// Only a new overall best (already stored by updateStats) is sent. If postScore refuses (another request is in flight,
 	/// or Facebook is not logged in), the score is kept in pendToPostHighestScore for a later
 	/// login.
 	/// </summary>
 	void onNewHighscore(int score, CameraController.RunningCameraMode mode) {
-		if(score > PlayerData.highestScore)
+		if(score >= PlayerData.highestScore)
 		{
 			if (!postScore(score))
 			{

@@ -335,9 +335,9 @@ public class MenuController : MonoBehaviour
             changeProperty(UIPropertyType.string_TopScoreWithSpin, obj.ToString());
         }
 
-        // Compared with the stored high score, so the overall top score only rises when this score
-        // beats it.
-        if (obj > PlayerData.highestScore)
+        // updateStats has already stored a new overall best, so the top score rises when this score
+        // is that best.
+        if (obj >= PlayerData.highestScore)
         {
             changeProperty(UIPropertyType.string_TopScore, obj.ToString());
         }
