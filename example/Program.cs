@@ -12,7 +12,7 @@ public static class Program
 	{
 		Scenes.Register();
 		Host.Start(Scenes.Boot);
-		Host.Run(1f);
+		Host.Run(1.5f);
 		Console.WriteLine(ShowScreen());
 		string line;
 		while (!Host.quitRequested && (line = Console.ReadLine()) != null)

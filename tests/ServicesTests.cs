@@ -65,7 +65,7 @@ public class ServicesTests : GameTest
 		Do("tap PopupOK");
 		Do("tap Challenge");
 		Do("tap NewChallenge");
-		Do("wait 1");
+		Do("wait 2");
 		Assert.Equal(State.challenge, GameController.GetCurrentGameState());
 		Assert.Equal("Your Turn", Play.Label("ChallengeCaption"));
 		Assert.Equal("Play", Play.Label("ChallengeNext/Label"));
@@ -88,7 +88,7 @@ public class ServicesTests : GameTest
 		Turn mine = TurnBaseController.instance.turnList[0];
 		string data = mine.playerID + ";" + mine.score + ";" + mine.turnNum + ";" + mine.turnLevel + ";p_2;" + (score + 1) + ";" + mine.turnNum + ";" + mine.turnLevel;
 		GPGTurnBasedMultiplayer.PlayOtherTurn(match.matchId, Encoding.UTF8.GetBytes(data));
-		Do("wait 1");
+		Do("wait 2");
 		Assert.Equal((score + 1) + " pts", Play.Label("Turn2/Score"));
 		Assert.Equal(Color.yellow, GameObject.Find("Turn2/Score").GetComponent<UILabel>().color);
 		Assert.Equal("Your Turn", Play.Label("ChallengeCaption"));
@@ -103,7 +103,7 @@ public class ServicesTests : GameTest
 		Do("tap PopupOK");
 		Do("tap Challenge");
 		Do("tap NewChallenge");
-		Do("wait 1");
+		Do("wait 2");
 		ChallengeResultPanel panel = TurnBaseController.reulstPanel;
 		string me = TurnBaseController.playerID;
 		// Two rounds to one for me, but the other player's totals are higher.

@@ -49,12 +49,14 @@ public abstract class GameTest : IDisposable
 		if (Directory.Exists(Host.dataPath)) Directory.Delete(Host.dataPath, true);
 	}
 
-	/// <summary>Starts the boot scene, which loads the game scene, and runs until the title is up.</summary>
+	/// <summary>Starts the boot scene, which loads the game scene, and runs until the title is up and the sign-in has
+	/// answered; today's stamp is collected unless the test saved a time for the next one.</summary>
 	protected static void StartGame()
 	{
+		if (PlayerData.nextCollectStampTime == "") PlayerData.nextCollectStampTime = TimeManager.GetTargetDateTime(86400).ToString();
 		Scenes.Register();
 		Host.Start(Scenes.Boot);
-		Host.Run(1f);
+		Host.Run(1.5f);
 	}
 
 	/// <summary>The test begins behind the licence check: RoadController's start-up stops there (this engine is never

@@ -122,9 +122,10 @@ public class StoreTests : GameTest
 	[Fact]
 	public void F5_TheThirdDailyStampPlaysTheGiftAndGivesAHeadStart()
 	{
-		AtTitleWith(0);
+		// A day after the second stamp the player starts the game: the third shows after the sign-in.
 		PlayerData.numCollectedStamp = 2;
-		LeaveAndComeBack();
+		PlayerData.nextCollectStampTime = TimeManager.GetTargetDateTime(-1).ToString();
+		AtTitleWith(0);
 		Assert.Equal(GameController.gameState.dailyBonus, State);
 		Assert.Equal(3, PlayerData.numCollectedStamp);
 		Assert.NotNull(GameObject.Find("Stamp3"));
@@ -227,8 +228,8 @@ public class StoreTests : GameTest
 	[Fact]
 	public void TheDailyBonusComesOnceADay()
 	{
+		PlayerData.nextCollectStampTime = TimeManager.GetTargetDateTime(-1).ToString();
 		AtTitleWith(0);
-		LeaveAndComeBack();
 		Assert.Equal(GameController.gameState.dailyBonus, State);
 		Assert.Equal(1, PlayerData.numCollectedStamp);
 		Do("tap DailyBonusBack");

@@ -1,7 +1,7 @@
 // Stand-in for Prime31's Google Play turn-based multiplayer (GPGTurnBasedMultiplayer, GPGTurnBasedManager and the
 // match types): matches live in memory with their data and whose turn it is. The player selector makes a match
 // with one other player; that player's turns are played only by a test's own call (PlayOtherTurn). Answers arrive
-// as GPGTurnBasedManager events on the next frame, as on the device.
+// as GPGTurnBasedManager events a second after the call, as on the device.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -171,7 +171,7 @@ public static class GPGTurnBasedMultiplayer
 	}
 
 	/// <summary>Test side: the other player takes their turn, leaving this data, and passes the turn back to the local
-	/// player; the device reports the changed match on the next frame.</summary>
+	/// player; the device reports the changed match a second later.</summary>
 	public static void PlayOtherTurn(string matchId, byte[] matchData)
 	{
 		GPGTurnBasedMatch match = Find(matchId);

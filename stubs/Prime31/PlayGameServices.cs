@@ -1,6 +1,7 @@
 // Stand-in for Prime31's Google Play game services plug-in (PlayGameServices, GPGManager): sign-in succeeds for one
 // local player, scores (the best per leaderboard) and achievements are kept in memory, the show* calls log what the
-// device would show. As on the device, the answers arrive as GPGManager events on the next frame.
+// device would show. As on the device, the answers go over the network: they arrive as GPGManager events a second
+// after the call, from the frame loop.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -80,7 +81,7 @@ public static class PlayGameServices
 	}
 }
 
-/// <summary>The plug-in's receiver of the device's answers: it raises them as events on the next frame.</summary>
+/// <summary>The plug-in's receiver of the device's answers: it raises them as events a second after the call.</summary>
 public class GPGManager : MonoBehaviour
 {
 	public static event Action<string> authenticationSucceededEvent;
@@ -89,13 +90,14 @@ public class GPGManager : MonoBehaviour
 	public static event Action<string, Dictionary<string, object>> submitScoreSucceededEvent;
 	public static event Action<string, string> submitScoreFailedEvent;
 
-	static readonly Queue<Action> _posted = new Queue<Action>();
+	const float AnswerDelay = 1f;
+	static readonly Queue<KeyValuePair<float, Action>> _posted = new Queue<KeyValuePair<float, Action>>();
 	static GPGManager() { Host.Resetting += () => _posted.Clear(); }
 
-	/// <summary>Queues an answer (answers keep their order) for the next frame, making the receiver object when there is none.</summary>
+	/// <summary>Queues an answer (answers keep their order) for a second later, making the receiver object when there is none.</summary>
 	internal static void Post(Action answer)
 	{
-		_posted.Enqueue(answer);
+		_posted.Enqueue(new KeyValuePair<float, Action>(Time.realtimeSinceStartup + AnswerDelay, answer));
 		if (FindObjectOfType(typeof(GPGManager)) != null) return;
 		var go = new GameObject("GPGManager");
 		go.AddComponent<GPGManager>();
@@ -104,9 +106,9 @@ public class GPGManager : MonoBehaviour
 
 	void Update()
 	{
-		for (int n = _posted.Count; n > 0; n--)
+		for (int n = _posted.Count; n > 0 && _posted.Peek().Key <= Time.realtimeSinceStartup; n--)
 		{
-			Action answer = _posted.Dequeue();
+			Action answer = _posted.Dequeue().Value;
 			try { answer(); }
 			catch (Exception e) { Debug.LogException(e); }
 		}
