@@ -98,6 +98,20 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
+	public void F3_TheGearPanelStaysOpenAfterATripToTheCoinPacks()
+	{
+		AtTitleWith(0);
+		PlayerData.isFirstTimeInCharStore = false;
+		Do("tap CharacterStore");
+		Do("tap UpgradeToggle");
+		Do("tap CharacterStoreToIAP");
+		Do("tap IAPBack");
+		Assert.NotNull(GameObject.Find("UpgradeHelmet"));
+		Do("tap UpgradeToggle");
+		Assert.Null(GameObject.Find("UpgradeHelmet"));
+	}
+
+	[Fact]
 	public void F4_ACoinPackIsGrantedOnlyWhenTheStoreDeliversIt()
 	{
 		AtTitleWith(0);

@@ -189,7 +189,7 @@ public class TweenTransform : UITweener
 
 /// <summary>Plays the tweens of a target (its own, or the whole hierarchy's with includeChildren) of one group when
 /// its trigger happens on this object, or by Play. When every tween it started has ended it sends callWhenFinished
-/// to eventReceiver and, as disableWhenFinished says, deactivates the target.</summary>
+/// to eventReceiver and, as disableWhenFinished says for the direction the tween ended in, deactivates the target.</summary>
 public class UIButtonTween : MonoBehaviour
 {
 	public GameObject tweenTarget;
@@ -269,8 +269,9 @@ public class UIButtonTween : MonoBehaviour
 	{
 		if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
 			eventReceiver.SendMessage(callWhenFinished, last, SendMessageOptions.DontRequireReceiver);
-		if ((disableWhenFinished == AnimationOrTween.DisableCondition.DisableAfterForward && mForward)
-			|| (disableWhenFinished == AnimationOrTween.DisableCondition.DisableAfterReverse && !mForward))
+		bool forward = last != null ? last.forward : mForward;
+		if ((disableWhenFinished == AnimationOrTween.DisableCondition.DisableAfterForward && forward)
+			|| (disableWhenFinished == AnimationOrTween.DisableCondition.DisableAfterReverse && !forward))
 			NGUITools.SetActive(go, false);
 	}
 }
