@@ -126,6 +126,22 @@ public class ServicesTests : GameTest
 	}
 
 	[Fact]
+	public void TheInboxReopensTheMatchOnThePlayersTurn()
+	{
+		StartGame();
+		Do("tap PopupOK");
+		Do("tap Challenge");
+		Do("tap NewChallenge");
+		Do("wait 2");
+		Do("tap MainMenu");
+		Do("tap Challenge");
+		Do("tap ContinueChallenge");
+		Do("wait 2");
+		Assert.Equal(State.challenge, GameController.GetCurrentGameState());
+		Assert.Equal("Your Turn", Play.Label("ChallengeCaption"));
+	}
+
+	[Fact]
 	public void TheFriendsRankingOpensWithTheFacebookLoginButton()
 	{
 		string log = Logged(() =>

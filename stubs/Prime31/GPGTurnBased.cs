@@ -128,9 +128,12 @@ public static class GPGTurnBasedMultiplayer
 		GPGTurnBasedManager.RaiseMatchChanged(match.Copy());
 	}
 
+	/// <summary>The player picks the first match on their turn, which the device hands back as a changed match.</summary>
 	public static void showInbox()
 	{
 		Debug.Log("[Play Games] Inbox: " + (_matches.Count == 0 ? "no matches" : string.Join(", ", _matches)));
+		GPGTurnBasedMatch pick = _matches.FirstOrDefault(m => m.isLocalPlayersTurn);
+		if (pick != null) GPGTurnBasedManager.RaiseMatchChanged(pick.Copy());
 	}
 
 	public static void takeTurn(string matchId, byte[] matchData, string pendingParticipantId)
