@@ -271,10 +271,14 @@ public static partial class Scenes
 	/// build keeps switched off (FPS, screen capture, debug grants, the JSON parser check, the GUI demo).</summary>
 	static void BuildDevTools(GameController gc)
 	{
-		PressMessage hidden = Button("HiddenLog", UI, typeof(PressMessage)).GetComponent<PressMessage>();
-		hidden.target = LogController.GetInstance().gameObject;
-		hidden.onPress = "hiddenLogPressTrue";
-		hidden.onRelease = "hiddenLogPressFalse";
+		GameObject hidden = Button("HiddenLog", UI);
+		foreach (var p in new[] { (UIButtonMessage.Trigger.OnPress, "hiddenLogPressTrue"), (UIButtonMessage.Trigger.OnRelease, "hiddenLogPressFalse") })
+		{
+			UIButtonMessage message = hidden.AddComponent<UIButtonMessage>();
+			message.target = LogController.GetInstance().gameObject;
+			message.trigger = p.Item1;
+			message.functionName = p.Item2;
+		}
 
 		GameObject debug = Make("DebugPanel", UI, typeof(FPS), typeof(ScreenCaptureTest), typeof(JsonParserTest), typeof(DemoScript));
 		debug.GetComponent<DemoScript>().guiSkin = new GUISkin { name = "Demo" };
@@ -294,7 +298,7 @@ public static partial class Scenes
 		pool.gameObject.SetActive(false);
 		GameObject inventory = Make("InventoryExample", UI);
 		InvDatabase items = Add<InvDatabase>("Items", inventory);
-		items.items.Add(new InvBaseItem { id = 0, name = "Sword", slot = InvBaseItem.Slot.Weapon, minItemLevel = 3, maxItemLevel = 5 });
+		items.items.Add(new InvBaseItem { id = 0, name = "Sword", slot = InvBaseItem.Slot.Weapon, minItemLevel = 3, maxItemLevel = 5, attachment = Prefab("SwordModel", typeof(MeshRenderer)) });
 		items.items.Add(new InvBaseItem { id = 1, name = "Buckler", slot = InvBaseItem.Slot.Shield });
 		GameObject hero = Make("Hero", inventory);
 		hero.AddComponent<EquipItems>().itemIDs = new[] { 0, 1, 7 };
@@ -306,18 +310,9 @@ public static partial class Scenes
 		bag.storage = bag.GetComponent<UIItemStorage>();
 		bag.label = Add<UILabel>("BagLabel", bag.gameObject);
 		Button("EquipRandom", inventory, typeof(EquipRandomItem)).GetComponent<EquipRandomItem>().equipment = Add<InvEquipment>("Other", inventory);
-		Add<InvAttachmentPoint>("Hand", inventory).transform.position = new Vector3(1, 2, 3);
+		InvAttachmentPoint hand = Add<InvAttachmentPoint>("Hand", hero);
+		hand.slot = InvBaseItem.Slot.Weapon;
+		hand.transform.position = new Vector3(1, 2, 3);
 		inventory.SetActive(false);
 	}
-}
-
-/// <summary>As NGUI's button message on the hidden log button: sends one message to the target when the button is
-/// pressed and another when it is released.</summary>
-public class PressMessage : MonoBehaviour
-{
-	public GameObject target;
-	public string onPress;
-	public string onRelease;
-
-	void OnPress(bool isPressed) { target.SendMessage(isPressed ? onPress : onRelease, SendMessageOptions.DontRequireReceiver); }
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>The host: registers the scenes, starts the boot scene and plays from typed commands, one a line.</summary>
 public static class Program
 {
-	const string Help = "commands: tap NAME | press NAME | release NAME | slide NAME VALUE | swipe left|right|up|down | key KEY | answer N | wait SECONDS | screen | quit";
+	const string Help = "commands: tap NAME | press NAME | release NAME | slide NAME VALUE | swipe left|right|up|down | tilt X | key KEY | type NAME TEXT | gui TEXT | enable NAME | answer N | wait SECONDS | screen | quit";
 
 	public static void Main(string[] args)
 	{
@@ -45,6 +45,38 @@ public static class Program
 					break;
 				}
 			case "swipe": result = Swipe(arg); break;
+			case "tilt":
+				{
+					float x;
+					if (!float.TryParse(arg, out x)) return Help;
+					Host.SetAcceleration(new Vector3(x, 0f, 0f));
+					result = "tilted " + x;
+					break;
+				}
+			case "type":
+				{
+					string[] p = arg.Split(new[] { ' ' }, 2);
+					GameObject go = Find(p[0]);
+					UIInput input = go == null || p.Length < 2 ? null : go.GetComponent<UIInput>();
+					if (input == null) return "no input field " + arg;
+					input.Type(p[1]);
+					result = "typed into " + p[0];
+					break;
+				}
+			case "gui":
+				if (!Host.GUITexts.Contains(arg)) return "no GUI button " + arg;
+				Host.PressGUIButton(arg);
+				result = "pressed " + arg;
+				break;
+			case "enable":
+				{
+					// As the editor's tick box: an object switched off is found below its parent.
+					GameObject go = Find(arg) ?? UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.Find(arg)).Where(t => t != null).Select(t => t.gameObject).FirstOrDefault();
+					if (go == null) return "nothing named " + arg;
+					go.SetActive(true);
+					result = "enabled " + arg;
+					break;
+				}
 			case "key":
 				{
 					KeyCode k;
@@ -110,7 +142,8 @@ public static class Program
 		return "swiped " + direction;
 	}
 
-	/// <summary>The active views, the buttons a tap reaches, the visible labels' text and any dialog waiting for an answer.</summary>
+	/// <summary>The active views, the buttons a tap reaches, the visible labels' text, the immediate-mode GUI's texts and
+	/// any dialog waiting for an answer.</summary>
 	public static string ShowScreen()
 	{
 		StringWriter o = new StringWriter();
@@ -119,6 +152,7 @@ public static class Program
 		o.WriteLine("buttons: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<Collider>().Where(c => UICamera.IsTouchable(c.gameObject)).Select(c => c.name).Distinct()));
 		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.enabled && l.text != ""))
 			o.WriteLine("  " + l.name + ": " + l.text.Replace("\n", " "));
+		if (Host.GUITexts.Count > 0) o.WriteLine("gui: " + string.Join(", ", Host.GUITexts));
 		if (DialogManager.Instance.HasPendingDialog)
 			o.WriteLine("dialog: " + DialogManager.Instance.PendingMessage + " [" + string.Join(" | ", DialogManager.Instance.PendingButtons.Select((b, i) => i + " " + b)) + "]");
 		return o.ToString().TrimEnd();

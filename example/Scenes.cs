@@ -37,6 +37,9 @@ public static partial class Scenes
 		log.logDisplay = Make("LogDisplay", log.gameObject);
 		log.uiLabel_log = Add<UILabel>("Log", log.logDisplay);
 		log.uiLabel_message = Add<UILabel>("LogCommand", log.logDisplay);
+		UIInput command = log.uiLabel_message.gameObject.AddComponent<UIInput>();
+		command.label = log.uiLabel_message;
+		command.eventReceiver = log.gameObject;
 		log.logDisplay.SetActive(false);
 		Add<MunerisController>("MunerisController", null);
 		Add<PurchaseController>("PurchaseController", null).purchaseAmount = new[] { 1000, 5000, 12000, 30000, 80000 };

@@ -23,14 +23,11 @@ public class DevToolsTests : GameTest
 		// The SDK's answers are written to the console through the log callback.
 		Assert.Contains("[LogCallback]", Play.Label("Log"));
 
-		console.uiLabel_message.text = "muneris off";
-		console.SendMessage("OnSubmit");
+		Do("type LogCommand muneris off");
 		Assert.Contains("turned muneris functions off", Play.Label("Log"));
-		console.uiLabel_message.text = "speed 1 x";
-		console.SendMessage("OnSubmit");
+		Do("type LogCommand speed 1");
 		float speed = GlobalSettings.GetInstance().playerSpeedMax;
-		console.uiLabel_message.text = "speed 2 x";
-		console.SendMessage("OnSubmit");
+		Do("type LogCommand speed 2");
 		Assert.Equal(2f * speed, GlobalSettings.GetInstance().playerSpeedMax);
 		Do("tap Options");
 		Do("tap Support");
@@ -58,11 +55,10 @@ public class DevToolsTests : GameTest
 		{
 			Do("tap PopupOK");
 			// The build keeps the panel switched off; a developer switches it on.
-			Scenes.UI.transform.Find("DebugPanel").gameObject.SetActive(true);
+			Do("enable DebugPanel");
 			Do("wait 0.5");
 			Do("tap Debug_addCoin");
-			Host.PressGUIButton("shot");
-			Do("wait 0.2");
+			Do("gui shot");
 		}
 		finally { Debug.output = old; }
 		Assert.Equal(10000, PlayerData.currency);
@@ -71,6 +67,7 @@ public class DevToolsTests : GameTest
 		foreach (string fps in new[] { "REAL FPS: ", "AVRG FPS: " })
 			Assert.InRange(int.Parse(Host.GUITexts.First(t => t.StartsWith(fps)).Substring(fps.Length)), 29, 30);
 		Assert.Single(Directory.GetFiles(Host.dataPath, "Screenshot_*.png"));
+		Assert.Contains(", shot, Click Here", Do("screen"));
 		// The parser's check: the answer of the resource's question and the time-out of its own question.
 		string[] lines = log.ToString().Split('\n').Select(l => l.Trim()).ToArray();
 		Assert.Contains("a_1", lines);
@@ -82,19 +79,13 @@ public class DevToolsTests : GameTest
 	public void APoolLendsItsItemsUntilNoneIsFreeAndTakesThemBack()
 	{
 		StartGame();
-		Test_Pool test = Scenes.UI.transform.Find("PoolTest").GetComponent<Test_Pool>();
-		test.gameObject.SetActive(true);
-		Host.Step(0.1f);
+		Do("enable PoolTest");
+		Test_Pool test = GameObject.Find("PoolTest").GetComponent<Test_Pool>();
 		Assert.Equal(new[] { "MAX:10", "USE:0", "FRE:10" }, Host.GUITexts.Take(3));
-		Host.PressGUIButton("GET");
-		Host.Step(0.1f);
-		Host.PressGUIButton("GET");
-		Host.Step(0.1f);
-		Host.Step(0.1f);
+		Do("gui GET");
+		Do("gui GET");
 		Assert.Equal(new[] { "MAX:10", "USE:2", "FRE:8" }, Host.GUITexts.Take(3));
-		Host.PressGUIButton("REL");
-		Host.Step(0.1f);
-		Host.Step(0.1f);
+		Do("gui REL");
 		Assert.Equal("USE:1", Host.GUITexts[1]);
 
 		StaticModel_Pool pool = new StaticModel_Pool();
@@ -117,8 +108,7 @@ public class DevToolsTests : GameTest
 	public void TheInventoryExampleEquipsItemsFillsSlotsAndAttachesModels()
 	{
 		StartGame();
-		Scenes.UI.transform.Find("InventoryExample").gameObject.SetActive(true);
-		Host.Step(0.1f);
+		Do("enable InventoryExample");
 		InvEquipment equipment = GameObject.Find("Hero").GetComponent<InvEquipment>();
 		InvGameItem sword = equipment.GetItem(InvBaseItem.Slot.Weapon);
 		Assert.Equal("Sword", sword.baseItem.name);
@@ -127,8 +117,11 @@ public class DevToolsTests : GameTest
 		Assert.Null(GameObject.Find("Hero").GetComponent<EquipItems>());
 
 		Assert.Equal(sword.name, Play.Label("WeaponLabel"));
+		// The equipped sword's model sits on the hero's hand, and goes when the sword is taken off.
+		Assert.Equal(new Vector3(1, 2, 3), GameObject.Find("Hero/Hand/SwordModel(Clone)").transform.position);
 		Do("tap WeaponSlot");
 		Do("tap BagSlot");
+		Assert.Null(GameObject.Find("SwordModel(Clone)"));
 		Assert.Equal("", Play.Label("WeaponLabel"));
 		Assert.Equal(sword.name, Play.Label("BagLabel"));
 		Assert.Same(sword, GameObject.Find("BagSlot").GetComponent<UIItemStorage>().GetItem(0));
@@ -136,15 +129,5 @@ public class DevToolsTests : GameTest
 		Do("tap EquipRandom");
 		InvEquipment other = GameObject.Find("Other").GetComponent<InvEquipment>();
 		Assert.NotNull(other.GetItem(InvBaseItem.Slot.Weapon) ?? other.GetItem(InvBaseItem.Slot.Shield));
-
-		InvAttachmentPoint hand = GameObject.Find("Hand").GetComponent<InvAttachmentPoint>();
-		GameObject model = Scenes.UI.transform.Find("PoolTest").GetComponent<Test_Pool>().prefab;
-		GameObject held = hand.Attach(model);
-		Assert.Same(hand.transform, held.transform.parent);
-		Assert.Equal(new Vector3(1, 2, 3), held.transform.position);
-		Assert.Same(held, hand.Attach(model));
-		hand.Attach(null);
-		Host.Step(0.1f);
-		Assert.True(held == null);
 	}
 }

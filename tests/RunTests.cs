@@ -151,10 +151,10 @@ public class RunTests : GameTest
 	public void B2_RunnerJumpsDucksLeansAndTurnsBySwipeKeyAndButton()
 	{
 		PlayerController p = StartRun(3);
-		Host.SetAcceleration(new Vector3(0.15f, 0f, 0f));
+		Do("tilt 0.15");
 		Do("wait 1");
 		Assert.True(p.transform.position.x > 0.3f, "a tilt to the right leans the runner right of the road's middle");
-		Host.SetAcceleration(Vector3.zero);
+		Do("tilt 0");
 		Do("swipe up");
 		Assert.Equal(PlayerController.playerAction.jumping, p.currentAction);
 		Assert.True(p.transform.position.y > 1f);

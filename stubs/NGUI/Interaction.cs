@@ -1,6 +1,7 @@
 // Stand-in for NGUI 2.x's input and layout parts (global namespace): UICamera (with host-side Tap/Press/Drag, as
-// there is no screen to touch), UISlider, UICheckbox, UIScrollBar, UIGrid, UIDraggablePanel, UIDragPanelContents,
-// UIDraggableCamera and UIDragCamera. Events reach objects as NGUI sends them: OnPress(bool), OnClick, OnDrag(Vector2).
+// there is no screen to touch), UIButtonMessage, UIInput (with host-side Type), UISlider, UICheckbox, UIScrollBar, UIGrid,
+// UIDraggablePanel, UIDragPanelContents, UIDraggableCamera and UIDragCamera. Events reach objects as NGUI sends them:
+// OnPress(bool), OnClick, OnDrag(Vector2).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -62,6 +63,39 @@ public class UICamera : MonoBehaviour
 	{
 		if (arg == null) go.SendMessage(message, SendMessageOptions.DontRequireReceiver);
 		else go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+/// <summary>Sends functionName, with its own object, to target (or its own object when there is none) when the object
+/// is pressed (OnPress) or released (OnRelease).</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+	public enum Trigger { OnPress, OnRelease }
+	public GameObject target;
+	public string functionName;
+	public Trigger trigger;
+
+	void OnPress(bool isPressed)
+	{
+		if (enabled && isPressed == (trigger == Trigger.OnPress))
+			(target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+/// <summary>A text field. While the player types, its label shows the text and the caret (|); return sends functionName
+/// (OnSubmit) with the text to eventReceiver, or to its own object when there is none, and the typing ends.</summary>
+public class UIInput : MonoBehaviour
+{
+	public UILabel label;
+	public GameObject eventReceiver;
+	public string functionName = "OnSubmit";
+
+	/// <summary>Host side: the player types the text into the field and presses return.</summary>
+	public void Type(string text)
+	{
+		label.text = text + "|";
+		(eventReceiver != null ? eventReceiver : gameObject).SendMessage(functionName, text, SendMessageOptions.DontRequireReceiver);
+		label.text = text;
 	}
 }
 

@@ -15,6 +15,8 @@ public class InvBaseItem
 	public int minItemLevel = 1;
 	public int maxItemLevel = 50;
 	public string iconName = "";
+	/// <summary>The model worn on the slot's attachment point.</summary>
+	public GameObject attachment;
 }
 
 /// <summary>An item made from a definition, with its own quality and level.</summary>
@@ -66,13 +68,20 @@ public class InvEquipment : MonoBehaviour
 		return Replace(item.baseItem.slot, item);
 	}
 
-	/// <summary>Puts the item (or nothing) in the slot and returns what was there; an item of another slot is
-	/// refused and returned.</summary>
+	/// <summary>Puts the item (or nothing) in the slot, and its model on the slot's attachment points below this object,
+	/// and returns what was there; an item of another slot is refused and returned.</summary>
 	public InvGameItem Replace(InvBaseItem.Slot slot, InvGameItem item)
 	{
 		if (item != null && (item.baseItem == null || item.baseItem.slot != slot)) return item;
 		InvGameItem prev = GetItem(slot);
 		if (item == null) mItems.Remove(slot); else mItems[slot] = item;
+		foreach (Transform t in GetComponentsInChildren<Transform>())
+		{
+			// The point is the example's own script (InvAttachmentPoint), so it is found by name.
+			Component point = t.GetComponent("InvAttachmentPoint");
+			if (point != null && (InvBaseItem.Slot)point.GetType().GetField("slot").GetValue(point) == slot)
+				point.SendMessage("Attach", item != null ? item.baseItem.attachment : null);
+		}
 		return prev;
 	}
 

@@ -430,8 +430,8 @@ namespace UnityEngine
 		public static void Box(Rect position, string text) { drawn.Add(text); }
 		public static bool Button(Rect position, string text) { drawn.Add(text); return text == pressed; }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, text); }
-		public static string TextArea(Rect position, string text) { return text; }
-		public static string TextArea(Rect position, string text, GUIStyle style) { return text; }
+		public static string TextArea(Rect position, string text) { drawn.Add(text); return text; }
+		public static string TextArea(Rect position, string text, GUIStyle style) { return TextArea(position, text); }
 		public static string TextField(Rect position, string text) { return text; }
 	}
 }

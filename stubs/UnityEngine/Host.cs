@@ -675,7 +675,7 @@ namespace UnityEngine
 		public static void SetAcceleration(Vector3 a) { Input.acceleration = a; }
 		/// <summary>The finger presses the immediate-mode GUI button with this text in the next frame's OnGUI pass.</summary>
 		public static void PressGUIButton(string text) { GUI.pressed = text; }
-		/// <summary>The texts the last OnGUI pass drew (labels, boxes, buttons).</summary>
+		/// <summary>The texts the last OnGUI pass drew (labels, boxes, buttons, text areas).</summary>
 		public static IList<string> GUITexts { get { return GUI.drawn.AsReadOnly(); } }
 		public static void SetScreen(int width, int height, float dpi) { Screen.width = width; Screen.height = height; Screen.dpi = dpi; }
 		/// <summary>Sends the application's pause or focus change to every object, as the device does.</summary>
