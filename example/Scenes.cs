@@ -63,7 +63,7 @@ public static partial class Scenes
 		info.canContinue = true;
 		info.canGooglePlayServices = true;
 		info.isPremium = false;
-		info.language = new[] { Resources.Load("English", typeof(TextAsset)) as TextAsset };
+		info.language = new[] { Resources.Load("English", typeof(TextAsset)) as TextAsset, Resources.Load("Korean", typeof(TextAsset)) as TextAsset };
 		info.charPricing = new List<CharPricingInfo>();
 		int[] prices = { 0, 5000, 10000, 15000, 20000 };
 		for (int i = 0; i < Characters.Length; i++)

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -53,23 +54,29 @@ public class SettingsTests : GameTest
 	[Fact]
 	public void TheDeviceLanguagePicksTheTextAndFontsAndOneTheBuildLacksFallsBackToEnglish()
 	{
-		StartGame();
-		Assert.Equal("English", Localization.instance.currentLanguage);
-		Assert.Equal("Play", Play.Label("PlayLabel"));
-		Assert.Equal("Font_Korean", LocalizedFontSettings.Fonts["Korean"].name);
-
-		// The boot scene's font references (kept as assets) hand on to the set the language picked.
-		Host.Reset();
-		Application.systemLanguage = SystemLanguage.Korean;
+		CultureInfo machine = CultureInfo.CurrentUICulture;
 		try
 		{
+			// A machine in German, which the build lacks: English.
+			CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
+			StartGame();
+			Assert.Equal("English", Localization.instance.currentLanguage);
+			Assert.Equal("Play", Play.Label("PlayLabel"));
+			Assert.Equal("Font_Korean", LocalizedFontSettings.Fonts["Korean"].name);
+
+			// A machine in Korean: the boot scene's font references (kept as assets) hand on to the Korean set.
+			Host.Reset();
+			CultureInfo.CurrentUICulture = new CultureInfo("ko-KR");
 			Scenes.Register();
 			Host.Start(Scenes.Boot);
-			DevicesLanguageChecking language = Object.FindObjectOfType<DevicesLanguageChecking>();
-			Assert.Equal("English", Localization.instance.currentLanguage);
-			Assert.Equal("GameFont_Thai", language.fontReferences[0].replacement.name);
+			Assert.Equal("Korean", Localization.instance.currentLanguage);
+			Assert.Equal("GameFont_Korean", Object.FindObjectOfType<DevicesLanguageChecking>().fontReferences[0].replacement.name);
+			Host.Run(1.5f);
+			Do("tap PopupOK");
+			Do("tap Store");
+			Assert.Equal("잠금 해제: 코인이 당신에게 날아옵니다.", Play.Label("MagnetNext"));
 		}
-		finally { Application.systemLanguage = SystemLanguage.English; }
+		finally { CultureInfo.CurrentUICulture = machine; }
 	}
 
 	[Fact]

@@ -84,9 +84,11 @@ namespace UnityEngine
 		/// <summary>Raised by Reset, for the stand-ins that keep state of their own.</summary>
 		public static event Action Resetting;
 
-		/// <summary>Loads the first scene, as the player does at start.</summary>
+		/// <summary>Loads the first scene, as the player does at start. The player writes numbers and dates in the invariant
+		/// culture, whatever the device's language (Application.systemLanguage).</summary>
 		public static void Start(string scene)
 		{
+			System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 			LoadScene(scene);
 		}
 

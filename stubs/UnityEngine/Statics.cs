@@ -116,7 +116,16 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		/// <summary>The machine's own language: its UI culture's (LANG sets it), Unknown for one the engine does not name.</summary>
+		public static SystemLanguage systemLanguage
+		{
+			get
+			{
+				SystemLanguage l;
+				string name = System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+				return Enum.TryParse(System.Globalization.CultureInfo.GetCultureInfo(name).EnglishName, out l) ? l : SystemLanguage.Unknown;
+			}
+		}
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int loadedLevel { get; internal set; } = -1;
 		public static int levelCount { get { return 0; } }
