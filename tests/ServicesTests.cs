@@ -22,6 +22,15 @@ public class ServicesTests : GameTest
 		return log.ToString();
 	}
 
+	/// <summary>From the title, the sign-in message closed, a new challenge: the device answers with its match.</summary>
+	static void NewChallenge()
+	{
+		Do("tap PopupOK");
+		Do("tap Challenge");
+		Do("tap NewChallenge");
+		Do("wait 2");
+	}
+
 	[Fact]
 	public void SignInSendsTheDoneMissionsAsAchievementsAndTheLeaderboardFollowsTheRunsMode()
 	{
@@ -62,10 +71,7 @@ public class ServicesTests : GameTest
 		UnityEngine.Random.seed = 5;
 		StartGame();
 		FinishRoadStartup();
-		Do("tap PopupOK");
-		Do("tap Challenge");
-		Do("tap NewChallenge");
-		Do("wait 2");
+		NewChallenge();
 		Assert.Equal(State.challenge, GameController.GetCurrentGameState());
 		Assert.Equal("Your Turn", Play.Label("ChallengeCaption"));
 		Assert.Equal("Play", Play.Label("ChallengeNext/Label"));
@@ -100,10 +106,7 @@ public class ServicesTests : GameTest
 	public void TheResultsGoByTotalsAfterThreeRoundsAndQuittingLeavesTheMatch()
 	{
 		StartGame();
-		Do("tap PopupOK");
-		Do("tap Challenge");
-		Do("tap NewChallenge");
-		Do("wait 2");
+		NewChallenge();
 		ChallengeResultPanel panel = TurnBaseController.reulstPanel;
 		string me = TurnBaseController.playerID;
 		// Two rounds to one for me, but the other player's totals are higher.
@@ -129,10 +132,7 @@ public class ServicesTests : GameTest
 	public void TheInboxReopensTheMatchOnThePlayersTurn()
 	{
 		StartGame();
-		Do("tap PopupOK");
-		Do("tap Challenge");
-		Do("tap NewChallenge");
-		Do("wait 2");
+		NewChallenge();
 		Do("tap MainMenu");
 		Do("tap Challenge");
 		Do("tap ContinueChallenge");
