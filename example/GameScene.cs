@@ -14,18 +14,6 @@ public static partial class Scenes
 
 	static void BuildGame()
 	{
-		GameObject mainCamera = Make("Main Camera", null, typeof(Camera), typeof(Skybox), typeof(AudioListener));
-		mainCamera.tag = "MainCamera";
-		mainCamera.GetComponent<Skybox>().material = new Material { name = "Sky" };
-		CameraController cameraController = mainCamera.AddComponent<CameraController>();
-		cameraController.followDistanceY_RUN = 3f; cameraController.followDistanceZ_RUN = 6f;
-		cameraController.followDistanceY_START = 2f; cameraController.followDistanceZ_START = 5f;
-		cameraController.followDistanceY_TUNNEL = 2f; cameraController.followDistanceZ_TUNNEL = 4f;
-		cameraController.followDistanceY_CHAR_STORE = 1.5f; cameraController.followDistanceZ_CHAR_STORE = 4f;
-		cameraController.followDistanceY_CHAR_STORE_UPGRADE = 1f; cameraController.followDistanceZ_CHAR_STORE_UPGRADE = 3f;
-		cameraController.lookAhead = 2f;
-		Wire(cameraController);
-
 		UI = Make("UI Root", null);
 		Make("UI Camera", UI, typeof(UICamera));
 
@@ -39,8 +27,6 @@ public static partial class Scenes
 		gameController.comboGetBonusScore = new[] { 0, 100, 200, 300 };
 		gameController.go_StarUpgradeEff = new[] { Prefab("StarUpgrade1"), Prefab("StarUpgrade2"), Prefab("StarUpgrade3"), Prefab("StarUpgrade4") };
 		gameController.p_openingEffect = Prefab("OpeningEffect");
-		gameController.cameracontroller = cameraController;
-		gameController.ui_GAME_Camera = mainCamera.GetComponent<Camera>();
 		gameController.characters = BuildCharacters();
 
 		MenuController menu = Add<MenuController>("MenuController", null);
@@ -57,6 +43,21 @@ public static partial class Scenes
 		missions.gameController = gameController;
 
 		BuildRoad(gameController);
+		// The camera comes after the road: OnPrepareRun calls its handlers in the order the objects were made, and the
+		// camera's reads the theme index that the road's reset puts back.
+		GameObject mainCamera = Make("Main Camera", null, typeof(Camera), typeof(Skybox), typeof(AudioListener));
+		mainCamera.tag = "MainCamera";
+		mainCamera.GetComponent<Skybox>().material = new Material { name = "Sky" };
+		CameraController cameraController = mainCamera.AddComponent<CameraController>();
+		cameraController.followDistanceY_RUN = 3f; cameraController.followDistanceZ_RUN = 6f;
+		cameraController.followDistanceY_START = 2f; cameraController.followDistanceZ_START = 5f;
+		cameraController.followDistanceY_TUNNEL = 2f; cameraController.followDistanceZ_TUNNEL = 4f;
+		cameraController.followDistanceY_CHAR_STORE = 1.5f; cameraController.followDistanceZ_CHAR_STORE = 4f;
+		cameraController.followDistanceY_CHAR_STORE_UPGRADE = 1f; cameraController.followDistanceZ_CHAR_STORE_UPGRADE = 3f;
+		cameraController.lookAhead = 2f;
+		Wire(cameraController);
+		gameController.cameracontroller = cameraController;
+		gameController.ui_GAME_Camera = mainCamera.GetComponent<Camera>();
 		BuildChaser(gameController);
 		BuildTitle(gameController);
 		BuildRunScreens(gameController);
@@ -89,11 +90,10 @@ public static partial class Scenes
 		return go.GetComponent<UILabel>();
 	}
 
-	/// <summary>The title screen: the run buttons, the challenge button, coins, scores and the version.</summary>
+	/// <summary>The title screen: the run buttons, the challenge button, scores and the version.</summary>
 	static void BuildTitle(GameController gameController)
 	{
 		GameObject title = View("Title", UIViewType.Title);
-		PropertyLabel("Coins", title, UIPropertyType.string_Coins);
 		PropertyLabel("TopScore", title, UIPropertyType.string_TopScore);
 		PropertyLabel("Multiplier", title, UIPropertyType.string_Multiplier);
 		Wire(Add<VersionNum>("Version", title));
@@ -144,7 +144,7 @@ public static partial class Scenes
 		PropertyLabel("ContinuePrice", cont, UIPropertyType.string_ContinuePrice);
 		PropertyLabel("OwnedCoins", cont, UIPropertyType.string_OwnedCoins);
 		GuiButton(GuiEvents.GuiEventType.Continue, cont);
-		GuiButton(GuiEvents.GuiEventType.GameOver, cont);
+		GuiButton(GuiEvents.GuiEventType.MissionReport, cont);
 		MenuControllerObject.iapBtn = Button("ContinueCoins", cont, typeof(IAPBtn)).GetComponent<IAPBtn>();
 		MenuControllerObject.iapBtn.priceLabel = Add<UILabel>("ContinueCoinsPrice", MenuControllerObject.iapBtn.gameObject);
 

@@ -72,8 +72,8 @@ public static partial class Scenes
 		foreach (string package in new[] { "coinPack1", "coinPack2", "coinPack3", "coinPack4", "coinPack5", "fullPack" })
 			info.iapInfo.Add(new IAPInfo { packageId = package, priceWithCurreny = "" });
 		info.missionAchievementList = new List<MissionAchievement>();
-		// This build's missions: the maths, score, distance and coin missions that close the list, each an achievement.
-		for (var m = MissionsController.MissionList.Chance10; m < MissionsController.MissionList.NONE; m++)
+		// This build's missions: the whole list, from the enum's first value as PlayerData.getNextMission walks it, each an achievement.
+		for (var m = MissionsController.MissionList.Run500; m < MissionsController.MissionList.NONE; m++)
 			info.missionAchievementList.Add(new MissionAchievement { missionKey = m, missionGoogleKey = "achievement_" + m });
 		return info;
 	}

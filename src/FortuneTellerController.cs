@@ -73,6 +73,7 @@ public class FortuneTellerController : MonoBehaviour {
 	void addListener() {
 		MathsMCController.OnCountDownUpdated += onCountDownUpdated;
 		MathsMCController.OnCountDownCompleted += onCountDownCompleted;
+		MathsMCController.OnCountDownNearlyCompleted += onCountDownNearlyCompleted;
 		
 		GameController.OnPrepareRun += this.reset;
 	}
@@ -80,6 +81,7 @@ public class FortuneTellerController : MonoBehaviour {
 	void removeListener() {
 		MathsMCController.OnCountDownUpdated -= onCountDownUpdated;
 		MathsMCController.OnCountDownCompleted -= onCountDownCompleted;
+		MathsMCController.OnCountDownNearlyCompleted -= onCountDownNearlyCompleted;
 		
 		GameController.OnPrepareRun -= this.reset;
 	}

@@ -3262,6 +3262,8 @@ public class GameController : MonoBehaviour {
             }
             else
             {
+                // A popup raised by updateStats (the score submit's log) would make guiEvent drop the Restart.
+                MenuController.ClosePopUp();
                 guiEvent(GuiEvents.GuiEventType.Restart);
             }
         }

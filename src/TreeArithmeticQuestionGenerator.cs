@@ -9,7 +9,7 @@ public class TreeArithmeticQuestionGenerator : MathsQuestionGenerator
 	
 	/// <summary>
 	/// Builds the expression from the tree, puts the real answer at a random slot 0..2 and fills
-	/// the other slots with nearby distractors.
+	/// the other slots with nearby distractors. answerID is the answer's value, as MathsMCGenerator reads it.
 	/// </summary>
 	public override MathsMultipleChoiceQuestionAnswer generateQuestion (bool isLifeWizard)
 	{
@@ -18,7 +18,7 @@ public class TreeArithmeticQuestionGenerator : MathsQuestionGenerator
 		currentQuestion.question = question.questionString + "=_";
 		// randomize answer position
 		int rand = UnityEngine.Random.Range(0, 3);
-		currentQuestion.answerID = rand.ToString();
+		currentQuestion.answerID = question.answer.ToString();
 		
 		// Distractors are spaced about a tenth of the answer apart, never less than 1; answer 57
 		// at slot 1 gives 52, 57, 62.

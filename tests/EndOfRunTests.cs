@@ -34,8 +34,9 @@ public class EndOfRunTests : GameTest
 		DeclineTheWizard();
 		Assert.Equal(State.askForContinue, GameController.GetCurrentGameState());
 		Assert.Equal("100", Label("ContinuePrice"));
-		Do("key Escape");
+		Do("tap MissionReport");
 		Assert.Equal(State.missionReport, GameController.GetCurrentGameState());
+		Assert.Equal(1, PlayerData.totalGames);
 		Do("tap PopupOK");
 		Do("tap Restart");
 		Assert.Equal(State.gameOver, GameController.GetCurrentGameState());
@@ -105,6 +106,11 @@ public class EndOfRunTests : GameTest
 		Do("tap Restart");
 		Do("tap UnlockCharacterClose");
 		Do("tap BackMenuFromGameOver");
+		// The title shows the new best at once, it waits to be posted to the friends' ranking, and no owned coins are
+		// misread from the run's.
+		Assert.Equal(score.ToString(), Label("TopScore"));
+		Assert.Equal(score, PlayerData.pendToPostHighestScore);
+		Assert.DoesNotContain("\n  Coins: ", Program.ShowScreen());
 		Do("tap Start");
 		Do("tap PlayWithTwirlMode");
 		ToTheReport();
@@ -113,6 +119,23 @@ public class EndOfRunTests : GameTest
 		Assert.Equal(score, PlayerData.highestScoreWithSpin);
 		Assert.Equal(2, PlayerData.getLast10MathsResult().Count);
 		Assert.Equal("Please rate us in the store.", DialogManager.Instance.PendingMessage);
+	}
+
+	[Fact]
+	public void ARunThatDoesNoMissionButBeatsTheBestEndsOnceOnTheGameOverScreenWithItsReason()
+	{
+		Random.seed = 5;
+		foreach (MissionsController.MissionList m in System.Enum.GetValues(typeof(MissionsController.MissionList))) PlayerData.setMission(m, true);
+		StartGame();
+		FinishRoadStartup();
+		Play.Run();
+		Do("wait 3");
+		GameController.GetInstance().playerController.killPlayer(PlayerController.playerCollisionResult.noTurn);
+		ToTheReport();
+		Assert.Equal(State.gameOver, GameController.GetCurrentGameState());
+		Assert.DoesNotContain("gameover_", Label("DeathReason"));
+		Assert.Equal(1, PlayerData.totalGames);
+		Assert.Equal(GameController.GetInstance().currentCoins, PlayerData.currency);
 	}
 
 	[Fact]

@@ -83,6 +83,11 @@ public class MathsTests : GameTest
 		int shown = int.Parse(Label("CountDown"));
 		Do("wait 2");
 		Assert.InRange(int.Parse(Label("CountDown")), shown - 3, shown - 1);
+		// With under five seconds left the timer's frame flashes.
+		Do("wait " + (int.Parse(Label("CountDown")) - 4));
+		var frames = new System.Collections.Generic.HashSet<string>();
+		for (int i = 0; i < 15; i++) { Host.Step(1f / 30f); frames.Add(Teller.countdown_frame_sprite.spriteName); }
+		Assert.Equal(2, frames.Count);
 
 		Assert.Equal(new Color(0f, 0.8f, 0f, 1f), Answer(true).bgSprite.color);
 		Assert.Equal("3 more to go!", Label("Description"));

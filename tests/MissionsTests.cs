@@ -87,8 +87,8 @@ public class MissionsTests : GameTest
 		Assert.Equal(done.Select(MissionsController.getMissionName), rows);
 		Assert.True(Object.FindObjectsOfType<Mission>().Where(m => m.name.StartsWith("MissionDoneButton")).All(m => m.spriteDone.gameObject.activeSelf));
 
-		// Missions outside this build's list are never done, however far the run went.
-		Assert.DoesNotContain(done, m => m < M.Chance10);
+		// The whole list is this build's, so missions from its start are done too and the report's next mission can be.
+		Assert.Contains(done, m => m < M.Chance10);
 
 		Do("tap PopupOK");
 		Do("tap Restart");

@@ -270,7 +270,8 @@ public class RunTests : GameTest
 		});
 		Assert.Equal("2", Text("HealthHelm"));
 		Assert.Equal("0", Text("HealthShield"));
-		Assert.Equal("x1", Text("RunMultiplier"));
+		// Two missions are done as the run is prepared: two characters owned (the launch unlocks the priced ones).
+		Assert.Equal("x3", Text("RunMultiplier"));
 		Assert.Equal("1234", Text("RunTopScore"));
 		Assert.True(Shown("Ahead1000"));
 		Assert.False(Shown("Ahead2500"));
@@ -398,6 +399,8 @@ public class RunTests : GameTest
 		Assert.Equal(0, Road.roadThemesIndex);
 		Assert.StartsWith("Forest_", Game.playerController.currentCell.mesh.name);
 		Assert.Equal("theme_0", Game.audio.clip.name);
+		Assert.Equal("ForestSky", Camera.main.GetComponent<Skybox>().material.GetTexture("_FrontTex").name);
+		Assert.NotNull(Camera.main.transform.Find("ForestParticles(Clone)"));
 	}
 
 	[Fact]
