@@ -141,10 +141,12 @@ public class FBLeaderboardController : MonoBehaviour {
 			Debug.Log("FB Leaderboard: init rountine 1");
 			ArrayList permissions = new ArrayList ();
 			permissions.Add ("publish_actions");
+			Muneris.Facebook.Facebook.Login(permissions);
 		}
 		else
 		{
 			Debug.Log("FB Leaderboard: init rountine 2");
+			OnFacebookLogin();
 		}
 
 	}
@@ -199,6 +201,7 @@ public class FBLeaderboardController : MonoBehaviour {
 			permissions.Add ("publish_actions");
 			
 			_pendingApi = "postScore";
+			Muneris.Facebook.Facebook.Api("me/scores", "POST", scoreData);
 			return true;
 		}
 		else
@@ -215,6 +218,8 @@ public class FBLeaderboardController : MonoBehaviour {
 
 
 	public void getScores() {
+		_pendingApi = "getScore";
+		Muneris.Facebook.Facebook.Api("app/scores", "GET", null);
 	}
 
 	void onGetScoresCompleted(string key, object values) {

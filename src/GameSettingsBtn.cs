@@ -66,6 +66,7 @@ public class GameSettingsBtn : MonoBehaviour{
 	
 	void clickedFacebookBtn() {
 		if(MunerisController.GetInstance().IsFacebookLoggedIn()){
+			Muneris.Facebook.Facebook.Logout();
 			// Delayed by a second to give the login state time to change before the wording is
 			// read.
 			Invoke("updateBtnWording", 1.0f);

@@ -198,7 +198,7 @@ public class MunerisController : MonoBehaviour {
     #region Facebook
     public bool IsFacebookLoggedIn()
     {
-        return false;
+        return Muneris.Facebook.Facebook.IsLoggedIn();
     }
     #endregion
 

@@ -146,6 +146,39 @@ public class ServicesTests : GameTest
 	}
 
 	[Fact]
+	public void LoggedInToFacebookTheNewBestIsPostedTheRankingShowsItAndLogoutBringsBackTheLogin()
+	{
+		UnityEngine.Random.seed = 5;
+		StartGame();
+		FinishRoadStartup();
+		Do("tap PopupOK");
+		Do("tap Options");
+		Do("tap Facebook");
+		Do("tap FacebookLogin");
+		Do("tap MainMenu");
+		Do("tap Options");
+		Assert.Equal("Logout Facebook", Play.Label("LoginFb/Wording"));
+		Do("tap MainMenu");
+		Play.Run();
+		Play.ToTheEnd();
+		Do("tap PopupOK");
+		Do("tap Restart");
+		Do("tap BackMenuFromGameOver");
+		Do("tap UnlockCharacterClose");
+		Do("tap Options");
+		Do("tap Facebook");
+		Assert.Equal(Environment.UserName, Play.Label("FriendRow(Clone)/UserName"));
+		Assert.Equal(PlayerData.highestScore.ToString(), Play.Label("FriendRow(Clone)/Score"));
+		Assert.False(Play.Shown("FacebookLogin"));
+
+		Do("tap MainMenu");
+		Do("tap Options");
+		Do("tap LoginFb");
+		Do("tap Facebook");
+		Assert.True(Play.Shown("FacebookLogin"));
+	}
+
+	[Fact]
 	public void AnalyticsEventsGoOutAfterAScreensShowAndTheSecondDayIsReported()
 	{
 		PlayerData.firstTimeLoginDate = DateTime.Now.AddHours(-25).ToString();

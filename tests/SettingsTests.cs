@@ -45,7 +45,7 @@ public class SettingsTests : GameTest
 		Assert.Contains("customersupport", AppEvents.Reported);
 		Assert.Contains("moreapps", AppEvents.Reported);
 		Assert.Contains("rateus", AppEvents.Reported);
-		Assert.Equal("Login Facebook", Play.Label("LoginFb/Wording"));
+		Assert.Equal("Logout Facebook", Play.Label("LoginFb/Wording"));
 		Assert.Equal("Example Games Privacy Policy", Play.Label("PrivacyPolicyLabel"));
 		Assert.Contains("OpenURL: https://example.com/privacy", log.ToString());
 	}

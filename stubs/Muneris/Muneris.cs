@@ -19,6 +19,9 @@ namespace Muneris
 
 		public static void RemoveCallback(object callback) { _callbacks.Remove(callback); }
 
+		/// <summary>The registered callbacks, for the answers sent by method name.</summary>
+		internal static object[] Registered() { return _callbacks.ToArray(); }
+
 		/// <summary>Calls each registered callback of type T (skipping destroyed components); an exception in one is
 		/// logged and the others are still called.</summary>
 		internal static void Answer<T>(Action<T> call) where T : class

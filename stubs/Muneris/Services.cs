@@ -1,5 +1,5 @@
 // Stand-in for the Muneris SDK's other services (namespaces Muneris.AppState, .AppVersionCheck, .CrashReport,
-// .Facebook, .PushNotification): only the types the scripts' callback classes name. With no server, none of these
+// .PushNotification): only the types the scripts' callback classes name. With no server, none of these
 // services ever answers, so their callback interfaces declare nothing.
 using UnityEngine;
 
@@ -36,25 +36,6 @@ namespace Muneris.AppVersionCheck
 namespace Muneris.CrashReport
 {
 	public interface ICrashReportCallback { }
-}
-
-namespace Muneris.Facebook
-{
-	public class FacebookSessionException : MunerisException
-	{
-		public FacebookSessionException(string message) : base(message) { }
-	}
-	public class FacebookDialogException : MunerisException
-	{
-		public FacebookDialogException(string message) : base(message) { }
-	}
-	public class FacebookApiException : MunerisException
-	{
-		public FacebookApiException(string message) : base(message) { }
-	}
-	public interface IFacebookSessionCallback { }
-	public interface IFacebookDialogCallback { }
-	public interface IFacebookApiCallback { }
 }
 
 namespace Muneris.PushNotification
