@@ -177,6 +177,7 @@ public class FBLeaderboardController : MonoBehaviour {
 		}
 		else if (_pendingApi == "postScore")
 		{
+			_pendingApi = string.Empty;
 			// Clearing to 0 marks the held score as sent, so later logins do not post it again.
 			PlayerData.pendToPostHighestScore = 0;
 			if (_afterTokenFetchAction == AfterTokenFetchAction.GetScore) {

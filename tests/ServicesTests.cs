@@ -161,6 +161,9 @@ public class ServicesTests : GameTest
 		Do("tap MainMenu");
 		Play.Run();
 		Play.ToTheEnd();
+		// Once the post is answered, the next new best may be posted.
+		Assert.Equal(0, PlayerData.pendToPostHighestScore);
+		Assert.True(FBLeaderboardController.GetInstance().postScore(PlayerData.highestScore));
 		Do("tap PopupOK");
 		Do("tap Restart");
 		Do("tap BackMenuFromGameOver");
