@@ -141,10 +141,12 @@ public class FBLeaderboardController : MonoBehaviour {
 			Debug.Log("FB Leaderboard: init rountine 1");
 			ArrayList permissions = new ArrayList ();
 			permissions.Add ("publish_actions");
+			Muneris.Facebook.Facebook.Login(permissions);
 		}
 		else
 		{
 			Debug.Log("FB Leaderboard: init rountine 2");
+			OnFacebookLogin();
 		}
 
 	}
@@ -175,6 +177,7 @@ public class FBLeaderboardController : MonoBehaviour {
 		}
 		else if (_pendingApi == "postScore")
 		{
+			_pendingApi = string.Empty;
 			// Clearing to 0 marks the held score as sent, so later logins do not post it again.
 			PlayerData.pendToPostHighestScore = 0;
 			if (_afterTokenFetchAction == AfterTokenFetchAction.GetScore) {
@@ -199,6 +202,7 @@ public class FBLeaderboardController : MonoBehaviour {
 			permissions.Add ("publish_actions");
 			
 			_pendingApi = "postScore";
+			Muneris.Facebook.Facebook.Api("me/scores", "POST", scoreData);
 			return true;
 		}
 		else
@@ -215,6 +219,8 @@ public class FBLeaderboardController : MonoBehaviour {
 
 
 	public void getScores() {
+		_pendingApi = "getScore";
+		Muneris.Facebook.Facebook.Api("app/scores", "GET", null);
 	}
 
 	void onGetScoresCompleted(string key, object values) {
