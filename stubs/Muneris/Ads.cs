@@ -41,12 +41,10 @@ namespace Muneris.BannerAd
 	public class BannerAdResponse
 	{
 		public BannerAdView BannerAdView { get; private set; }
-		internal BannerAdResponse() { BannerAdView = new BannerAdView(); }
 	}
 
 	public class BannerAdView
 	{
-		internal BannerAdView() { }
 		public void Show(UIPosition position) { Debug.Log("[Muneris] banner ad at " + position + ": nothing to show"); }
 		public void Hide() { Debug.Log("[Muneris] banner ad hidden"); }
 	}

@@ -1,4 +1,4 @@
-// Stand-in for NGUI 2.x's input and layout parts (global namespace): UICamera (with host-side Tap/Press/Drag, as
+// Stand-in for NGUI 2.x's input and layout parts (global namespace): UICamera (with host-side Tap/Press, as
 // there is no screen to touch), UIButtonMessage, UIInput (with host-side Type), UISlider, UICheckbox, UIScrollBar, UIGrid,
 // UIDraggablePanel, UIDragPanelContents, UIDraggableCamera and UIDragCamera. Events reach objects as NGUI sends them:
 // OnPress(bool), OnClick, OnDrag(Vector2).
@@ -50,14 +50,6 @@ public class UICamera : MonoBehaviour
 
 	/// <summary>Host side: a tap (press and release) on the object; returns whether it was clicked.</summary>
 	public static bool Tap(GameObject go) { return Press(go, true) && Press(go, false); }
-
-	/// <summary>Host side: the finger held on the object moves by delta (pixels): OnDrag(delta).</summary>
-	public static bool Drag(GameObject go, Vector2 delta)
-	{
-		if (go == null || go != mPressed || !go.activeInHierarchy) return false;
-		Notify(go, "OnDrag", delta);
-		return true;
-	}
 
 	static void Notify(GameObject go, string message, object arg)
 	{
@@ -174,11 +166,11 @@ public class UIScrollBar : MonoBehaviour
 	}
 }
 
-/// <summary>Lays its children out in cells: along x (Horizontal) or down y (Vertical), a new line every
+/// <summary>Lays its children out in cells: along x (Horizontal), a new line every
 /// maxPerLine cells (0: one line), skipping inactive children. Repositions at Start, when repositionNow is set, and on Reposition().</summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
+	public enum Arrangement { Horizontal }
 	public Arrangement arrangement = Arrangement.Horizontal;
 	public int maxPerLine;
 	public float cellWidth = 200f;

@@ -113,14 +113,6 @@ public class Localization : MonoBehaviour
 /// <summary>NGUI's helpers.</summary>
 public static class NGUITools
 {
-	/// <summary>An empty object under parent, on its layer, at local zero with unit scale.</summary>
-	public static GameObject AddChild(GameObject parent)
-	{
-		GameObject go = new GameObject("GameObject");
-		Attach(go, parent);
-		return go;
-	}
-
 	/// <summary>A copy of prefab under parent, on its layer, at local zero with unit scale.</summary>
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{

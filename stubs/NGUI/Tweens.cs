@@ -8,7 +8,7 @@ namespace AnimationOrTween
 {
 	public enum Trigger { OnClick, OnPress, OnPressTrue, OnPressFalse, OnActivate, OnActivateTrue, OnActivateFalse }
 	public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
-	public enum EnableCondition { DoNothing = 0, EnableThenPlay, IgnoreDisabledState }
+	public enum EnableCondition { DoNothing = 0, EnableThenPlay }
 	public enum DisableCondition { DisableAfterReverse = -1, DoNotDisable = 0, DisableAfterForward = 1 }
 }
 
@@ -40,7 +40,6 @@ public abstract class UITweener : MonoBehaviour
 	internal System.Action<UITweener> ended;
 
 	/// <summary>How far the tween is, 0 at the start to 1 at the end (before easing).</summary>
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); Sample(mFactor, false); } }
 	internal bool forward { get { return mDirection > 0f; } }
 
 	float Now { get { return ignoreTimeScale ? Time.realtimeSinceStartup : Time.time; } }

@@ -10,9 +10,6 @@ public class UIWidget : MonoBehaviour
 	[SerializeField] Color mColor = Color.white;
 
 	public Color color { get { return mColor; } set { mColor = value; } }
-
-	/// <summary>Scales the widget to the native size of what it shows; a plain widget has no native size.</summary>
-	public virtual void MakePixelPerfect() { }
 }
 
 /// <summary>A text widget. Its text is the words on screen.</summary>
@@ -39,7 +36,7 @@ public class UISprite : UIWidget
 	public UIAtlas.Sprite GetAtlasSprite() { return mAtlas == null ? null : mAtlas.GetSprite(mSpriteName); }
 
 	/// <summary>Sets the scale to the sprite's size in the atlas, in pixels.</summary>
-	public override void MakePixelPerfect()
+	public void MakePixelPerfect()
 	{
 		UIAtlas.Sprite s = GetAtlasSprite();
 		if (s == null) return;

@@ -10,11 +10,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
-
 	public class Texture : Object
 	{
 		public int width = 2, height = 2;
@@ -23,21 +18,15 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		internal Texture2D() { }
-		public void Apply() { }
 	}
-
-	public class Font : Object { }
 
 	public class Material : Object
 	{
 		readonly Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
 		readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
-		public Shader shader;
 
 		public Material() { }
-		public Material(Material source) { name = source.name; shader = source.shader; CopyFrom(source); }
-		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { name = source.name; CopyFrom(source); }
 		void CopyFrom(Material source)
 		{
 			foreach (var p in source._textures) _textures[p.Key] = p.Value;
@@ -63,10 +52,8 @@ namespace UnityEngine
 			set { if (sharedMaterials.Length == 0) sharedMaterials = new Material[1]; sharedMaterials[0] = value; }
 		}
 		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
 		/// <summary>No camera draws here: an enabled renderer of an active object counts as seen.</summary>
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-		public bool castShadows, receiveShadows;
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -75,26 +62,14 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 	}
 
-	public class BoxCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public Vector3 size = Vector3.one;
-	}
-
-	public class SphereCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-	}
+	public class BoxCollider : Collider { }
 
 	/// <summary>A sound clip; the placeholder art has no samples and lasts no time.</summary>
 	public class AudioClip : Object
 	{
 		public float length;
-		public int samples, channels = 1, frequency = 44100;
 	}
 
 	public class AudioSource : Behaviour
@@ -103,22 +78,17 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 		[NonSerialized] bool _playing;
 		[NonSerialized] float _time;
 
 		public bool isPlaying { get { return _playing; } }
-		public float time { get { return _time; } set { _time = value; } }
 		void OnEnable() { if (playOnAwake) Play(); }
 		public void Play() { _playing = clip != null; _time = 0f; }
-		public void Play(ulong delay) { Play(); }
 		public void Stop() { _playing = false; _time = 0f; }
-		public void Pause() { _playing = false; }
 		/// <summary>Plays a clip over whatever plays; there is no sound device to hear it.</summary>
 		public void PlayOneShot(AudioClip c) { }
 		public void PlayOneShot(AudioClip c, float volumeScale) { }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
 
 		internal override void EngineUpdate(float dt)
 		{
@@ -132,14 +102,10 @@ namespace UnityEngine
 		}
 	}
 
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
-	}
+	public class AudioListener : Behaviour { }
 
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public enum PlayMode { StopSameLayer = 0 }
 	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
 	/// <summary>An animation clip; the placeholder art lasts no time.</summary>
@@ -147,7 +113,6 @@ namespace UnityEngine
 	{
 		public float length;
 		public WrapMode wrapMode;
-		public float frameRate = 30f;
 	}
 
 	public class AnimationState
@@ -159,7 +124,6 @@ namespace UnityEngine
 		public float speed = 1f;
 		public float time;
 		public WrapMode wrapMode;
-		public int layer;
 		public float length { get { return clip == null ? 0f : clip.length; } }
 		public float normalizedTime
 		{
@@ -197,19 +161,16 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { AnimationState s; return States.TryGetValue(name, out s) ? s : null; } }
 		public IEnumerator GetEnumerator() { return States.Values.ToList().GetEnumerator(); }
-		public int GetClipCount() { return States.Count; }
 		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
 		public void AddClip(AnimationClip c, string newName)
 		{
 			clips.Add(c);
 			States[newName] = NewState(c, newName);
 		}
-		public void RemoveClip(string name) { States.Remove(name); }
 		public bool isPlaying { get { return States.Values.Any(s => s.enabled); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
 		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(PlayMode mode) { return Play(); }
 		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
 		public bool Play(string name, PlayMode mode)
 		{
@@ -223,22 +184,15 @@ namespace UnityEngine
 			return true;
 		}
 		public void CrossFade(string name) { Play(name); }
-		public void CrossFade(string name, float fadeLength) { Play(name); }
-		public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name); }
-		public void Blend(string name, float targetWeight, float fadeLength) { Play(name); }
 		/// <summary>Plays the clip once whatever plays now has ended.</summary>
 		public AnimationState CrossFadeQueued(string name) { return CrossFadeQueued(name, 0.3f, QueueMode.CompleteOthers); }
-		public AnimationState CrossFadeQueued(string name, float fadeLength) { return CrossFadeQueued(name, fadeLength, QueueMode.CompleteOthers); }
 		public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue)
 		{
 			if (queue == QueueMode.PlayNow || !isPlaying) { Play(name); }
 			else _queue.Enqueue(name);
 			return this[name];
 		}
-		public AnimationState PlayQueued(string name) { return CrossFadeQueued(name); }
 		public void Stop() { foreach (AnimationState s in States.Values) { s.enabled = false; s.time = 0f; } _queue.Clear(); }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
-		public void Sample() { }
 
 		void Awake() { if (playAutomatically && clip != null) Play(); }
 
@@ -267,36 +221,15 @@ namespace UnityEngine
 	{
 		public float emissionRate = 10f;
 		public bool enableEmission = true;
-		public bool loop = true;
-		public bool playOnAwake = true;
-		public Color startColor = Color.white;
-		public float startSpeed = 5f, startSize = 1f, startLifetime = 5f, duration = 5f, playbackSpeed = 1f;
-		[NonSerialized] bool _playing = true;
-		public bool isPlaying { get { return _playing; } }
-		public bool isStopped { get { return !_playing; } }
-		public void Play() { _playing = true; }
-		public void Play(bool withChildren) { _playing = true; }
-		public void Stop() { _playing = false; }
-		public void Stop(bool withChildren) { _playing = false; }
-		public void Pause() { _playing = false; }
-		public void Clear() { }
-		public void Clear(bool withChildren) { }
-		public void Emit(int count) { }
 	}
-
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public class Camera : Behaviour
 	{
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float depth;
 		public int cullingMask = -1;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Rect rect = new Rect(0, 0, 1, 1);
 
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main
@@ -304,10 +237,7 @@ namespace UnityEngine
 			get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera"); }
 		}
 		public static Camera mainCamera { get { return main; } }
-		public static Camera[] allCameras { get { return FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray(); } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public float pixelWidth { get { return Screen.width * rect.width; } }
-		public float pixelHeight { get { return Screen.height * rect.height; } }
 
 		/// <summary>A world point in viewport space: (0,0) bottom left to (1,1) top right, z the distance ahead.</summary>
 		public Vector3 WorldToViewportPoint(Vector3 p)
@@ -332,13 +262,6 @@ namespace UnityEngine
 			}
 			return transform.position + transform.rotation * local;
 		}
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 v = WorldToViewportPoint(p);
-			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-		}
-		public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z)); }
-		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z); }
 	}
 
 	public class Skybox : Behaviour
@@ -350,18 +273,12 @@ namespace UnityEngine
 	{
 		public static bool fog;
 		public static Color fogColor = Color.gray;
-		public static float fogDensity = 0.01f;
-		public static Color ambientLight = Color.gray;
-		public static Material skybox;
 	}
 
 	public class TextAsset : Object
 	{
 		readonly byte[] _bytes;
-		public TextAsset() : this(new byte[0]) { }
-		public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? "")) { }
 		internal TextAsset(byte[] bytes) { _bytes = bytes; }
-		public byte[] bytes { get { return (byte[])_bytes.Clone(); } }
 		public string text
 		{
 			get
@@ -378,28 +295,15 @@ namespace UnityEngine
 	{
 		public static Color color;
 		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
-	public class GUIStyleState
-	{
-		public Color textColor = Color.white;
-		public Texture2D background;
-	}
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft }
 
 	public class GUIStyle
 	{
 		public string name = "";
-		public int fontSize;
 		public TextAnchor alignment;
-		public GUIStyleState normal = new GUIStyleState();
-		public Font font;
-		public bool wordWrap;
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { name = other.name; fontSize = other.fontSize; alignment = other.alignment; font = other.font; wordWrap = other.wordWrap; }
 	}
 
 	public class GUISkin : Object
@@ -426,12 +330,8 @@ namespace UnityEngine
 		internal static readonly List<string> drawn = new List<string>();
 		internal static string pressed;
 		public static void Label(Rect position, string text) { drawn.Add(text); }
-		public static void Label(Rect position, string text, GUIStyle style) { drawn.Add(text); }
-		public static void Box(Rect position, string text) { drawn.Add(text); }
 		public static bool Button(Rect position, string text) { drawn.Add(text); return text == pressed; }
-		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, text); }
 		public static string TextArea(Rect position, string text) { drawn.Add(text); return text; }
 		public static string TextArea(Rect position, string text, GUIStyle style) { return TextArea(position, text); }
-		public static string TextField(Rect position, string text) { return text; }
 	}
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> _pendingDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, Action> _sceneBuilders = new Dictionary<string, Action>();
 		static readonly List<string> _sceneOrder = new List<string>();
-		static readonly Dictionary<string, Object> _resources = new Dictionary<string, Object>();
 		static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
 		static int _loading;
 		static string _pendingScene;
@@ -49,11 +48,6 @@ namespace UnityEngine
 			_sceneBuilders[name] = builder;
 		}
 
-		/// <summary>Registers an object that Resources.Load answers by this path (a prefab, a clip).</summary>
-		public static void RegisterResource(string path, Object asset) { _resources[path] = asset; }
-
-		internal static bool TryGetResource(string path, out Object asset) { return _resources.TryGetValue(path, out asset); }
-
 		/// <summary>Makes a hierarchy a prefab: an asset outside the scene that only Instantiate copies.</summary>
 		public static GameObject MakePrefab(GameObject go)
 		{
@@ -72,7 +66,7 @@ namespace UnityEngine
 			foreach (GameObject go in _objects.ToList()) if (!go._destroyed && go.transform.parent == null) Safe(() => DestroyGameObject(go));
 			if (Resetting != null) Resetting();
 			_objects.Clear(); _behaviours.Clear(); _coroutines.Clear(); _invokes.Clear(); _pendingDestroy.Clear();
-			_sceneBuilders.Clear(); _sceneOrder.Clear(); _resources.Clear();
+			_sceneBuilders.Clear(); _sceneOrder.Clear();
 			_loading = 0; _pendingScene = null; _pendingOperation = null; _inFrame = false; quitRequested = false;
 			Time.Reset();
 			Input.Reset();
@@ -219,16 +213,6 @@ namespace UnityEngine
 				foreach (Component c in go._components) if (type.IsInstanceOfType(c)) found.Add(c);
 			}
 			return found;
-		}
-
-		internal static Type FindType(string name)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = a.GetType(name);
-				if (t != null) return t;
-			}
-			return null;
 		}
 
 		internal static Component AddComponent(GameObject go, Type type)
@@ -513,7 +497,6 @@ namespace UnityEngine
 		// ---- scenes ----
 
 		internal static int SceneIndex(string name) { return _sceneOrder.IndexOf(name); }
-		internal static string SceneName(int index) { return index >= 0 && index < _sceneOrder.Count ? _sceneOrder[index] : null; }
 
 		internal static AsyncOperation RequestScene(string name)
 		{
@@ -547,7 +530,6 @@ namespace UnityEngine
 			finally { _loading--; }
 			Application.loadedLevelName = name;
 			Application.loadedLevel = SceneIndex(name);
-			Time.LevelLoaded();
 			foreach (GameObject go in _objects.Skip(first).ToList())
 				if (!go._destroyed && go.activeInHierarchy) foreach (Component c in go._components.ToList()) Awaken(c);
 			SendToAll("OnLevelWasLoaded", Application.loadedLevel);
@@ -652,11 +634,6 @@ namespace UnityEngine
 			_invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return _invokes.Any(i => i.owner == owner && (method == null || i.method == method));
-		}
-
 		static void RunInvokes()
 		{
 			foreach (InvokeCall i in _invokes.OrderBy(x => x.at).ToList())
@@ -677,9 +654,8 @@ namespace UnityEngine
 		public static void SetAcceleration(Vector3 a) { Input.acceleration = a; }
 		/// <summary>The finger presses the immediate-mode GUI button with this text in the next frame's OnGUI pass.</summary>
 		public static void PressGUIButton(string text) { GUI.pressed = text; }
-		/// <summary>The texts the last OnGUI pass drew (labels, boxes, buttons, text areas).</summary>
+		/// <summary>The texts the last OnGUI pass drew (labels, buttons, text areas).</summary>
 		public static IList<string> GUITexts { get { return GUI.drawn.AsReadOnly(); } }
-		public static void SetScreen(int width, int height, float dpi) { Screen.width = width; Screen.height = height; Screen.dpi = dpi; }
 		/// <summary>Sends the application's pause or focus change to every object, as the device does.</summary>
 		public static void Pause(bool paused)
 		{

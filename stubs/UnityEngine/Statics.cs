@@ -15,11 +15,8 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad { get { return time - _levelStart; } }
-		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1f;
-		static float _levelStart;
 
 		internal static void Advance(float dt)
 		{
@@ -29,26 +26,22 @@ namespace UnityEngine
 			realtimeSinceStartup += dt;
 			frameCount++;
 		}
-		internal static void LevelLoaded() { _levelStart = time; }
-		internal static void Reset() { time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = _levelStart = 0f; frameCount = 0; timeScale = 1f; }
+		internal static void Reset() { time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f; frameCount = 0; timeScale = 1f; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		Escape = 27,
+		A = 97,
 		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319
 	}
 
@@ -59,15 +52,11 @@ namespace UnityEngine
 		static Touch[] _touches = new Touch[0], _queuedTouches = new Touch[0];
 
 		public static Vector3 acceleration { get; internal set; }
-		public static bool multiTouchEnabled = true;
 		public static Touch[] touches { get { return (Touch[])_touches.Clone(); } }
 		public static int touchCount { get { return _touches.Length; } }
-		public static Touch GetTouch(int index) { return _touches[index]; }
 		public static bool GetKey(KeyCode key) { return _held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return _up.Contains(key); }
-		public static Vector3 mousePosition { get { return _touches.Length > 0 ? (Vector3)_touches[0].position : Vector3.zero; } }
-		public static bool GetMouseButton(int button) { return button == 0 && _touches.Length > 0; }
 
 		internal static void QueueKey(KeyCode key) { _queued.Add(key); }
 		internal static void QueueTouches(Touch[] touches) { _queuedTouches = touches ?? new Touch[0]; }
@@ -92,10 +81,9 @@ namespace UnityEngine
 		public static int width { get; internal set; } = 480;
 		public static int height { get; internal set; } = 800;
 		public static float dpi { get; internal set; } = 240f;
-		public static int sleepTimeout;
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 
 	public enum SystemLanguage
 	{
@@ -105,17 +93,12 @@ namespace UnityEngine
 		Ukrainian, Vietnamese, Unknown
 	}
 
-	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+	public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
 	public static class Application
 	{
-		public delegate void LogCallback(string condition, string stackTrace, LogType type);
-		static LogCallback _logCallback;
-
 		/// <summary>The game's builds run on Android phones.</summary>
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		/// <summary>The machine's own language: its UI culture's (LANG sets it), Unknown for one the engine does not name.</summary>
 		public static SystemLanguage systemLanguage
 		{
@@ -128,36 +111,23 @@ namespace UnityEngine
 		}
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int loadedLevel { get; internal set; } = -1;
-		public static int levelCount { get { return 0; } }
-		public static int targetFrameRate = -1;
-		public static bool runInBackground;
 
 		/// <summary>The licence check of the engine: a check is available, and this copy is never genuine.</summary>
 		public static bool genuineCheckAvailable { get { return true; } }
 		public static bool genuine { get { return false; } }
 
 		public static string persistentDataPath { get { Directory.CreateDirectory(Host.dataPath); return Host.dataPath; } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 
 		public static void LoadLevel(string name) { Host.RequestScene(name); }
-		public static void LoadLevel(int index) { Host.RequestScene(Host.SceneName(index)); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Host.RequestScene(name); }
-		public static AsyncOperation LoadLevelAsync(int index) { return Host.RequestScene(Host.SceneName(index)); }
 
 		/// <summary>A phone would open the browser or store; here the address is logged.</summary>
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 		public static void Quit() { Host.Quit(); }
 		/// <summary>No renderer here: the screenshot is a blank file.</summary>
-		public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
 		public static void CaptureScreenshot(string filename, int superSize)
 		{
 			File.WriteAllBytes(Path.Combine(persistentDataPath, Path.GetFileName(filename)), new byte[0]);
-		}
-
-		public static void RegisterLogCallback(LogCallback handler) { _logCallback = handler; }
-		internal static void Log(string message, string trace, LogType type)
-		{
-			if (_logCallback != null) _logCallback(message, trace, type);
 		}
 	}
 
@@ -200,12 +170,9 @@ namespace UnityEngine
 
 		static void Set(string key, object value) { Values[key] = value; Save(); }
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
@@ -219,14 +186,12 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> _placeholders = new Dictionary<string, Object>();
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
-		/// <summary>A registered asset, else a text file of the Resources folder, else a blank placeholder of the
-		/// asked art type with that name; null when nothing fits.</summary>
+		/// <summary>A text file of the Resources folder, else a blank placeholder of the asked art type with that
+		/// name; null when nothing fits.</summary>
 		public static Object Load(string path, Type type)
 		{
 			Object found;
-			if (Host.TryGetResource(path, out found) && type.IsInstanceOfType(found)) return found;
 			if (type.IsAssignableFrom(typeof(TextAsset)))
 			{
 				foreach (string ext in _textExtensions)
@@ -246,14 +211,10 @@ namespace UnityEngine
 			}
 			return found;
 		}
-
-		public static Object[] LoadAll(string path, Type type) { Object o = Load(path, type); return o == null ? new Object[0] : new[] { o }; }
-		public static void UnloadUnusedAssets() { }
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		/// <summary>Where the log goes; the console by default.</summary>
 		public static TextWriter output = Console.Error;
 
@@ -262,19 +223,11 @@ namespace UnityEngine
 			string text = message == null ? "Null" : message.ToString();
 			string prefix = type == LogType.Log ? "" : type.ToString().ToUpperInvariant() + ": ";
 			output.WriteLine(prefix + text);
-			Application.Log(text, "", type);
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }
-		public static void Log(object message, Object context) { Write(LogType.Log, message); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
-		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
-		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
 		public static void LogException(Exception e) { Write(LogType.Exception, e); }
-		public static void LogException(Exception e, Object context) { Write(LogType.Exception, e); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void Break() { }
 	}
 
 	// ---- inspector attributes ----
@@ -283,8 +236,6 @@ namespace UnityEngine
 	public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
@@ -300,7 +251,6 @@ namespace UnityEngine
 	{
 		public Type m_Type0, m_Type1;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 
 	// ---- a device's Java classes and the network: not here ----
@@ -313,15 +263,8 @@ namespace UnityEngine
 	/// <summary>A Java object of the phone; this device has no such class, so making one throws as the phone does.</summary>
 	public class AndroidJavaObject : IDisposable
 	{
-		public AndroidJavaObject(string className, params object[] args)
-		{
-			throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
-		}
 		protected AndroidJavaObject() { }
-		public T Call<T>(string methodName, params object[] args) { throw new AndroidJavaException("java.lang.NoSuchMethodError: " + methodName); }
-		public void Call(string methodName, params object[] args) { throw new AndroidJavaException("java.lang.NoSuchMethodError: " + methodName); }
 		public T CallStatic<T>(string methodName, params object[] args) { throw new AndroidJavaException("java.lang.NoSuchMethodError: " + methodName); }
-		public void CallStatic(string methodName, params object[] args) { throw new AndroidJavaException("java.lang.NoSuchMethodError: " + methodName); }
 		public void Dispose() { }
 	}
 
@@ -339,16 +282,12 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-		public string text { get { return ""; } }
-		public byte[] bytes { get { return new byte[0]; } }
 		public Texture2D texture { get { return new Texture2D(2, 2); } }
 		public WWW(string url)
 		{
 			this.url = url;
 			error = "Could not resolve host: no network";
 		}
-		public void LoadImageIntoTexture(Texture2D tex) { }
 		public void Dispose() { }
 	}
 }
