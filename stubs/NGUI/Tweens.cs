@@ -39,7 +39,6 @@ public abstract class UITweener : MonoBehaviour
 	int mPlays;
 	internal System.Action<UITweener> ended;
 
-	/// <summary>How far the tween is, 0 at the start to 1 at the end (before easing).</summary>
 	internal bool forward { get { return mDirection > 0f; } }
 
 	float Now { get { return ignoreTimeScale ? Time.realtimeSinceStartup : Time.time; } }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's static services (UnityEngine): Time, Input, Screen, Application, PlayerPrefs (kept in
-// a file), Resources (text assets from the game's Resources folder, registered prefabs, blank art), Debug, the
+// a file), Resources (text assets from the game's Resources folder, blank art), Debug, the
 // inspector attributes, and a device's Android interop and network (WWW), which are not here and answer as such.
 using System;
 using System.Collections.Generic;
