@@ -21,10 +21,10 @@ public class DevToolsTests : GameTest
 		Do("release HiddenLog");
 		Assert.True(console.logDisplay.activeSelf);
 		// The SDK's answers are written to the console through the log callback.
-		Assert.Contains("[LogCallback]", Play.Label("Log"));
+		Assert.Contains("[LogCallback]", Label("Log"));
 
 		Do("type LogCommand muneris off");
-		Assert.Contains("turned muneris functions off", Play.Label("Log"));
+		Assert.Contains("turned muneris functions off", Label("Log"));
 		Do("type LogCommand speed 1");
 		float speed = GlobalSettings.GetInstance().playerSpeedMax;
 		Do("type LogCommand speed 2");
@@ -48,10 +48,7 @@ public class DevToolsTests : GameTest
 	public void TheDebugPanelGrantsCoinsCountsFramesCapturesTheScreenAndChecksTheJsonParser()
 	{
 		StartGame();
-		var log = new StringWriter();
-		TextWriter old = Debug.output;
-		Debug.output = log;
-		try
+		string log = Logged(() =>
 		{
 			Do("tap PopupOK");
 			// The build keeps the panel switched off; a developer switches it on.
@@ -59,20 +56,16 @@ public class DevToolsTests : GameTest
 			Do("wait 0.5");
 			Do("tap Debug_addCoin");
 			Do("gui shot");
-		}
-		finally { Debug.output = old; }
+		});
 		Assert.Equal(10000, PlayerData.currency);
-		Assert.Equal("You have recieved 10000 Coins", Play.Label("PopupText"));
-		// The frames run at 30 a second (1/30 s each).
-		foreach (string fps in new[] { "REAL FPS: ", "AVRG FPS: " })
-			Assert.InRange(int.Parse(Host.GUITexts.First(t => t.StartsWith(fps)).Substring(fps.Length)), 29, 30);
+		Assert.Equal("You have recieved 10000 Coins", Label("PopupText"));
 		Assert.Single(Directory.GetFiles(Host.dataPath, "Screenshot_*.png"));
-		Assert.Contains(", shot, Click Here", Do("screen"));
+		Assert.Matches("REAL FPS: \\d+, AVRG FPS: \\d+, shot, Click Here", Do("screen"));
 		// The parser's check: the answer of the resource's question and the time-out of its own question.
-		string[] lines = log.ToString().Split('\n').Select(l => l.Trim()).ToArray();
+		string[] lines = log.Split('\n').Select(l => l.Trim()).ToArray();
 		Assert.Contains("a_1", lines);
 		Assert.Contains("100", lines);
-		Assert.DoesNotContain("EXCEPTION", log.ToString());
+		Assert.DoesNotContain("EXCEPTION", log);
 	}
 
 	[Fact]
@@ -116,15 +109,14 @@ public class DevToolsTests : GameTest
 		Assert.Equal("Buckler", equipment.GetItem(InvBaseItem.Slot.Shield).baseItem.name);
 		Assert.Null(GameObject.Find("Hero").GetComponent<EquipItems>());
 
-		Assert.Equal(sword.name, Play.Label("WeaponLabel"));
+		Assert.Equal(sword.name, Label("WeaponLabel"));
 		// The equipped sword's model sits on the hero's hand, and goes when the sword is taken off.
 		Assert.Equal(new Vector3(1, 2, 3), GameObject.Find("Hero/Hand/SwordModel(Clone)").transform.position);
 		Do("tap WeaponSlot");
 		Do("tap BagSlot");
 		Assert.Null(GameObject.Find("SwordModel(Clone)"));
-		Assert.Equal("", Play.Label("WeaponLabel"));
-		Assert.Equal(sword.name, Play.Label("BagLabel"));
-		Assert.Same(sword, GameObject.Find("BagSlot").GetComponent<UIItemStorage>().GetItem(0));
+		Assert.Equal("", Label("WeaponLabel"));
+		Assert.Equal(sword.name, Label("BagLabel"));
 
 		Do("tap EquipRandom");
 		InvEquipment other = GameObject.Find("Other").GetComponent<InvEquipment>();

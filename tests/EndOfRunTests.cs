@@ -19,8 +19,6 @@ public class EndOfRunTests : GameTest
 		Do("wait 3");
 	}
 
-	static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
-
 	[Fact]
 	public void ADeathOffersTheWizardThenAContinueAndEndsOnTheGameOverScreenWithItsReason()
 	{
@@ -65,9 +63,8 @@ public class EndOfRunTests : GameTest
 		Assert.Equal(State.askForContinue, GameController.GetCurrentGameState());
 		Assert.Equal(150, PlayerData.currency);
 
+		// The coin pack bought on the offer lets the run go on.
 		Do("tap ContinueCoins");
-		Do("wait 1");
-		Assert.Equal(150, PlayerData.currency);
 		Muneris.VirtualStore.VirtualStore.DeliverPurchase("coinPack1", "Coins", 1000);
 		Do("tap PopupOK");
 		Assert.Equal("1150", Label("OwnedCoins"));

@@ -26,7 +26,6 @@ public class MathsTests : GameTest
 
 	static GameController Game { get { return GameController.GetInstance(); } }
 	static FortuneTellerController Teller { get { return FortuneTellerController.GetInstance(); } }
-	static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
 
 	/// <summary>A run of the first character, past its opening, with the question draws fixed.</summary>
 	static void StartRun()

@@ -4,13 +4,9 @@ using Xunit;
 using State = GameController.gameState;
 using M = MissionsController.MissionList;
 
-/// <summary>What the missions tests and the other tests of this part share: reading the screen and ending a run.</summary>
+/// <summary>What the missions tests and the other tests of this part share: a run from the title to its end.</summary>
 static class Play
 {
-	public static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
-
-	public static bool Shown(string name) { return GameObject.Find(name) != null; }
-
 	/// <summary>A run from the title in spin mode, without steering.</summary>
 	public static void Run()
 	{
@@ -59,8 +55,8 @@ public class MissionsTests : GameTest
 		var done = MissionsController.GetInstance().accomplishedThisRun;
 		Assert.Contains(M.Score10, done);
 		Assert.True(PlayerData.getMission(M.Score10));
-		Assert.Equal("x" + (1 + done.Count), Play.Label("RunMultiplier"));
-		Assert.Equal(MissionsController.getMissionName(done.Last()), Play.Label("UnlockedName"));
+		Assert.Equal("x" + (1 + done.Count), Label("RunMultiplier"));
+		Assert.Equal(MissionsController.getMissionName(done.Last()), Label("UnlockedName"));
 		Assert.True(GameObject.Find("MissionUnlocked").transform.localPosition.x > -300f);
 
 		Do("tap Pause");
@@ -82,7 +78,7 @@ public class MissionsTests : GameTest
 		Assert.Equal(State.missionReport, GameController.GetCurrentGameState());
 		var done = MissionsController.GetInstance().accomplishedThisRun.ToList();
 		Assert.NotEmpty(done);
-		Assert.Equal("Multiplier:", Play.Label("MultiplierTitle"));
+		Assert.Equal("Multiplier:", Label("MultiplierTitle"));
 		var rows = Object.FindObjectsOfType<Mission>().Where(m => m.name.StartsWith("MissionDoneButton")).Select(m => m.missionName.text);
 		Assert.Equal(done.Select(MissionsController.getMissionName), rows);
 		Assert.True(Object.FindObjectsOfType<Mission>().Where(m => m.name.StartsWith("MissionDoneButton")).All(m => m.spriteDone.gameObject.activeSelf));
@@ -94,13 +90,13 @@ public class MissionsTests : GameTest
 		Do("tap Restart");
 		Assert.Equal(State.gameOver, GameController.GetCurrentGameState());
 		// No run recording here: the game-over screen keeps its upload button hidden.
-		Assert.True(Play.Shown("ShareRun"));
-		Assert.False(Play.Shown("UploadRun"));
+		Assert.True(Shown("ShareRun"));
+		Assert.False(Shown("UploadRun"));
 		Do("tap RestartImmediately");
 		Do("wait 1.5");
 		Assert.Equal(State.playing, GameController.GetCurrentGameState());
 		Assert.Equal(1 + PlayerData.getAchievedMissionCount(), GameController.GetInstance().currentMultiplier);
-		Assert.Equal("x" + (1 + done.Count), Play.Label("RunMultiplier"));
+		Assert.Equal("x" + (1 + done.Count), Label("RunMultiplier"));
 		Do("wait 3");
 		Assert.DoesNotContain(MissionsController.GetInstance().accomplishedThisRun, done.Contains);
 	}

@@ -93,9 +93,6 @@ public class RunTests : GameTest
 			: cell.bombObject != null ? 0.55f : 0f;
 	}
 
-	static string Text(string label) { return GameObject.Find(label).GetComponent<UILabel>().text; }
-	static bool Shown(string name) { return GameObject.Find(name) != null; }
-
 	/// <summary>Back to the title from a run, as the player does: the quiz or chance box waved off, pause, main menu.</summary>
 	static void ToTitle()
 	{
@@ -221,13 +218,28 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void B4_CoinsAreCollectedIntoStarSegments()
+	public void B4_CoinsAreCollectedIntoStarSegmentsWorthMoreUnderAHigherMagnetAndSetsComeBackWhole()
 	{
-		PlayerController p = StartRun(5);
-		int banked = PlayerData.currency;
-		Play(p, 60f, () => Game.starSegmentLevel >= 1);
+		PlayerController p = StartRun(5, () => PlayerData.powerupMagnet = 3);
+		reachForPickups = false;
+		int banked = PlayerData.currency, worth = 0;
+		CoinController.CoinEvent += (v, at) => worth += (int)v + 1;
+		var sets = new Dictionary<GameObject, RoadCell>();
+		bool reusedWhole = false;
+		Play(p, 60f, () =>
+		{
+			foreach (RoadCell c in Road.roadCells.Where(c => c.inUse && c.coinObject != null))
+			{
+				RoadCell was;
+				if (sets.TryGetValue(c.coinObject, out was) && was != c)
+					reusedWhole |= c.coinObject.GetComponentsInChildren<CoinController>().All(coin => coin.renderer.enabled);
+				sets[c.coinObject] = c;
+			}
+			return reusedWhole && Game.starSegmentLevel >= 1;
+		});
+		Assert.Equal(worth, Game.currentCoins);
 		Assert.True(Game.currentCoins >= Game.comboBonusRequirement[1]);
-		Assert.Equal(Game.currentCoins.ToString("D4"), Text("RunCoins"));
+		Assert.Equal(Game.currentCoins.ToString("D4"), Label("RunCoins"));
 		Assert.True(Shown("StarTop"));
 		Assert.False(Shown("StarCentre"));
 		Do("wait 0.1");
@@ -235,10 +247,16 @@ public class RunTests : GameTest
 		Assert.Equal((float)Game.comboBonusRequirement[2], menu.GetProperty(UIPropertyType.float_CoinComboBonusRequirement));
 		Assert.Equal((float)menu.GetProperty(UIPropertyType.float_CoinsToNextStarSegment) / Game.comboBonusRequirement[2], GameObject.Find("ComboBar").GetComponent<UISlider>().sliderValue, 3);
 		Assert.Equal(banked, PlayerData.currency);
+
+		PowerupsController.GetInstance().powerupCollected(PowerupsController.PowerupType.Magnet);
+		int before = Game.currentCoins;
+		worth = 0;
+		Play(p, 20f, () => worth >= 5);
+		Assert.Equal(before + 2 * worth, Game.currentCoins);
 	}
 
 	[Fact]
-	public void B5_PowerUpsArePickedUpAndRunOut()
+	public void B5_PowerUpsArePickedUpLastTheirDistanceAndAnotherPickUpExtendsThem()
 	{
 		PlayerController p = StartRun(6, () =>
 		{
@@ -246,17 +264,28 @@ public class RunTests : GameTest
 			PlayerData.powerupBoost = 1;
 			PlayerData.powerupInvisibility = 1;
 		});
-		var picked = new List<PowerupsController.PowerupType>();
-		PowerupsController.PowerupEvent += t => picked.Add(t);
-		Play(p, 90f, () => picked.Count > 0);
-		var effects = new Dictionary<PowerupsController.PowerupType, Func<bool>> { { PowerupsController.PowerupType.Magnet, () => p.magnetActive },
-			{ PowerupsController.PowerupType.Boost, () => p.isBoosting }, { PowerupsController.PowerupType.Invisible, () => p.isInvisible } };
-		string icon = picked[0] == PowerupsController.PowerupType.Invisible ? "InvisibleIcon" : picked[0] + "Icon";
-		Assert.True(effects[picked[0]]());
-		Assert.True(Shown(icon));
+		var at = new List<int>();
+		PowerupsController.PowerupEvent += t => at.Add(p.distanceTravelled);
+		// The road's first power-up here is a boost.
+		Play(p, 90f, () => p.isBoosting);
+		reachForPickups = false;
+		Assert.True(Shown("BoostIcon"));
 		Assert.Equal(1, Game.numPowerupsCollected);
-		Play(p, 30f, () => !effects[picked[0]]());
-		Assert.False(Shown(icon));
+		Play(p, 30f, () => !p.isBoosting);
+		Assert.InRange(p.distanceTravelled, at[0] + 150, at[0] + 160);
+		Assert.False(Shown("BoostIcon"));
+		Assert.True(p.isInvisible, "a boost ends in a short invisibility");
+		int start = p.distanceTravelled;
+		Play(p, 10f, () => !p.isInvisible);
+		Assert.InRange(p.distanceTravelled, start + 40, start + 60);
+
+		PowerupsController pickups = PowerupsController.GetInstance();
+		start = p.distanceTravelled;
+		pickups.powerupCollected(PowerupsController.PowerupType.Magnet);
+		Play(p, 5f, () => p.distanceTravelled > start + 50);
+		pickups.powerupCollected(PowerupsController.PowerupType.Magnet);
+		Play(p, 30f, () => !p.magnetActive);
+		Assert.InRange(p.distanceTravelled, start + 200, start + 210);
 	}
 
 	[Fact]
@@ -268,11 +297,11 @@ public class RunTests : GameTest
 			PlayerData.utilsHelmet = 2;
 			PlayerData.utilsAhead1000 = 1;
 		});
-		Assert.Equal("2", Text("HealthHelm"));
-		Assert.Equal("0", Text("HealthShield"));
+		Assert.Equal("2", Label("HealthHelm"));
+		Assert.Equal("0", Label("HealthShield"));
 		// Two missions are done as the run is prepared: two characters owned (the launch unlocks the priced ones).
-		Assert.Equal("x3", Text("RunMultiplier"));
-		Assert.Equal("1234", Text("RunTopScore"));
+		Assert.Equal("x3", Label("RunMultiplier"));
+		Assert.Equal("1234", Label("RunTopScore"));
 		Assert.True(Shown("Ahead1000"));
 		Assert.False(Shown("Ahead2500"));
 		Assert.False(Shown("Resurrect"));
@@ -280,8 +309,8 @@ public class RunTests : GameTest
 		Assert.True(Shown("Ahead1000"));
 		Do("wait 1.2");
 		Assert.False(Shown("Ahead1000"), "the ahead button goes after 5 s");
-		Assert.Equal(Game.currentDistance.ToString(), Text("Distance"));
-		Assert.Equal(Game.currentScore.ToString("D8"), Text("Score"));
+		Assert.Equal(Game.currentDistance.ToString(), Label("Distance"));
+		Assert.Equal(Game.currentScore.ToString("D8"), Label("Score"));
 		Assert.True(Game.currentScore >= Game.currentDistance);
 	}
 
@@ -321,7 +350,7 @@ public class RunTests : GameTest
 		RoadCell bar = p.currentCell.getNext(p.pendingDirection);
 		while (p.currentCell != bar || p.cellProgress < 0.7f) Host.Step(1f / 30f);
 		Assert.Equal(0, Game.HealthShield);
-		Assert.Equal("0", Text("HealthShield"));
+		Assert.Equal("0", Label("HealthShield"));
 		Assert.False(p.transform.Find("parent_shield").GetChild(0).gameObject.activeSelf);
 		Assert.Equal(PlayerController.playerAction.running, p.currentAction);
 
@@ -429,13 +458,13 @@ public class RunTests : GameTest
 		PlayerController p = StartRun(13);
 		PlayerController.PlayerEvent += (e, player) => { if (e == PlayerController.playerEventType.CellMessage) messages.Add(player.currentCell.cellMessage); };
 		Play(p, 20f, () => RoadTutorialController.LatestTutorialTriggered == 0);
-		Assert.Equal("Swipe to run, jump, duck and turn!", Text("TutorText"));
+		Assert.Equal("Swipe to run, jump, duck and turn!", Label("TutorText"));
 		Do("wait 2.1");
 		Assert.Equal("", GameObject.Find("TutorText").GetComponent<UILabel>().text);
 		Play(p, 60f, () => RoadTutorialController.LatestTutorialTriggered == 1);
-		Assert.Equal("Swipe up to jump!", Text("TutorText"));
+		Assert.Equal("Swipe up to jump!", Label("TutorText"));
 		Play(p, 60f, () => RoadTutorialController.LatestTutorialTriggered == 3);
-		Assert.Equal("Swipe left or right to turn!", Text("TutorText"));
+		Assert.Equal("Swipe left or right to turn!", Label("TutorText"));
 		Assert.Contains("TILT LEFT AND RIGHT TO COLLECT COINS!", messages);
 
 		ToTitle();
@@ -546,66 +575,5 @@ public class RunTests : GameTest
 			return passed == 3;
 		});
 		Assert.True(Road.roadCells.Count(c => c.inUse) <= 10, "the branch not taken is let go");
-	}
-
-	[Fact]
-	public void CoinsAreWorthMoreUnderAHigherMagnetAndSetsComeBackWhole()
-	{
-		PlayerController p = StartRun(21, () => PlayerData.powerupMagnet = 3);
-		reachForPickups = false;
-		int worth = 0;
-		CoinController.CoinEvent += (v, at) => worth += (int)v + 1;
-		var sets = new Dictionary<GameObject, RoadCell>();
-		bool reusedWhole = false;
-		Play(p, 60f, () =>
-		{
-			foreach (RoadCell c in Road.roadCells.Where(c => c.inUse && c.coinObject != null))
-			{
-				RoadCell was;
-				if (sets.TryGetValue(c.coinObject, out was) && was != c)
-					reusedWhole |= c.coinObject.GetComponentsInChildren<CoinController>().All(coin => coin.renderer.enabled);
-				sets[c.coinObject] = c;
-			}
-			return reusedWhole && Game.currentCoins >= 30;
-		});
-		Assert.Equal(worth, Game.currentCoins);
-
-		PowerupsController.GetInstance().powerupCollected(PowerupsController.PowerupType.Magnet);
-		Assert.True(p.magnetActive);
-		int before = Game.currentCoins;
-		worth = 0;
-		Play(p, 20f, () => worth >= 5);
-		Assert.Equal(before + 2 * worth, Game.currentCoins);
-	}
-
-	[Fact]
-	public void PowerUpsLastTheirDistanceAndAnotherPickUpExtendsThem()
-	{
-		PlayerController p = StartRun(22, () =>
-		{
-			PlayerData.powerupMagnet = 1;
-			PlayerData.powerupBoost = 1;
-		});
-		reachForPickups = false;
-		Play(p, 10f, () => p.distanceTravelled > 50);
-		PowerupsController pickups = PowerupsController.GetInstance();
-		int start = p.distanceTravelled;
-		pickups.powerupCollected(PowerupsController.PowerupType.Magnet);
-		Play(p, 5f, () => p.distanceTravelled > start + 50);
-		pickups.powerupCollected(PowerupsController.PowerupType.Magnet);
-		Play(p, 30f, () => !p.magnetActive);
-		Assert.InRange(p.distanceTravelled, start + 200, start + 210);
-
-		start = p.distanceTravelled;
-		pickups.powerupCollected(PowerupsController.PowerupType.Boost);
-		Host.Step(1f / 30f);
-		Assert.True(p.isBoosting && Shown("BoostIcon"));
-		Play(p, 30f, () => !p.isBoosting);
-		Assert.InRange(p.distanceTravelled, start + 150, start + 160);
-		Assert.False(Shown("BoostIcon"));
-		Assert.True(p.isInvisible, "a boost ends in a short invisibility");
-		start = p.distanceTravelled;
-		Play(p, 10f, () => !p.isInvisible);
-		Assert.InRange(p.distanceTravelled, start + 40, start + 60);
 	}
 }

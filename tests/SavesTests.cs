@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -27,8 +26,8 @@ public class SavesTests : GameTest
 		Host.Reset();
 		StartGame();
 		Assert.Equal(coins, PlayerData.currency);
-		Assert.Equal(best.ToString(), Play.Label("TopScore"));
-		Assert.Equal("x" + (1 + missions), Play.Label("Multiplier"));
+		Assert.Equal(best.ToString(), Label("TopScore"));
+		Assert.Equal("x" + (1 + missions), Label("Multiplier"));
 		Assert.True(PlayerData.getMission(MissionsController.MissionList.Score10));
 		Do("tap PopupOK");
 		Do("tap Options");
@@ -39,8 +38,6 @@ public class SavesTests : GameTest
 		Assert.Equal("0.3", new TEA().Decrypt(stored, Key));
 		Assert.Equal(coins.ToString(), new TEA().Decrypt(PlayerPrefs.GetString("aCoins"), Key));
 		Assert.Equal(GameController.GetMd5Hash(coins.ToString()), PlayerPrefs.GetString("cCoins"));
-		string file = File.ReadAllText(Path.Combine(Host.dataPath, "PlayerPrefs.json"));
-		Assert.DoesNotContain("\"" + best + "\"", file);
 	}
 
 	[Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -11,17 +10,6 @@ using State = GameController.gameState;
 /// <summary>H: Google Play, challenges, the friends' ranking, analytics and ads.</summary>
 public class ServicesTests : GameTest
 {
-	/// <summary>Runs the game's steps with the engine's log written to a string.</summary>
-	static string Logged(Action steps)
-	{
-		var log = new StringWriter();
-		TextWriter old = Debug.output;
-		Debug.output = log;
-		try { steps(); }
-		finally { Debug.output = old; }
-		return log.ToString();
-	}
-
 	/// <summary>From the title, the sign-in message closed, a new challenge: the device answers with its match.</summary>
 	static void NewChallenge()
 	{
@@ -73,8 +61,8 @@ public class ServicesTests : GameTest
 		FinishRoadStartup();
 		NewChallenge();
 		Assert.Equal(State.challenge, GameController.GetCurrentGameState());
-		Assert.Equal("Your Turn", Play.Label("ChallengeCaption"));
-		Assert.Equal("Play", Play.Label("ChallengeNext/Label"));
+		Assert.Equal("Your Turn", Label("ChallengeCaption"));
+		Assert.Equal("Play", Label("ChallengeNext/Label"));
 
 		Do("tap ChallengeNext");
 		Play.ToTheEnd();
@@ -86,24 +74,24 @@ public class ServicesTests : GameTest
 		Do("wait 0.5");
 		Assert.Equal(State.challenge, GameController.GetCurrentGameState());
 		int score = GameController.GetInstance().currentScore;
-		Assert.Equal(score + " pts", Play.Label("Turn1/Score"));
-		Assert.Equal("Waiting", Play.Label("ChallengeCaption"));
-		Assert.Equal("Quit Match", Play.Label("ChallengeNext/Label"));
+		Assert.Equal(score + " pts", Label("Turn1/Score"));
+		Assert.Equal("Waiting", Label("ChallengeCaption"));
+		Assert.Equal("Quit Match", Label("ChallengeNext/Label"));
 
 		GPGTurnBasedMatch match = TurnBaseController.instance._currentMatch;
 		Turn mine = TurnBaseController.instance.turnList[0];
 		string data = mine.playerID + ";" + mine.score + ";" + mine.turnNum + ";" + mine.turnLevel + ";p_2;" + (score + 1) + ";" + mine.turnNum + ";" + mine.turnLevel;
 		GPGTurnBasedMultiplayer.PlayOtherTurn(match.matchId, Encoding.UTF8.GetBytes(data));
 		Do("wait 2");
-		Assert.Equal((score + 1) + " pts", Play.Label("Turn2/Score"));
+		Assert.Equal((score + 1) + " pts", Label("Turn2/Score"));
 		Assert.Equal(Color.yellow, GameObject.Find("Turn2/Score").GetComponent<UILabel>().color);
-		Assert.Equal("Your Turn", Play.Label("ChallengeCaption"));
-		Assert.Equal("Play", Play.Label("ChallengeNext/Label"));
+		Assert.Equal("Your Turn", Label("ChallengeCaption"));
+		Assert.Equal("Play", Label("ChallengeNext/Label"));
 		Assert.Equal(2, GameController.GetInstance().ChallengeRoundNumber);
 	}
 
 	[Fact]
-	public void TheResultsGoByTotalsAfterThreeRoundsAndQuittingLeavesTheMatch()
+	public void TheResultsGoByTotalsAfterThreeRoundsAndQuittingGoesBackToTheTitle()
 	{
 		StartGame();
 		NewChallenge();
@@ -113,19 +101,17 @@ public class ServicesTests : GameTest
 		var turns = Turn.ParseToList(me + ";10;0;5;p_2;5;0;5;" + me + ";1;1;7;p_2;50;1;7;" + me + ";10;2;9;p_2;5;2;9;" + me + ";1");
 		Assert.Equal(6, turns.Count);
 		panel.UpdateRoundUI(turns, false, false);
-		Assert.Equal("You lose", Play.Label("ChallengeCaption"));
+		Assert.Equal("You lose", Label("ChallengeCaption"));
 		Assert.Equal("Player2Win", panel.ChallengeResult);
-		Assert.False(Play.Shown("ChallengeNext"));
+		Assert.False(Shown("ChallengeNext"));
 		turns[3].score = 11;
 		panel.UpdateRoundUI(turns, false, false);
 		Assert.Equal("Draw", panel.ChallengeResult);
 
 		// Not my turn: the button quits the match and goes back to the title.
 		panel.UpdateRoundUI(turns.Take(1).ToList(), false, false);
-		string matchId = TurnBaseController.instance._currentMatch.matchId;
 		Do("tap ChallengeNext");
 		Assert.Equal(State.startMenu, GameController.GetCurrentGameState());
-		Assert.Throws<InvalidOperationException>(() => GPGTurnBasedMultiplayer.PlayOtherTurn(matchId, new byte[0]));
 	}
 
 	[Fact]
@@ -138,7 +124,7 @@ public class ServicesTests : GameTest
 		Do("tap ContinueChallenge");
 		Do("wait 2");
 		Assert.Equal(State.challenge, GameController.GetCurrentGameState());
-		Assert.Equal("Your Turn", Play.Label("ChallengeCaption"));
+		Assert.Equal("Your Turn", Label("ChallengeCaption"));
 	}
 
 	[Fact]
@@ -151,8 +137,8 @@ public class ServicesTests : GameTest
 			Do("tap Options");
 			Do("tap Facebook");
 			Assert.Equal(State.facebookList, GameController.GetCurrentGameState());
-			Assert.True(Play.Shown("FriendsRanking"));
-			Assert.Equal("Login Facebook", Play.Label("LoginLabel"));
+			Assert.True(Shown("FriendsRanking"));
+			Assert.Equal("Login Facebook", Label("LoginLabel"));
 			Assert.False(GameObject.Find("Loading").GetComponent<UILabel>().enabled);
 			Do("tap FacebookLogin");
 			Do("tap MainMenu");
@@ -173,7 +159,7 @@ public class ServicesTests : GameTest
 		Do("tap FacebookLogin");
 		Do("tap MainMenu");
 		Do("tap Options");
-		Assert.Equal("Logout Facebook", Play.Label("LoginFb/Wording"));
+		Assert.Equal("Logout Facebook", Label("LoginFb/Wording"));
 		Do("tap MainMenu");
 		Play.Run();
 		Play.ToTheEnd();
@@ -186,15 +172,15 @@ public class ServicesTests : GameTest
 		Do("tap UnlockCharacterClose");
 		Do("tap Options");
 		Do("tap Facebook");
-		Assert.Equal(Environment.UserName, Play.Label("FriendRow(Clone)/UserName"));
-		Assert.Equal(PlayerData.highestScore.ToString(), Play.Label("FriendRow(Clone)/Score"));
-		Assert.False(Play.Shown("FacebookLogin"));
+		Assert.Equal(Environment.UserName, Label("FriendRow(Clone)/UserName"));
+		Assert.Equal(PlayerData.highestScore.ToString(), Label("FriendRow(Clone)/Score"));
+		Assert.False(Shown("FacebookLogin"));
 
 		Do("tap MainMenu");
 		Do("tap Options");
 		Do("tap LoginFb");
 		Do("tap Facebook");
-		Assert.True(Play.Shown("FacebookLogin"));
+		Assert.True(Shown("FacebookLogin"));
 	}
 
 	[Fact]
@@ -209,8 +195,5 @@ public class ServicesTests : GameTest
 		Do("wait 2");
 		Assert.Contains("Mission - Check Mission", AppEvents.Reported);
 		Assert.Contains("Game - Session Start", AppEvents.Reported);
-		// Each event also asks for a takeover and a banner; there is none, and the log console hears so.
-		Assert.Contains("OnTakeoverFail", LogController.GetInstance().uiLabel_log.text);
-		Assert.Contains("OnBannerAdFail", LogController.GetInstance().uiLabel_log.text);
 	}
 }

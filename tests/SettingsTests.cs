@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.IO;
 using UnityEngine;
 using Xunit;
 using Muneris.AppEvent;
@@ -28,10 +27,7 @@ public class SettingsTests : GameTest
 	[Fact]
 	public void SettingsButtonsAskForSupportMoreGamesRatingAndOpenThePrivacyPolicy()
 	{
-		var log = new StringWriter();
-		TextWriter old = Debug.output;
-		Debug.output = log;
-		try
+		string log = Logged(() =>
 		{
 			StartGame();
 			Do("tap PopupOK");
@@ -41,14 +37,13 @@ public class SettingsTests : GameTest
 			Do("tap RateUs");
 			Do("tap LoginFb");
 			Do("tap Privacy");
-		}
-		finally { Debug.output = old; }
+		});
 		Assert.Contains("customersupport", AppEvents.Reported);
 		Assert.Contains("moreapps", AppEvents.Reported);
 		Assert.Contains("rateus", AppEvents.Reported);
-		Assert.Equal("Logout Facebook", Play.Label("LoginFb/Wording"));
-		Assert.Equal("Example Games Privacy Policy", Play.Label("PrivacyPolicyLabel"));
-		Assert.Contains("OpenURL: https://example.com/privacy", log.ToString());
+		Assert.Equal("Logout Facebook", Label("LoginFb/Wording"));
+		Assert.Equal("Example Games Privacy Policy", Label("PrivacyPolicyLabel"));
+		Assert.Contains("OpenURL: https://example.com/privacy", log);
 	}
 
 	[Fact]
@@ -61,7 +56,7 @@ public class SettingsTests : GameTest
 			CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
 			StartGame();
 			Assert.Equal("English", Localization.instance.currentLanguage);
-			Assert.Equal("Play", Play.Label("PlayLabel"));
+			Assert.Equal("Play", Label("PlayLabel"));
 			Assert.Equal("Font_Korean", LocalizedFontSettings.Fonts["Korean"].name);
 
 			// A machine in Korean: the boot scene's font references (kept as assets) hand on to the Korean set.
@@ -74,7 +69,7 @@ public class SettingsTests : GameTest
 			Host.Run(1.5f);
 			Do("tap PopupOK");
 			Do("tap Store");
-			Assert.Equal("잠금 해제: 코인이 당신에게 날아옵니다.", Play.Label("MagnetNext"));
+			Assert.Equal("잠금 해제: 코인이 당신에게 날아옵니다.", Label("MagnetNext"));
 		}
 		finally { CultureInfo.CurrentUICulture = machine; }
 	}
@@ -100,7 +95,7 @@ public class SettingsTests : GameTest
 		Do("wait 0.5");
 		Assert.False(settings.activeSelf);
 		Assert.Equal(GameController.gameState.startMenu, GameController.GetCurrentGameState());
-		Assert.True(Play.Shown("Title"));
+		Assert.True(Shown("Title"));
 	}
 
 	[Fact]
@@ -111,13 +106,13 @@ public class SettingsTests : GameTest
 		FinishRoadStartup();
 		GlobalSettings.GetInstance().numCellsToSwitchTheme = 4;
 		Play.Run();
-		for (int i = 0; i < 40 && !Play.Shown("ThemeMap"); i++) Do("wait 0.5");
-		Assert.Equal("Desert", Play.Label("ThemeName"));
+		for (int i = 0; i < 40 && !Shown("ThemeMap"); i++) Do("wait 0.5");
+		Assert.Equal("Desert", Label("ThemeName"));
 		Assert.False(GameController.GetInstance().playerController.turnEnable);
 		Do("wait 1.5");
-		Assert.Equal("40M", Play.Label("DistanceToNext"));
+		Assert.Equal("40M", Label("DistanceToNext"));
 		Do("wait 3");
-		Assert.False(Play.Shown("ThemeMap"));
+		Assert.False(Shown("ThemeMap"));
 		Assert.Equal(GameController.gameState.playing, GameController.GetCurrentGameState());
 	}
 }

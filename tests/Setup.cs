@@ -74,4 +74,21 @@ public abstract class GameTest : IDisposable
 	{
 		return Program.Command(command);
 	}
+
+	/// <summary>The text of the label of that name (or path).</summary>
+	protected static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
+
+	/// <summary>Whether an object of that name (or path) is active.</summary>
+	protected static bool Shown(string name) { return GameObject.Find(name) != null; }
+
+	/// <summary>Runs the steps with the engine's log written to a string, and returns the log.</summary>
+	protected static string Logged(Action steps)
+	{
+		var log = new StringWriter();
+		TextWriter old = Debug.output;
+		Debug.output = log;
+		try { steps(); }
+		finally { Debug.output = old; }
+		return log.ToString();
+	}
 }

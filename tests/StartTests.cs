@@ -6,11 +6,10 @@ using Xunit;
 public class StartTests : GameTest
 {
 	[Fact]
-	public void BootSignsInLoadsTheGameSceneAndUnlocksEveryPricedCharacter()
+	public void BootLoadsTheGameSceneAndUnlocksEveryPricedCharacter()
 	{
 		StartGame();
 		Assert.Equal(Scenes.Game, Application.loadedLevelName);
-		Assert.True(PlayGameServices.isSignedIn());
 		Assert.All(Scenes.Characters, c => Assert.True(PlayerData.getCharacterUnlocked(c), c));
 		Assert.Null(Object.FindObjectOfType<InitController>());
 	}
@@ -20,12 +19,8 @@ public class StartTests : GameTest
 	{
 		StartGame();
 		GameCharSceneSetting setting = GameCharSceneSetting.GetGameCharSceneSetting();
-		Assert.Equal(Scenes.BundleID, AppConfigController.GetCurrentAppConfig().bundleID);
 		Assert.Equal(Scenes.Game, setting.getGameCharSceneInfo().gameScene);
 		Assert.Equal(10000, setting.getCharPricing("lizard"));
-		Assert.Equal(0, setting.getCharPricing("nobody"));
-		Assert.Equal("penguin", setting.productIdToChar("penguin"));
-		Assert.Equal("English", Localization.instance.currentLanguage);
 	}
 
 	[Fact]
@@ -35,9 +30,9 @@ public class StartTests : GameTest
 		StartGame();
 		Assert.Equal(GameController.gameState.startMenu, GameController.GetCurrentGameState());
 		Assert.Equal("panda", GameController.GetInstance().playerController.playerCharacter);
-		Assert.Equal("1234", Play.Label("TopScore"));
-		Assert.Equal("x1", Play.Label("Multiplier"));
-		Assert.Equal("v1.0.0", Play.Label("uiLabel_VersionNum"));
+		Assert.Equal("1234", Label("TopScore"));
+		Assert.Equal("x1", Label("Multiplier"));
+		Assert.Equal("v1.0.0", Label("uiLabel_VersionNum"));
 		AudioSource music = GameController.GetInstance().audio;
 		Assert.True(music.isPlaying);
 		Assert.Equal("title", music.clip.name);

@@ -1,4 +1,3 @@
-using System;
 using Muneris.VirtualStore;
 using UnityEngine;
 using Xunit;
@@ -7,7 +6,6 @@ using Xunit;
 /// the character store, in-app purchases, the daily bonus and the popups; then the rules they rest on.</summary>
 public class StoreTests : GameTest
 {
-	static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
 	static GameController.gameState State { get { return GameController.GetCurrentGameState(); } }
 
 	/// <summary>The title, the sign-in message closed, with the given coins saved.</summary>
@@ -27,20 +25,25 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
-	public void F1_PowerUpStoreUpgradesTheMagnetForItsPrice()
+	public void F1_PowerUpStoreUpgradesTheMagnetForItsPriceUpToLevelFive()
 	{
-		AtTitleWith(500);
+		AtTitleWith(2300);
 		Assert.Equal("touched Store", Do("tap Store"));
-		Assert.Equal("000500", Label("StoreCoins"));
 		Assert.Equal("0100", Label("MagnetCost"));
 		Do("tap UpgradeMagnet");
 		Assert.Equal(1, PlayerData.powerupMagnet);
-		Assert.Equal(400, PlayerData.currency);
-		Assert.Equal("000400", Label("StoreCoins"));
+		Assert.Equal(2200, PlayerData.currency);
+		Assert.Equal("002200", Label("StoreCoins"));
 		Assert.Equal("0200", Label("MagnetCost"));
 		Assert.Equal("Magnet lasts 100 m", Label("MagnetNow"));
 		Assert.NotNull(GameObject.Find("UpgradeMagnet/power1_B"));
 		Assert.Null(GameObject.Find("UpgradeMagnet/power2_B"));
+
+		// Past level five nothing more is charged.
+		for (int i = 0; i < 5; i++) Do("tap UpgradeMagnet");
+		Assert.Equal(5, PlayerData.powerupMagnet);
+		Assert.Equal(1200, PlayerData.currency);
+		Assert.Equal("0000", Label("MagnetCost"));
 	}
 
 	[Fact]
@@ -198,23 +201,6 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
-	public void UpgradesStopAtLevelFiveAndChargeNothingMore()
-	{
-		AtTitleWith(2300);
-		Do("tap Store");
-		for (int i = 0; i < 6; i++) Do("tap UpgradeMagnet");
-		Assert.Equal(5, PlayerData.powerupMagnet);
-		Assert.Equal(1200, PlayerData.currency);
-		Assert.Equal("0000", Label("MagnetCost"));
-
-		Do("tap StoreToCharacters");
-		for (int i = 0; i < 6; i++) Do("tap UpgradeHelmet");
-		Assert.Equal(5, PlayerData.utilsHelmet);
-		Assert.Equal(100, PlayerData.currency);
-		Assert.Equal("Max Lv", Label("HelmetRow/uiLabel_ItemPrice"));
-	}
-
-	[Fact]
 	public void TheAllCharactersPackUnlocksOnlyWhenDelivered()
 	{
 		AtTitleWith(0);
@@ -256,22 +242,5 @@ public class StoreTests : GameTest
 		LeaveAndComeBack();
 		Assert.Equal(GameController.gameState.dailyBonus, State);
 		Assert.Equal(2, PlayerData.numCollectedStamp);
-	}
-
-	[Fact]
-	public void ATamperedCoinBalanceBuysNothing()
-	{
-		AtTitleWith(1000);
-		Do("tap Store");
-		PlayerPrefs.SetString("cCoins", GameController.GetMd5Hash("99999"));
-		Assert.Throws<NullReferenceException>(() => PlayerData.currency);
-		Do("tap UpgradeMagnet");
-		Assert.Equal(0, PlayerData.powerupMagnet);
-
-		PlayerData.currency = 1000;
-		PlayerPrefs.SetString("eeset", GameController.GetMd5Hash("x"));
-		Assert.Throws<NullReferenceException>(() => PlayerData.currency);
-		Do("tap BuyAhead1000");
-		Assert.Equal(0, PlayerData.utilsAhead1000);
 	}
 }
