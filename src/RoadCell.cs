@@ -14,9 +14,22 @@ public class RoadCell
 	// to either side of X.
 	public enum cellDirection
 	{
-		north, east, south, west,
-		north_east, north_west, east_north, east_south, south_east, south_west, west_north, west_south,
-		north_T, east_T, south_T, west_T
+		north = 0,
+		east = 1,
+		south = 2,
+		west = 3,
+		north_east = 4,
+		north_west = 5,
+		east_north = 6,
+		east_south = 7,
+		south_east = 8,
+		south_west = 9,
+		west_north = 10,
+		west_south = 11,
+		north_T = 12,
+		east_T = 13,
+		south_T = 14,
+		west_T = 15,
 	}
 
 	// RoadController unlocks the types in this order (it casts 0..16 to this enum): 0 is the plain
@@ -24,10 +37,28 @@ public class RoadCell
 	// past the cap of 16, is never laid at random. Opening, tunnel and ERROR types come last.
 	public enum cellType
 	{
-		I_Tile, I_Tile_Jump, I_Tile_Duck, L_Tile, I_Tile_Switch, I_Tile_JumpDuck, I_Tile_Broken,
-		I_Tile_Half_L, I_Tile_Half_R, I_Tile_Half_Front_L, I_Tile_Half_Front_R, I_Tile_Half_Rear_L, I_Tile_Half_Rear_R,
-		I_Tile_Half_Both_L, I_Tile_Half_Both_R, I_Tile_Half_Wide_L, T_Tile, I_Tile_Half_Wide_R,
-		Opening_Tile, I_Tile_Tunnel, I_Tile_TunnelInterior, ERROR
+		I_Tile = 0,
+		I_Tile_Jump = 1,
+		I_Tile_Duck = 2,
+		L_Tile = 3,
+		I_Tile_Switch = 4,
+		I_Tile_JumpDuck = 5,
+		I_Tile_Broken = 6,
+		I_Tile_Half_L = 7,
+		I_Tile_Half_R = 8,
+		I_Tile_Half_Front_L = 9,
+		I_Tile_Half_Front_R = 10,
+		I_Tile_Half_Rear_L = 11,
+		I_Tile_Half_Rear_R = 12,
+		I_Tile_Half_Both_L = 13,
+		I_Tile_Half_Both_R = 14,
+		I_Tile_Half_Wide_L = 15,
+		T_Tile = 16,
+		I_Tile_Half_Wide_R = 17,
+		Opening_Tile = 18,
+		I_Tile_Tunnel = 19,
+		I_Tile_TunnelInterior = 20,
+		ERROR = 21,
 	}
 
 	const float CELL_SIZE = 6f;
@@ -78,14 +109,14 @@ public class RoadCell
 		roadThemeSubSet = subSet;
 		roadThemesIndex = themeIndex;
 		position = devPos;
-		if (previous != null)
+		if(previous!=null)
 		{
 			position += previous.position;
 			cellDirection side = headingOf(devPos);
 			previous.setNeighbour(side, this);
 			setNeighbour(getOppositeDirection(side), previous);
 		}
-		if (mesh != null)
+		if(mesh!=null)
 		{
 			mesh.transform.position = position;
 			mesh.transform.rotation = GetMeshOrientation(dir, type, subSet);
@@ -104,7 +135,7 @@ public class RoadCell
 		{
 			cellDirection side = (cellDirection)i;
 			RoadCell other = getNeighbour(side);
-			if (other != null && other.getNeighbour(getOppositeDirection(side)) == this)
+			if(other!=null && other.getNeighbour(getOppositeDirection(side))==this)
 			{
 				other.setNeighbour(getOppositeDirection(side), null);
 			}
@@ -127,7 +158,7 @@ public class RoadCell
 
 	public bool isNeighbourOf(RoadCell cell)
 	{
-		return cell != null && (neighbourN == cell || neighbourS == cell || neighbourE == cell || neighbourW == cell);
+		return cell!=null && (neighbourN==cell || neighbourS==cell || neighbourE==cell || neighbourW==cell);
 	}
 
 	/// <summary>
@@ -136,7 +167,7 @@ public class RoadCell
 	/// </summary>
 	public RoadCell getNext(cellDirection dir)
 	{
-		if (!isValidTurnDirection(dir))
+		if(!isValidTurnDirection(dir))
 		{
 			dir = isJunction(direction) ? takenBranch() : exitOf(direction);
 		}
@@ -149,11 +180,11 @@ public class RoadCell
 	/// </summary>
 	public bool isValidTurnDirection(cellDirection dir)
 	{
-		if (isJunction(direction))
+		if(isJunction(direction))
 		{
-			return dir == turn(entryOf(direction), -1) || dir == turn(entryOf(direction), 1);
+			return dir==turn(entryOf(direction), -1) || dir==turn(entryOf(direction), 1);
 		}
-		return dir == exitOf(direction);
+		return dir==exitOf(direction);
 	}
 
 	/// <summary>
@@ -162,11 +193,11 @@ public class RoadCell
 	/// </summary>
 	public cellDirection getCellProgressDirection(float progress, cellDirection cur, cellDirection pending)
 	{
-		if (progress < 0.5f)
+		if(progress<0.5f)
 		{
 			return entryOf(direction);
 		}
-		if (!isJunction(direction))
+		if(!isJunction(direction))
 		{
 			return exitOf(direction);
 		}
@@ -193,7 +224,7 @@ public class RoadCell
 	/// </summary>
 	public static cellDirection getOppositeDirection(cellDirection dir)
 	{
-		if (isJunction(dir))
+		if(isJunction(dir))
 		{
 			return _junctions[(int)turn(entryOf(dir), 2)];
 		}
@@ -221,15 +252,15 @@ public class RoadCell
 	public static Vector3 getValidDecoDirection(RoadCell cell)
 	{
 		cellDirection entry = entryOf(cell.direction);
-		if (isJunction(cell.direction))
+		if(isJunction(cell.direction))
 		{
 			return toVector(entry);
 		}
-		if (entry != exitOf(cell.direction))
+		if(entry!=exitOf(cell.direction))
 		{
-			return toVector(Random.Range(0, 2) == 0 ? entry : turn(exitOf(cell.direction), 2));
+			return toVector(Random.Range(0, 2)==0 ? entry : turn(exitOf(cell.direction), 2));
 		}
-		return toVector(turn(entry, Random.Range(0, 2) == 0 ? -1 : 1));
+		return toVector(turn(entry, Random.Range(0, 2)==0 ? -1 : 1));
 	}
 
 	/// <summary>
@@ -241,7 +272,7 @@ public class RoadCell
 	{
 		cellDirection entry = entryOf(dir);
 		float angle = 90f * (int)entry;
-		if (exitOf(dir) == turn(entry, -1) && !isJunction(dir))
+		if(exitOf(dir)==turn(entry, -1) && !isJunction(dir))
 		{
 			angle += 90f;
 		}
@@ -254,7 +285,7 @@ public class RoadCell
 	{
 		cellDirection left = turn(entryOf(direction), -1);
 		RoadCell branch = getNeighbour(left);
-		return (branch == null || (branch.visited && !branch.current)) ? turn(entryOf(direction), 1) : left;
+		return (branch==null || (branch.visited && !branch.current)) ? turn(entryOf(direction), 1) : left;
 	}
 
 	RoadCell getNeighbour(cellDirection side)
@@ -282,7 +313,7 @@ public class RoadCell
 
 	static bool isJunction(cellDirection dir)
 	{
-		return dir >= cellDirection.north_T;
+		return dir>=cellDirection.north_T;
 	}
 
 	// Heading on entering the cell.
@@ -330,10 +361,10 @@ public class RoadCell
 
 	static cellDirection headingOf(Vector3 v)
 	{
-		if (Mathf.Abs(v.x) > Mathf.Abs(v.z))
+		if(Mathf.Abs(v.x)>Mathf.Abs(v.z))
 		{
-			return v.x > 0f ? cellDirection.east : cellDirection.west;
+			return v.x>0f ? cellDirection.east : cellDirection.west;
 		}
-		return v.z > 0f ? cellDirection.north : cellDirection.south;
+		return v.z>0f ? cellDirection.north : cellDirection.south;
 	}
 }

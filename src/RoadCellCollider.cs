@@ -31,16 +31,16 @@ public class RoadCellCollider
 	/// </summary>
 	public Result getCollisionResult(PlayerController player)
 	{
-		if (player.cellProgress > 0.5f && !_cell.isValidTurnDirection(player.pendingDirection))
+		if(player.cellProgress>0.5f && !_cell.isValidTurnDirection(player.pendingDirection))
 		{
 			return Result.noTurn;
 		}
-		if (_playerHit)
+		if(_playerHit)
 		{
 			return Result.none;
 		}
-		Result result = getResult(player.cellProgress, heightOf(player.transform), player.currentAction == PlayerController.playerAction.sliding, player.tiltEnable ? player.tilt : 0f);
-		_playerHit = result != Result.none;
+		Result result = getResult(player.cellProgress, heightOf(player.transform), player.currentAction==PlayerController.playerAction.sliding, player.tiltEnable ? player.tilt : 0f);
+		_playerHit = result!=Result.none;
 		return result;
 	}
 
@@ -51,34 +51,34 @@ public class RoadCellCollider
 	public Result getCollisionResult(ChaserController chaser)
 	{
 		Result ahead = getResult(0.5f, 0f, false, 0f);
-		if (ahead != Result.none && chaser.cellProgress >= 0f && chaser.cellProgress < 0.5f)
+		if(ahead!=Result.none && chaser.cellProgress>=0f && chaser.cellProgress<0.5f)
 		{
-			chaser.SendMessage(ahead == Result.noDuck ? "duck" : "jump", SendMessageOptions.DontRequireReceiver);
+			chaser.SendMessage(ahead==Result.noDuck ? "duck" : "jump", SendMessageOptions.DontRequireReceiver);
 		}
-		return getResult(chaser.cellProgress, heightOf(chaser.transform), chaser.currentAction == ChaserController.chaserAction.sliding, 0f);
+		return getResult(chaser.cellProgress, heightOf(chaser.transform), chaser.currentAction==ChaserController.chaserAction.sliding, 0f);
 	}
 
 	Result getResult(float progress, float height, bool ducking, float lean)
 	{
 		Result result = Result.none;
-		bool atObstacle = progress >= 0.4f && progress <= 0.6f;
+		bool atObstacle = progress>=0.4f && progress<=0.6f;
 		switch (_cell.type)
 		{
 		case RoadCell.cellType.I_Tile_Jump:
-			if (atObstacle && height < HURDLE) result = Result.noJumpObstacle;
+			if(atObstacle && height<HURDLE) result = Result.noJumpObstacle;
 			break;
 		case RoadCell.cellType.I_Tile_JumpDuck:
-			if (atObstacle && height < HURDLE && !ducking) result = Result.noJumpObstacle;
+			if(atObstacle && height<HURDLE && !ducking) result = Result.noJumpObstacle;
 			break;
 		case RoadCell.cellType.I_Tile_Duck:
-			if (atObstacle && !ducking) result = Result.noDuck;
+			if(atObstacle && !ducking) result = Result.noDuck;
 			break;
 		case RoadCell.cellType.I_Tile_Broken:
 			// Still on the ground over the gap: fell in. Coming down in it: hit the far edge, or
 			// caught it and stumbled when already near it.
-			if (progress >= 0.3f && progress <= 0.7f && height < AIRBORNE)
+			if(progress>=0.3f && progress<=0.7f && height<AIRBORNE)
 			{
-				result = Mathf.Abs(height) < 0.001f ? Result.noJumpGap : progress >= GAP_LIP ? Result.NoJumpGapOnlyJust : Result.noJumpGapAlmost;
+				result = Mathf.Abs(height)<0.001f ? Result.noJumpGap : progress>=GAP_LIP ? Result.NoJumpGapOnlyJust : Result.noJumpGapAlmost;
 			}
 			break;
 		// _L / _R: the left / right half of the road is left standing; lean onto it.
@@ -94,7 +94,7 @@ public class RoadCellCollider
 		case RoadCell.cellType.I_Tile_Half_Wide_R: result = overHole(progress, 0.25f, 0.75f, height, lean, LEAN_WIDE); break;
 		}
 		// A bomb on the centre line: jump it or lean past it.
-		if (result == Result.none && _cell.bombObject != null && progress >= 0.45f && progress <= 0.55f && height < HURDLE && Mathf.Abs(lean) < LEAN)
+		if(result==Result.none && _cell.bombObject!=null && progress>=0.45f && progress<=0.55f && height<HURDLE && Mathf.Abs(lean)<LEAN)
 		{
 			result = Result.hitBomb;
 		}
@@ -103,11 +103,11 @@ public class RoadCellCollider
 
 	static Result overHole(float progress, float from, float to, float height, float leanToRoad, float need)
 	{
-		if (progress < from || progress > to || height >= AIRBORNE || leanToRoad >= need)
+		if(progress<from || progress>to || height>=AIRBORNE || leanToRoad>=need)
 		{
 			return Result.none;
 		}
-		return leanToRoad >= need - SLIP ? Result.noLeanStumble : Result.noLean;
+		return leanToRoad>=need-SLIP ? Result.noLeanStumble : Result.noLean;
 	}
 
 	float heightOf(Transform runner)

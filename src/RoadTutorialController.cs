@@ -24,12 +24,12 @@ public static class RoadTutorialController
 
 	public static void TriggerTutorialIfNotShownYet(int step, RoadCell.cellDirection direction)
 	{
-		if (step != _latestTutorialTriggered + 1 || step > LastTutorialIndex)
+		if(step!=_latestTutorialTriggered+1 || step>LastTutorialIndex)
 		{
 			return;
 		}
 		_latestTutorialTriggered = step;
-		if (OnRoadTutorialTriggered != null)
+		if(OnRoadTutorialTriggered!=null)
 		{
 			OnRoadTutorialTriggered(step, direction);
 		}
@@ -37,7 +37,7 @@ public static class RoadTutorialController
 
 	public static void TriggerRoadHint(RoadCell.cellType type, RoadCell.cellDirection direction)
 	{
-		if (OnRoadHintTriggered != null)
+		if(OnRoadHintTriggered!=null)
 		{
 			OnRoadHintTriggered(type, direction);
 		}
