@@ -1,7 +1,7 @@
 // Stand-in for NGUI 2.x's input and layout parts (global namespace): UICamera (with host-side Tap/Press, as
 // there is no screen to touch), UIButtonMessage, UIInput (with host-side Type), UISlider, UICheckbox, UIScrollBar, UIGrid,
 // UIDraggablePanel, UIDragPanelContents, UIDraggableCamera and UIDragCamera. Events reach objects as NGUI sends them:
-// OnPress(bool), OnClick, OnDrag(Vector2).
+// OnPress(bool), OnClick.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -166,12 +166,10 @@ public class UIScrollBar : MonoBehaviour
 	}
 }
 
-/// <summary>Lays its children out in cells: along x (Horizontal), a new line every
+/// <summary>Lays its children out in cells: along x, a new line every
 /// maxPerLine cells (0: one line), skipping inactive children. Repositions at Start, when repositionNow is set, and on Reposition().</summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal }
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public int maxPerLine;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -197,19 +195,14 @@ public class UIGrid : MonoBehaviour
 			int along = maxPerLine > 0 ? i % maxPerLine : i;
 			int line = maxPerLine > 0 ? i / maxPerLine : 0;
 			float z = children[i].localPosition.z;
-			children[i].localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * along, -cellHeight * line, z)
-				: new Vector3(cellWidth * line, -cellHeight * along, z);
+			children[i].localPosition = new Vector3(cellWidth * along, -cellHeight * line, z);
 		}
 	}
 }
 
-/// <summary>A panel whose contents scroll when dragged: Drag moves it by delta times scale; ResetPosition puts
-/// it back where it started.</summary>
+/// <summary>A panel whose contents scroll when dragged; ResetPosition puts it back where it started.</summary>
 public class UIDraggablePanel : MonoBehaviour
 {
-	public Vector3 scale = Vector3.one;
-
 	bool mHaveStart;
 	Vector3 mStart;
 
@@ -220,12 +213,6 @@ public class UIDraggablePanel : MonoBehaviour
 		if (mHaveStart) return;
 		mHaveStart = true;
 		mStart = transform.localPosition;
-	}
-
-	public void Drag(Vector2 delta)
-	{
-		Remember();
-		transform.localPosition += Vector3.Scale((Vector3)delta, scale);
 	}
 
 	public void ResetPosition()
@@ -239,8 +226,6 @@ public class UIDraggablePanel : MonoBehaviour
 public class UIDragPanelContents : MonoBehaviour
 {
 	public UIDraggablePanel draggablePanel;
-
-	void OnDrag(Vector2 delta) { if (enabled && draggablePanel != null) draggablePanel.Drag(delta); }
 }
 
 /// <summary>A camera moved by drags: Drag moves it against the finger (delta times scale).</summary>
@@ -259,6 +244,4 @@ public class UIDraggableCamera : MonoBehaviour
 public class UIDragCamera : MonoBehaviour
 {
 	public UIDraggableCamera draggableCamera;
-
-	void OnDrag(Vector2 delta) { if (enabled && draggableCamera != null) draggableCamera.Drag(delta); }
 }

@@ -31,7 +31,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public float at;
-			public float repeat;
 		}
 
 		/// <summary>The folder for PlayerPrefs and Application.persistentDataPath.</summary>
@@ -218,8 +217,7 @@ namespace UnityEngine
 		internal static Component AddComponent(GameObject go, Type type)
 		{
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1 })
-					if (req != null && go.GetComponent(req) == null) AddComponent(go, req);
+				if (go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			InitSerialized(c, 0);
 			c._gameObject = go;
@@ -557,7 +555,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = owner, root = routine, methodName = methodName };
+			var c = new Coroutine { owner = owner, methodName = methodName };
 			c.stack.Push(routine);
 			_coroutines.Add(c);
 			Advance(c);
@@ -624,9 +622,9 @@ namespace UnityEngine
 			_coroutines.Remove(c);
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			_invokes.Add(new InvokeCall { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+			_invokes.Add(new InvokeCall { owner = owner, method = method, at = Time.time + time });
 		}
 
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
@@ -640,7 +638,7 @@ namespace UnityEngine
 			{
 				if (i.at > Time.time || !_invokes.Contains(i)) continue;
 				if (i.owner._destroyed) { _invokes.Remove(i); continue; }
-				if (i.repeat > 0f) i.at += i.repeat; else _invokes.Remove(i);
+				_invokes.Remove(i);
 				Call(i.owner, i.method);
 			}
 		}

@@ -203,7 +203,7 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { Host.StopCoroutines(this, c => c.methodName == methodName); }
 		public void StopAllCoroutines() { Host.StopCoroutines(this, c => true); }
 
-		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
+		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time); }
 		public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
 	}
 
@@ -213,7 +213,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator root;
 		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitFor;
@@ -233,8 +232,6 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 	}
-
-	public enum Space { Self = 1 }
 
 	public class Transform : Component, IEnumerable
 	{
@@ -317,14 +314,8 @@ namespace UnityEngine
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
-		public void Translate(Vector3 t) { Translate(t, Space.Self); }
-		public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
+		public void Translate(Vector3 t) { position += TransformDirection(t); }
+		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
 		/// <summary>The engine's old call: spins in place about a world axis through the object, by angle radians.</summary>
 		public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation; }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
