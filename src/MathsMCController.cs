@@ -73,11 +73,8 @@ public class MathsMCController : MathsQuestionController {
       }
     }
     Debug.LogError("the sum of weight should be 1");
-    do
-    {
-      MathsQuestion mathsQuestion2 = new MathsQuestionGenerator().generateQuestion(isLifeWizard);
-      currentQuestion = MathsMCGenerator.GetInstance().createMathsMultipleChoiceQuestionAnswer(mathsQuestion2);
-    } while (currentQuestion.question == lastQuestion.question);
+    MathsQuestion mathsQuestion2 = new MathsQuestionGenerator().generateQuestion(isLifeWizard);
+    currentQuestion = MathsMCGenerator.GetInstance().createMathsMultipleChoiceQuestionAnswer(mathsQuestion2);
     lastQuestion = currentQuestion;
     return currentQuestion;
   }

@@ -35,7 +35,7 @@ public class MathsQuestionGenerator
 		currentQuestion.choices.Add(new MathsMultipleChoiceQuestionAnswer.Choice("a_1", "1"));
 		currentQuestion.choices.Add(new MathsMultipleChoiceQuestionAnswer.Choice("a_2", "2"));
 		currentQuestion.choices.Add(new MathsMultipleChoiceQuestionAnswer.Choice("a_3", "3"));
-		currentQuestion.answerID = "a_2";
+		currentQuestion.answerID = "2";
 		
 		return currentQuestion;
 	}

@@ -1,6 +1,8 @@
 using System;
 using System.Data;
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -68,6 +70,38 @@ public class MathsTests : GameTest
 					foreach (MathsMultipleChoiceQuestionAnswer.Choice c in qa.choices)
 						Assert.Equal(maths.isAnswerCorrect(c.ID), Holds(qa.question, c.text));
 				}
+	}
+
+	[Fact]
+	public void ADrawPastALevelsWeightsAsksThePlainQuestionWithItsAnswerMarkedEvenTwiceInARow()
+	{
+		StartGame();
+		MathsMCController maths = MathsMCController.GetInstance();
+		string real = Host.resourcesPath;
+		Host.resourcesPath = Path.Combine(Host.dataPath, "Resources");
+		Directory.CreateDirectory(Host.resourcesPath);
+		XElement data = XElement.Load(Path.Combine(real, "FortuneTellerProperties.xml"));
+		XElement level = data.Elements("Character").First().Elements("Level").First();
+		level.Elements().Skip(1).Remove();
+		level.Elements().First().SetAttributeValue("weight", "0.5");
+		data.Save(Path.Combine(Host.resourcesPath, "FortuneTellerProperties.xml"));
+		try
+		{
+			int pastInARow = 0;
+			for (int i = 0; i < 100 && pastInARow < 2; i++)
+			{
+				MathsMultipleChoiceQuestionAnswer qa = null;
+				bool past = Logged(() => qa = maths.getRandomQA(false, (string)data.Elements("Character").First().Attribute("id"), 1)).Contains("the sum of weight should be 1");
+				pastInARow = past ? pastInARow + 1 : 0;
+				if (past)
+				{
+					Assert.Equal("1+1", qa.question);
+					Assert.Equal("2", qa.choices.Single(c => maths.isAnswerCorrect(c.ID)).text);
+				}
+			}
+			Assert.Equal(2, pastInARow);
+		}
+		finally { Host.resourcesPath = real; }
 	}
 
 	[Fact]
