@@ -81,7 +81,8 @@ public class MathsTests : GameTest
 		Host.resourcesPath = Path.Combine(Host.dataPath, "Resources");
 		Directory.CreateDirectory(Host.resourcesPath);
 		XElement data = XElement.Load(Path.Combine(real, "FortuneTellerProperties.xml"));
-		XElement level = data.Elements("Character").First().Elements("Level").First();
+		XElement character = data.Elements("Character").First();
+		XElement level = character.Elements("Level").First();
 		level.Elements().Skip(1).Remove();
 		level.Elements().First().SetAttributeValue("weight", "0.5");
 		data.Save(Path.Combine(Host.resourcesPath, "FortuneTellerProperties.xml"));
@@ -91,7 +92,7 @@ public class MathsTests : GameTest
 			for (int i = 0; i < 100 && pastInARow < 2; i++)
 			{
 				MathsMultipleChoiceQuestionAnswer qa = null;
-				bool past = Logged(() => qa = maths.getRandomQA(false, (string)data.Elements("Character").First().Attribute("id"), 1)).Contains("the sum of weight should be 1");
+				bool past = Logged(() => qa = maths.getRandomQA(false, (string)character.Attribute("id"), 1)).Contains("the sum of weight should be 1");
 				pastInARow = past ? pastInARow + 1 : 0;
 				if (past)
 				{
