@@ -198,8 +198,8 @@ public class ChallengeResultPanel : MonoBehaviour {
             }
         }
         Debug.Log(p1Win + " " + p2Win);
-        // Six turns make three rounds. A match ended earlier still comes here, but the totals
-        // below read indexes 0–5 and need all six turns.
+        // Six turns make three rounds. A match ended earlier still comes here, and its totals
+        // are of the turns it has.
         if (turnList.Count >= 6 || isEndedMatch)
         {
 			ChallengeResult = " ";
@@ -236,8 +236,13 @@ public class ChallengeResultPanel : MonoBehaviour {
 			// The sums are of the column-1 and column-2 players, not of "my" player. They replace
 			// the round-wins caption set above, and ChallengeResult is named by whether the local
 			// player won.
-			MyTotalScore = turnList[0].score + turnList[2].score + turnList[4].score;
-			OpponentTotalScore = turnList[1].score + turnList[3].score + turnList[5].score;
+			for(int i = 0; i < turnList.Count; i++){
+				if((i & 1) == 0){
+					MyTotalScore += turnList[i].score;
+				}else{
+					OpponentTotalScore += turnList[i].score;
+				}
+			}
 			if(isPlayer1Current){
 				Debug.Log("-- MyTotalScore" + MyTotalScore.ToString());
 				Debug.Log("-- OpponentTotalScore" + OpponentTotalScore.ToString());
