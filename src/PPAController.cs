@@ -60,9 +60,9 @@ public class PPAController : MonoBehaviour{
 		{
 			PlayerData.firstTimeLoginDate = DateTime.Now.ToString();
 		}
-		// 88640 seconds per step, so day two fires between 88640 and 177280 seconds after first
-		// login.
-		int waitTime = 88640;
+		// A day (86400 seconds) per step, so day two fires between 86400 and 172800 seconds after
+		// first login.
+		int waitTime = 86400;
 		float totalSeconds = (float)(TimeManager.GetCurrentDateTime()-DateTime.Parse(PlayerData.firstTimeLoginDate)).TotalSeconds;
 
 		// These windows fire again on every start or resume inside them, so a listener may see a
@@ -77,7 +77,7 @@ public class PPAController : MonoBehaviour{
 		if(totalSeconds >= waitTime*2 && totalSeconds < waitTime*3)
 		{
 			if(OnPPACompleted != null){
-				OnPPACompleted("Run3000MetersInMathRun");
+				OnPPACompleted("Playto3rdDay");
 			}
 		}
 
