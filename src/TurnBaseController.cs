@@ -144,7 +144,7 @@ public class TurnBaseController : MonoBehaviour
             foreach (KeyValuePair<string, int> pair in matchInfoDict)
             {
                 GPGTurnBasedMatch foundMath = matches.Find(x => x.matchId == pair.Key);
-                if (foundMath == null || foundMath.status != GPGTurnBasedMatchStatus.Active)
+                if (foundMath == null || (foundMath.status != GPGTurnBasedMatchStatus.Active && foundMath.status != GPGTurnBasedMatchStatus.AutoMatching))
                     removeList.Add(pair.Key);
             }
             foreach(string matchID in removeList)
@@ -185,8 +185,7 @@ public class TurnBaseController : MonoBehaviour
                 onActiveGameNumberChanged(activeGameNum, myTurnGameNum);
             }
             
-            // SaveMatchInfo returns without writing when the dictionary is empty, so entries
-            // pruned to zero stay in PlayerPrefs.
+            // Entries pruned to zero are cleared from PlayerPrefs too.
             SaveMatchInfo();
         }else
         {
@@ -245,7 +244,10 @@ public class TurnBaseController : MonoBehaviour
     void SaveMatchInfo()
     {
         if (matchInfoDict.Count == 0)
+        {
+            PlayerPrefs.DeleteKey("MatchInfo");
             return;
+        }
 
         string details = string.Empty;
         foreach (KeyValuePair<string, int> pair in matchInfoDict)
@@ -266,6 +268,7 @@ public class TurnBaseController : MonoBehaviour
         if(match == null)
         {
             Debug.Log("-- match is null");
+            return;
         }                
         if (match.isLocalPlayersTurn)
         {
@@ -285,9 +288,9 @@ public class TurnBaseController : MonoBehaviour
                 return;
             }
 
-            // Record a match the first time it reaches the local player while active, with its
-            // round still unknown.
-            if (match.status == GPGTurnBasedMatchStatus.Active && !matchInfoDict.ContainsKey(match.matchId))
+            // Record a match the first time it reaches the local player while active or still
+            // auto-matching, with its round still unknown.
+            if ((match.status == GPGTurnBasedMatchStatus.Active || match.status == GPGTurnBasedMatchStatus.AutoMatching) && !matchInfoDict.ContainsKey(match.matchId))
             {
                 matchInfoDict.Add(match.matchId, -1);
                 SaveMatchInfo();
