@@ -137,6 +137,7 @@ public class FacebookRankingController : MonoBehaviour {
 		// Walks backward so RemoveAt keeps the lower indexes valid; it relies on _scoreInfo having
 		// the same length as the row list.
 		for(int i=this._go_GenedBtn.Count - 1; i>=0; i--){
+			GameObject.Destroy(this._go_GenedBtn[i].GetComponent<FacebookBtnInfo>().uiTexture_UserPic.material);
 			GameObject.Destroy(this._go_GenedBtn[i]);
 			this._go_GenedBtn.RemoveAt(i);
 			if(this._facebookUserMap.ContainsKey(this._scoreInfo[i].fbID)){

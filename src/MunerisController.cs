@@ -227,7 +227,9 @@ public class MunerisController : MonoBehaviour {
     {
         if (!reportEventsRunning){
             reportEventsRunning = true;
-            yield return new WaitForFixedUpdate();
+            if (reportEventsWaitFrames){
+                yield return new WaitForFixedUpdate();
+            }
             while (appEvents.Count > 0){
                 while ((currentGameState == GameController.gameState.none || 
                     currentGameState == GameController.gameState.opening ||
