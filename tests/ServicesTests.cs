@@ -107,6 +107,9 @@ public class ServicesTests : GameTest
 		turns[3].score = 11;
 		panel.UpdateRoundUI(turns, false, false);
 		Assert.Equal("Draw", panel.ChallengeResult);
+		// A match ended after three turns goes by the totals of the turns it has.
+		panel.UpdateRoundUI(turns.Take(3).ToList(), false, true);
+		Assert.Equal("You win", Label("ChallengeCaption"));
 
 		// Not my turn: the button quits the match and goes back to the title.
 		panel.UpdateRoundUI(turns.Take(1).ToList(), false, false);
@@ -195,5 +198,12 @@ public class ServicesTests : GameTest
 		Do("wait 2");
 		Assert.Contains("Mission - Check Mission", AppEvents.Reported);
 		Assert.Contains("Game - Session Start", AppEvents.Reported);
+
+		// Back on the third day: that day is reported, not a distance never run.
+		PlayerData.firstTimeLoginDate = DateTime.Now.AddHours(-50).ToString();
+		Host.Pause(true);
+		Host.Pause(false);
+		Assert.Contains("Playto3rdDay", AppEvents.Reported);
+		Assert.DoesNotContain("Run3000MetersInMathRun", AppEvents.Reported);
 	}
 }
