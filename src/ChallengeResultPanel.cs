@@ -236,6 +236,8 @@ public class ChallengeResultPanel : MonoBehaviour {
 			// The sums are of the column-1 and column-2 players, not of "my" player. They replace
 			// the round-wins caption set above, and ChallengeResult is named by whether the local
 			// player won.
+			MyTotalScore = 0;
+			OpponentTotalScore = 0;
 			for(int i = 0; i < turnList.Count; i++){
 				if((i & 1) == 0){
 					MyTotalScore += turnList[i].score;
