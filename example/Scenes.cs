@@ -27,7 +27,7 @@ public static partial class Scenes
 
 		DevicesLanguageChecking language = Add<DevicesLanguageChecking>("DevicesLanguageChecking", null);
 		language.localization = localization;
-		// The game's font hands on to a replacement for the language: Korean, another set for English, a dynamic one else.
+		// The game's font hands on to a replacement for the language: Korean, Thai, a dynamic one else.
 		language.fontReferences = new[] { Prefab("GameFont", typeof(UIFont)).GetComponent<UIFont>() };
 		language.koreanFontReplacements = new[] { Prefab("GameFont_Korean", typeof(UIFont)).GetComponent<UIFont>() };
 		language.thaiFontReplacements = new[] { Prefab("GameFont_Thai", typeof(UIFont)).GetComponent<UIFont>() };

@@ -108,7 +108,7 @@ public class DevicesLanguageChecking : MonoBehaviour {
 			for(int i = 0 ; i < fontReferences.Length ; i++){
 				fontReferences[i].replacement = koreanFontReplacements[i];
 			}
-		}else if(language == "English"){
+		}else if(language == "Thai"){
 			for(int i = 0 ; i < fontReferences.Length ; i++){
 				fontReferences[i].replacement = thaiFontReplacements[i];
 			}

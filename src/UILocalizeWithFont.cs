@@ -27,11 +27,10 @@ public class UILocalizeWithFont : MonoBehaviour {
 	public static UILocalizeWithFont GetStance() { return _Instance; }
 	
 	/// <summary>
-	/// Skips work when the key has not changed, so a language change alone does not re-translate an
-	/// already localized widget.
+	/// Skips work when neither the key nor the language has changed since the last translation.
 	/// </summary>
 	public void Localize () {
-		if(currentKey == key) {return;}
+		if(currentKey == key && mLanguage == Localization.instance.currentLanguage) {return;}
 		
 		
 		Localization loc = Localization.instance;

@@ -70,6 +70,17 @@ public class SettingsTests : GameTest
 			Do("tap PopupOK");
 			Do("tap Store");
 			Assert.Equal("잠금 해제: 코인이 당신에게 날아옵니다.", Label("MagnetNext"));
+			// The language changes with the store open: its text follows.
+			Localization.instance.currentLanguage = "English";
+			Do("wait 0.1");
+			Assert.Equal("Unlock: coins fly to you.", Label("MagnetNext"));
+
+			// A machine in English: English has no font set of its own and takes the dynamic one, not Thai's.
+			Host.Reset();
+			CultureInfo.CurrentUICulture = new CultureInfo("en-US");
+			Scenes.Register();
+			Host.Start(Scenes.Boot);
+			Assert.Equal("GameFont_Dynamic", Object.FindObjectOfType<DevicesLanguageChecking>().fontReferences[0].replacement.name);
 		}
 		finally { CultureInfo.CurrentUICulture = machine; }
 	}
