@@ -175,6 +175,7 @@ public class MissionsController : MonoBehaviour
     void OnDestroy()
     {
         removeListeners();
+        PlayerData.OnSoundVolumeChanged -= onSoundVolumeChanged;
     }
 
 	// Use this for initialization
@@ -184,7 +185,7 @@ public class MissionsController : MonoBehaviour
 		audio.clip = AudioContainer.getAudioClip("mission");
 		audio.volume = PlayerData.settingsSoundVolume;
         // Later changes to the volume setting are applied to the AudioSource through
-        // onSoundVolumeChanged.
+        // onSoundVolumeChanged, until OnDestroy removes it.
         PlayerData.OnSoundVolumeChanged += onSoundVolumeChanged;
 
         // The in-memory flags are filled from saved data here. Until Start runs, every flag is

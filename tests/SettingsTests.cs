@@ -10,6 +10,11 @@ public class SettingsTests : GameTest
 	public void SlidersSetMusicSoundAndSensitivityAndTheGameUsesThem()
 	{
 		StartGame();
+		// The game is started again: the first start's mission sound, now gone, follows the setting no more.
+		AudioSource gone = MissionsController.GetInstance().audio;
+		float goneVolume = gone.volume;
+		Host.Reset();
+		StartGame();
 		Do("tap PopupOK");
 		Do("tap Options");
 		Do("slide MusicVolume 0.3");
@@ -20,6 +25,7 @@ public class SettingsTests : GameTest
 		Assert.Equal(0.5f, PlayerData.settingsSensitivity);
 		Assert.Equal(0.3f, GameController.GetInstance().audio.volume);
 		Assert.Equal(0.4f, MissionsController.GetInstance().audio.volume);
+		Assert.Equal(goneVolume, gone.volume);
 		Do("tap MainMenu");
 		Assert.Equal(0.4f, GameObject.Find("MainMenu").audio.volume);
 	}
