@@ -16,8 +16,9 @@ public class MissionDisplay : MonoBehaviour{
 		for(int i = 0; i < values.Length; i++)
 		{
 			GameObject mission = (GameObject)GameObject.Instantiate(missionButtonPrefab);
-			mission.transform.position = temp;
 			mission.transform.parent = scrollPanel.transform;
+			mission.transform.localPosition = temp;
+			mission.transform.localScale = Vector3.one;
 			Mission missionInstance = (Mission)mission.transform.GetComponent(typeof(Mission));
 			if(missionInstance != null)
 			{
