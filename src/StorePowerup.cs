@@ -476,29 +476,28 @@ public class StorePowerup : MonoBehaviour {
 				this._UIlocalize_currentDesc.key = "Helmet Upgrade";
 				this._UIlocalize_upgradeDesc.key = "hat_desc";
 			}
-			if (powerupLevel == 1) 
+			else if (powerupLevel == 1) 
 			{
 				this._UIlocalize_currentDesc.key = "helmet_1";
 				this._UIlocalize_upgradeDesc.key = "upgrade_helmet_2";
 			}
-			if (powerupLevel == 2) 
+			else if (powerupLevel == 2) 
 			{
 				this._UIlocalize_currentDesc.key = "helmet_2";
 				this._UIlocalize_upgradeDesc.key = "upgrade_helmet_3";
 			}
-			if (powerupLevel == 3) 
+			else if (powerupLevel == 3) 
 			{
 				this._UIlocalize_currentDesc.key = "helmet_3";
 				this._UIlocalize_upgradeDesc.key = "upgrade_helmet_4";
 			}
-			if (powerupLevel == 4) 
+			else if (powerupLevel == 4) 
 			{
 				this._UIlocalize_currentDesc.key = "helmet_4";
 				this._UIlocalize_upgradeDesc.key = "upgrade_helmet_5";
 			}
-			// This is an if/else, not part of the chain above. Any Helmet level other than 5 ends
-			// here and overwrites the keys set for levels 0 to 4 with "hat"/"hat_desc".
-			if (powerupLevel == 5) 
+			// One chain: a Helmet level outside 0 to 5 ends with "hat"/"hat_desc".
+			else if (powerupLevel == 5) 
 			{
 				this._UIlocalize_currentDesc.key = "helmet_5";
 				this._UIlocalize_upgradeDesc.key = "Maximum";
@@ -515,29 +514,28 @@ public class StorePowerup : MonoBehaviour {
 				this._UIlocalize_currentDesc.key = "Shield Upgrade";
 				this._UIlocalize_upgradeDesc.key = "upgrade_shield_1";
 			}
-			if (powerupLevel == 1) 
+			else if (powerupLevel == 1) 
 			{
 				this._UIlocalize_currentDesc.key = "shield_1";
 				this._UIlocalize_upgradeDesc.key = "upgrade_shield_2";
 			}
-			if (powerupLevel == 2) 
+			else if (powerupLevel == 2) 
 			{
 				this._UIlocalize_currentDesc.key = "shield_2";
 				this._UIlocalize_upgradeDesc.key = "upgrade_shield_3";
 			}
-			if (powerupLevel == 3) 
+			else if (powerupLevel == 3) 
 			{
 				this._UIlocalize_currentDesc.key = "shield_3";
 				this._UIlocalize_upgradeDesc.key = "upgrade_shield_4";
 			}
-			if (powerupLevel == 4) 
+			else if (powerupLevel == 4) 
 			{
 				this._UIlocalize_currentDesc.key = "shield_4";
 				this._UIlocalize_upgradeDesc.key = "upgrade_shield_5";
 			}
-			// Same if/else shape as Helmet. Any Shield level below 5 ends up with
-			// "shield"/"shield_desc".
-			if (powerupLevel == 5) 
+			// Same chain as Helmet: a Shield level outside 0 to 5 ends with "shield"/"shield_desc".
+			else if (powerupLevel == 5) 
 			{
 				this._UIlocalize_currentDesc.key = "shield_5";
 				this._UIlocalize_upgradeDesc.key = "Maximum";
@@ -554,29 +552,28 @@ public class StorePowerup : MonoBehaviour {
 				this._UIlocalize_currentDesc.key = "Boots Upgrade";
 				this._UIlocalize_upgradeDesc.key = "upgrade_boots_1";
 			}
-			if (powerupLevel == 1) 
+			else if (powerupLevel == 1) 
 			{
 				this._UIlocalize_currentDesc.key = "boots_1";
 				this._UIlocalize_upgradeDesc.key = "upgrade_boots_2";
 			}
-			if (powerupLevel == 2) 
+			else if (powerupLevel == 2) 
 			{
 				this._UIlocalize_currentDesc.key = "boots_2";
 				this._UIlocalize_upgradeDesc.key = "upgrade_boots_3";
 			}
-			if (powerupLevel == 3) 
+			else if (powerupLevel == 3) 
 			{
 				this._UIlocalize_currentDesc.key = "boots_3";
 				this._UIlocalize_upgradeDesc.key = "upgrade_boots_4";
 			}
-			if (powerupLevel == 4) 
+			else if (powerupLevel == 4) 
 			{
 				this._UIlocalize_currentDesc.key = "boots_4";
 				this._UIlocalize_upgradeDesc.key = "upgrade_boots_5";
 			}
-			// Same if/else shape as Helmet. Any Boots level below 5 ends up with
-			// "shoe"/"shoe_desc".
-			if (powerupLevel == 5) 
+			// Same chain as Helmet: a Boots level outside 0 to 5 ends with "shoe"/"shoe_desc".
+			else if (powerupLevel == 5) 
 			{
 				this._UIlocalize_currentDesc.key = "boots_5";
 				this._UIlocalize_upgradeDesc.key = "Maximum";
