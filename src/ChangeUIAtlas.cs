@@ -78,7 +78,8 @@ public class ChangeUIAtlas : MonoBehaviour {
 		UISprite[] _sprites = GameObject.FindObjectsOfType<UISprite>();
 
 		for(int i = 0 ; i < _sprites.Length ; i++){
-			// A sprite with no atlas throws here, because .name is read from it.
+			// A sprite with no atlas has no name to count under, so it is passed over.
+			if(_sprites[i].atlas == null) continue;
 			if(!atlasMaps.ContainsKey(_sprites[i].atlas.name)){
 				atlasMaps.Add(_sprites[i].atlas.name,0);     
 			}
@@ -98,7 +99,8 @@ public class ChangeUIAtlas : MonoBehaviour {
 		UILabel[] _labels = GameObject.FindObjectsOfType<UILabel>();
 		
 		for(int i = 0 ; i < _labels.Length ; i++){
-			// A label with no font throws here in the same way.
+			// A label with no font is passed over in the same way.
+			if(_labels[i].font == null) continue;
 			if(!fontMaps.ContainsKey(_labels[i].font.name)){
 				fontMaps.Add(_labels[i].font.name,0);     
 			}

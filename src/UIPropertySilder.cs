@@ -40,9 +40,10 @@ public class UIPropertySilder : MonoBehaviour {
 		
 		object val = MenuController.GetInstance().GetProperty( valueProperty );
 		object divVal = MenuController.GetInstance().GetProperty( divisorProperty );
+		_slider = GetComponent<UISlider>();
 		
-		// Both properties must be floats; otherwise the slider is left unassigned and stays at its
-		// scene value.
+		// Both properties must be floats; otherwise the slider stays at its scene value until a
+		// change arrives.
 		if( val is float == false || divVal is float == false )
 		{
 			Debug.LogError( "Properties are not floats" );	
@@ -53,7 +54,6 @@ public class UIPropertySilder : MonoBehaviour {
 		_val = (float)val;
 		_divisorVal = (float)divVal;
 		
-		_slider = GetComponent<UISlider>();
 		_slider.sliderValue = _val / _divisorVal;
 	}
 	

@@ -108,7 +108,8 @@ public class UIViewComponent : MonoBehaviour {
 		//Drag Cameras
 		dragCameras = new List<UIDraggableCamera>();
 		
-		// Original momentum is saved so it can be restored once the on tweens finish.
+		// Original momentum is saved so it can be restored once the on tweens finish (at once
+		// when there are none).
 		foreach(UIDraggableCamera cam in gameObject.GetComponentsInChildren<UIDraggableCamera>() )
 		{
 			dragCameras.Add(cam);
@@ -182,6 +183,15 @@ public class UIViewComponent : MonoBehaviour {
 				_onTweensOngoingState[ key ] = true;
 			}
 			
+			// Without on tweens no tween end restores the drag cameras, so they are restored now.
+			if( onTweens.Length == 0 )
+			{
+				for ( int i = 0 ; i < dragCameras.Count; i++)
+				{
+					dragCameras[i].momentumAmount = momentumValues[i];
+					dragCameras[i].enabled = true;
+				}
+			}
 		}
 	}
 	
