@@ -15,9 +15,8 @@ public class CameraSlider : MonoBehaviour {
 		if ( scrollBar != null )
 		{
 			scrollBar.onChange += OnChange;
+			_oldValue = scrollBar.scrollValue;
 		}
-		
-		_oldValue = scrollBar.scrollValue;
 	}
 	
 	

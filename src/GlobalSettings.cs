@@ -91,6 +91,11 @@ public class GlobalSettings : MonoBehaviour {
 		
 	}
 	
+	void OnDestroy()
+	{
+		GameSettingDifficultyButton.OnDifficultyChange -= changeDifficulty;
+	}
+	
 	
 	/// <summary>
 	/// Scales only start and max speed. Boost, jump, duck and stumble stay as set.

@@ -88,6 +88,7 @@ public class InGameTutorController : MonoBehaviour {
                 this._UILocalizeWithFont_tutorialDescSwipe.Localize();
                 // Each shown step hides itself after two seconds; disableTutor also runs when a
                 // new run is prepared.
+                CancelInvoke("disableTutor");
                 Invoke("disableTutor", 2.0f);
                 break;
             }
@@ -194,6 +195,7 @@ public class InGameTutorController : MonoBehaviour {
         // Halves the pixel-perfect size; MakePixelPerfect first resets scale so repeated hints do
         // not shrink.
         this.uis_Icon.transform.localScale = Vector3.Scale(this.uis_Icon.transform.localScale, new Vector3(0.5f, 0.5f, 1.0f));
+        CancelInvoke("disableTutor");
         Invoke("disableTutor", 2.0f);
     }
     

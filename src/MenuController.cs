@@ -133,10 +133,8 @@ public class MenuController : MonoBehaviour
         addProperty(UIPropertyType.bool_HasGameCentre, false);
         addProperty(UIPropertyType.bool_HasMunerisOffers, MunerisController.GetInstance().HasOffers());
         addProperty(UIPropertyType.string_MathsCorrect, GameController.GetInstance().currentMathsCorrect.ToString() + " / " + GameController.GetInstance().currentMathsAttempt.ToString());
-		// Both operands are integers here, so the division truncates: 3 correct of 4 gives 0 * 100
-		// = 0.00%, and only all-correct gives 100.00%. The change handler divides as floats and
-		// shows 75.00%.
-		addProperty(UIPropertyType.string_MathsAccuracy, (GameController.GetInstance().currentMathsAttempt==0?0:GameController.GetInstance().currentMathsCorrect/GameController.GetInstance().currentMathsAttempt*100).ToString("F2")+"%");
+		// Divided as floats, as the change handler does: 3 correct of 4 gives 75.00%.
+		addProperty(UIPropertyType.string_MathsAccuracy, (GameController.GetInstance().currentMathsAttempt==0?0:(float)GameController.GetInstance().currentMathsCorrect/(float)GameController.GetInstance().currentMathsAttempt*100).ToString("F2")+"%");
 		// Announces the title view once the properties exist, so listeners can read them at once.
 		if (OnViewChanged != null)
 			OnViewChanged.Invoke(UIViewType.None, UIViewType.Title);
