@@ -10,6 +10,11 @@ public class SettingsTests : GameTest
 	public void SlidersSetMusicSoundAndSensitivityAndTheGameUsesThem()
 	{
 		StartGame();
+		// The game is started again: the first start's mission sound, now gone, follows the setting no more.
+		AudioSource gone = MissionsController.GetInstance().audio;
+		float goneVolume = gone.volume;
+		Host.Reset();
+		StartGame();
 		Do("tap PopupOK");
 		Do("tap Options");
 		Do("slide MusicVolume 0.3");
@@ -20,6 +25,7 @@ public class SettingsTests : GameTest
 		Assert.Equal(0.5f, PlayerData.settingsSensitivity);
 		Assert.Equal(0.3f, GameController.GetInstance().audio.volume);
 		Assert.Equal(0.4f, MissionsController.GetInstance().audio.volume);
+		Assert.Equal(goneVolume, gone.volume);
 		Do("tap MainMenu");
 		Assert.Equal(0.4f, GameObject.Find("MainMenu").audio.volume);
 	}
@@ -70,6 +76,17 @@ public class SettingsTests : GameTest
 			Do("tap PopupOK");
 			Do("tap Store");
 			Assert.Equal("잠금 해제: 코인이 당신에게 날아옵니다.", Label("MagnetNext"));
+			// The language changes with the store open: its text follows.
+			Localization.instance.currentLanguage = "English";
+			Do("wait 0.1");
+			Assert.Equal("Unlock: coins fly to you.", Label("MagnetNext"));
+
+			// A machine in English: English has no font set of its own and takes the dynamic one, not Thai's.
+			Host.Reset();
+			CultureInfo.CurrentUICulture = new CultureInfo("en-US");
+			Scenes.Register();
+			Host.Start(Scenes.Boot);
+			Assert.Equal("GameFont_Dynamic", Object.FindObjectOfType<DevicesLanguageChecking>().fontReferences[0].replacement.name);
 		}
 		finally { CultureInfo.CurrentUICulture = machine; }
 	}
