@@ -52,13 +52,16 @@ public class MultipleChoiceController
 	}
 	
 	/// <summary>
-	/// Only one countdown runs at a time: starting another or calling stopCountDown changes this
-	/// ID, and the older loop exits without raising completion.
+	/// Only one countdown runs at a time: starting another, even for the same question, changes the
+	/// run number, calling stopCountDown changes this ID, and the older loop exits without raising
+	/// completion.
 	/// </summary>
 	string _countDownQuestionID;
+	int _countDownRun;
 	public IEnumerator startCountDown(string questionID)
 	{
 		_countDownQuestionID=questionID;
+		int run = ++_countDownRun;
 		foreach(MultipleChoiceQA qa in multipleChoiceQAs)
 		{
 			if(qa.ID==questionID)
@@ -66,7 +69,7 @@ public class MultipleChoiceController
 				// timeOut is in seconds; for example a timeOut of 100 started at Time.time 5
 				// finishes at 105.
 				float finishTime = Time.time+qa.timeOut;
-				while(Time.time <=finishTime && _countDownQuestionID==questionID)
+				while(Time.time <=finishTime && _countDownQuestionID==questionID && _countDownRun==run)
 				{
 					// Dispatched every frame, rounded to whole seconds, so the label may show the
 					// same number many times.

@@ -286,7 +286,14 @@ public class MathsTests : GameTest
 		Assert.Equal("Not this time: no second life.", Label("Description"));
 		Do("wait 2");
 		Assert.Equal(GameController.gameState.askForContinue, Game.currentGameState);
-		Do("wait 10.5");
+		// The continue question asked again has its whole time anew, and runs out once.
+		QuestionContinueController q = GameObject.Find("ContinueQuestion").GetComponent<QuestionContinueController>();
+		Do("wait 5");
+		q.closeQuestionPage();
+		q.updateQuestion(q.currentQA);
+		Do("wait 6");
+		Assert.Equal(GameController.gameState.askForContinue, Game.currentGameState);
+		Do("wait 4.5");
 		Assert.Equal(1, PlayerData.totalGames);
 	}
 
