@@ -22,6 +22,7 @@ public class MathsMCGenerator{
     MathsMultipleChoiceQuestionAnswer mathsMultipleChoiceQuestionAnswer = new MathsMultipleChoiceQuestionAnswer();
     mathsMultipleChoiceQuestionAnswer.question = mathsQuestion.question;
     mathsMultipleChoiceQuestionAnswer.answerID = mathsQuestion.answerID;
+    mathsMultipleChoiceQuestionAnswer.timeOut = mathsQuestion.timeOut;
     int correctChoice = UnityEngine.Random.Range(0, 3);
     int answerValue = Convert.ToInt32(mathsMultipleChoiceQuestionAnswer.answerID);
     // Counts digits minus one, so 7 gives 0 and 45 gives 1.

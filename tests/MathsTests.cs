@@ -98,6 +98,7 @@ public class MathsTests : GameTest
 				{
 					Assert.Equal("1+1", qa.question);
 					Assert.Equal("2", qa.choices.Single(c => maths.isAnswerCorrect(c.ID)).text);
+					Assert.Equal(10f, qa.timeOut);
 				}
 			}
 			Assert.Equal(2, pastInARow);
