@@ -13,8 +13,7 @@ public class MathsQuestionGenerator
 	public int weigtht;
 	
 	/// <summary>
-	/// One instance is reused across calls, so its choices list keeps growing unless a caller
-	/// clears it between questions.
+	/// One instance is reused across calls; each call clears its choices before adding the new ones.
 	/// </summary>
 	protected MathsMultipleChoiceQuestionAnswer currentQuestion;
 	
@@ -26,12 +25,12 @@ public class MathsQuestionGenerator
 	}
 	
 	/// <summary>
-	/// Appends three choices on every call, so calling it twice leaves six choices with duplicate
-	/// IDs.
+	/// Replaces the choices on every call, so a second call still leaves three.
 	/// </summary>
 	public virtual MathsMultipleChoiceQuestionAnswer generateQuestion (bool isLifeWizard) {
 		
 		currentQuestion.question = "1+1";
+		currentQuestion.choices.Clear();
 		currentQuestion.choices.Add(new MathsMultipleChoiceQuestionAnswer.Choice("a_1", "1"));
 		currentQuestion.choices.Add(new MathsMultipleChoiceQuestionAnswer.Choice("a_2", "2"));
 		currentQuestion.choices.Add(new MathsMultipleChoiceQuestionAnswer.Choice("a_3", "3"));

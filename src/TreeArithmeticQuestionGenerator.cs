@@ -23,6 +23,7 @@ public class TreeArithmeticQuestionGenerator : MathsQuestionGenerator
 		// Distractors are spaced about a tenth of the answer apart, never less than 1; answer 57
 		// at slot 1 gives 52, 57, 62.
 		int scale = Math.Max(question.answer / 10, 1);
+		currentQuestion.choices.Clear();
 		for(int i=0;i<3;i++){
 			if(i == rand){
 				currentQuestion.choices.Add(new MathsMultipleChoiceQuestionAnswer.Choice(i.ToString(), question.answer.ToString()));
