@@ -172,7 +172,7 @@ public class TreeArithmeticQuestionGenerator : MathsQuestionGenerator
 							question.answer = childrenQuestionAnswer[i+1].answer - question.answer;
 							TreeArithmeticQuestion tempQuestion = childrenQuestionAnswer[i+1];
 							TreeArithmeticQuestion tempQuestionAnswer = children[i+1].questionAnswer;
-							for(int j=0; j<=i; j++){
+							for(int j=i; j>=0; j--){
 								childrenQuestionAnswer[j+1] = childrenQuestionAnswer[j];
 								children[j+1].questionAnswer = children[j].questionAnswer;
 							}
