@@ -227,9 +227,9 @@ public class FortuneTellerController : MonoBehaviour {
 			return;
 		}
 		
-		// A larger question adds a full new set of buttons on top of the pool rather than just the
-		// missing ones.
-		for(int i=0;i<count;i++) {
+		// A larger question adds just the missing buttons to the pool, then reuses the whole pool as
+		// above.
+		for(int i=list_btn.Count;i<count;i++) {
 			GameObject go = (GameObject) Instantiate(go_btn);
 			go.transform.parent = uiGrid_Ans.transform;
 			go.transform.localPosition = Vector3.zero;
@@ -239,6 +239,7 @@ public class FortuneTellerController : MonoBehaviour {
 			list_btn.Add(go);
 		}
 		uiGrid_Ans.Reposition();
+		createBtn();
 	}
 	
 	public IEnumerator ToggleDescriptionColor() {
