@@ -157,7 +157,7 @@ public class FortuneTellerController : MonoBehaviour {
 	
 	public void skipQuestion() {
 		if(currentWizard == mapWizard) {
-			FlurryController.LogEvent("Wizard - Map Wizard" , "Refues Help", mapWizard.getRewardType().ToString());
+			FlurryController.LogEvent("Wizard - Map Wizard" , "Refuse Help", mapWizard.getRewardType().ToString());
 		} else if(currentWizard == quickMathWizard) {
 			FlurryController.LogEvent("Wizard - Quick Math Wizard" , "Refuse Help", quickMathWizard.getRewardType().ToString());
 		}

@@ -164,9 +164,9 @@ public class PerfectAdditionGenerator : PerfectArithmeticMathsGenerator
 			}
 		default:{
 				for(int i=0;i<noOperand;i++){
-					// Keeps the running total below 10^maxDigit; e.g. maxDigit 2 with total 80
-					// lets the next operand be at most 19.
-					int temp = UnityEngine.Random.Range(1, Math.Min(maxList[i]+1, (int)Math.Pow(10,maxDigit) - total));
+					// Keeps the running total below 10^maxDigit with at least 1 left for each operand
+					// still to come; e.g. maxDigit 2 with total 80 lets the last operand be at most 19.
+					int temp = UnityEngine.Random.Range(1, Math.Min(maxList[i]+1, (int)Math.Pow(10,maxDigit) - total - (noOperand-1-i)));
 					listAnswer.Add(temp);
 					total+=temp;
 				}
