@@ -23,6 +23,7 @@ public class TreeArithmeticQuestionGenerator : MathsQuestionGenerator
 		// Distractors are spaced about a tenth of the answer apart, never less than 1; answer 57
 		// at slot 1 gives 52, 57, 62.
 		int scale = Math.Max(question.answer / 10, 1);
+		currentQuestion.choices.Clear();
 		for(int i=0;i<3;i++){
 			if(i == rand){
 				currentQuestion.choices.Add(new MathsMultipleChoiceQuestionAnswer.Choice(i.ToString(), question.answer.ToString()));
@@ -171,7 +172,7 @@ public class TreeArithmeticQuestionGenerator : MathsQuestionGenerator
 							question.answer = childrenQuestionAnswer[i+1].answer - question.answer;
 							TreeArithmeticQuestion tempQuestion = childrenQuestionAnswer[i+1];
 							TreeArithmeticQuestion tempQuestionAnswer = children[i+1].questionAnswer;
-							for(int j=0; j<=i; j++){
+							for(int j=i; j>=0; j--){
 								childrenQuestionAnswer[j+1] = childrenQuestionAnswer[j];
 								children[j+1].questionAnswer = children[j].questionAnswer;
 							}

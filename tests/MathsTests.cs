@@ -98,6 +98,7 @@ public class MathsTests : GameTest
 				{
 					Assert.Equal("1+1", qa.question);
 					Assert.Equal("2", qa.choices.Single(c => maths.isAnswerCorrect(c.ID)).text);
+					Assert.Equal(10f, qa.timeOut);
 				}
 			}
 			Assert.Equal(2, pastInARow);
@@ -286,7 +287,14 @@ public class MathsTests : GameTest
 		Assert.Equal("Not this time: no second life.", Label("Description"));
 		Do("wait 2");
 		Assert.Equal(GameController.gameState.askForContinue, Game.currentGameState);
-		Do("wait 10.5");
+		// The continue question asked again has its whole time anew, and runs out once.
+		QuestionContinueController q = GameObject.Find("ContinueQuestion").GetComponent<QuestionContinueController>();
+		Do("wait 5");
+		q.closeQuestionPage();
+		q.updateQuestion(q.currentQA);
+		Do("wait 6");
+		Assert.Equal(GameController.gameState.askForContinue, Game.currentGameState);
+		Do("wait 4.5");
 		Assert.Equal(1, PlayerData.totalGames);
 	}
 
