@@ -81,6 +81,9 @@ public class AudioController : MonoBehaviour {
 	
 	void onGameStateChanged(GameController.gameState lastGameState, GameController.gameState currentGameState){
 		if(currentGameState == GameController.gameState.startMenu){
+			// A theme change's fade left unfinished ends here: its fade-in only brings back the volume the fade-out took.
+			_isFadingOutMusic = false;
+			_isFadingInMusic = true;
 			this.audio.Stop();
 			this.audio.clip = AudioContainer.getMusic("title");
 			this.audio.Play();
@@ -99,6 +102,7 @@ public class AudioController : MonoBehaviour {
 	}
 	
 	void onGameFinishedDistance(int obj){
+		_isFadingOutMusic = false;
 		this.audio.Stop();
 	}
 }

@@ -576,4 +576,19 @@ public class RunTests : GameTest
 		});
 		Assert.True(Road.roadCells.Count(c => c.inUse) <= 10, "the branch not taken is let go");
 	}
+
+	[Fact]
+	public void B10_LeavingARunDuringTheThemesMusicFadeKeepsTheTitleMusic()
+	{
+		PlayerController p = StartRun(11);
+		// The player leaves the app as the music starts its fade into the new theme's, and goes from the pause to the title.
+		Play(p, 120f, () => Road.roadThemesIndex == 1);
+		Host.Pause(true);
+		Host.Pause(false);
+		Do("wait 0.5");
+		Do("tap MainMenu");
+		Do("wait 3");
+		Assert.Equal("title", Game.audio.clip.name);
+		Assert.True(Game.audio.isPlaying);
+	}
 }
