@@ -416,6 +416,7 @@ public class GameController : MonoBehaviour {
     private void OnDestroy()
     {
         removeListener();
+        PlayerController.PlayerEvent -= playerEvent;
     }
 
     private void Start()

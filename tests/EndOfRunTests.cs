@@ -161,4 +161,20 @@ public class EndOfRunTests : GameTest
 		Assert.Equal(State.startMenu, GameController.GetCurrentGameState());
 		Assert.NotNull(GameObject.Find("Start"));
 	}
+
+	[Fact]
+	public void D1_ADeathAfterTheGameSceneIsLoadedAgainOpensTheWizardOnce()
+	{
+		Random.seed = 5;
+		StartGame();
+		FinishRoadStartup();
+		// The game scene is loaded again; the first scene's controller is gone and must hear no more of the player.
+		Application.LoadLevel(Scenes.Game);
+		Host.Run(0.5f);
+		FinishRoadStartup();
+		Play.Run();
+		UntilDeath();
+		Assert.Equal(State.incident, GameController.GetCurrentGameState());
+		Assert.Equal(1, GameController.GetInstance().lifeWizardAppeared);
+	}
 }
