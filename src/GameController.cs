@@ -426,7 +426,7 @@ public class GameController : MonoBehaviour {
         _numOfThemePerGame = 0; //for maths evaluation only
 
         // Add an AudioController to GameController if needed
-        if (audio == null && GetComponentInChildren<AudioController>())
+        if (audio == null && GetComponentInChildren<AudioController>() == null)
         {
             GameObject audioGameObject = new GameObject();
             audioGameObject.transform.parent = transform;
