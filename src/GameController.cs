@@ -2359,8 +2359,8 @@ public class GameController : MonoBehaviour {
         else
         {
             // Above 40, the score is reported in buckets of five. For example, 47 gives "46 - 50",
-            // and 45 gives "41 - 45" because 45/5*5 = 45.
-            return ( (_currentScore/5)*5+1).ToString() + " - " + ((_currentScore / 5) * 5 + 5).ToString();
+            // and 45 gives "41 - 45" because (45-1)/5*5 = 40.
+            return ( ((_currentScore-1)/5)*5+1).ToString() + " - " + (((_currentScore-1) / 5) * 5 + 5).ToString();
         }
     }
 
@@ -2394,7 +2394,7 @@ public class GameController : MonoBehaviour {
         {
             return "35000 - 49999";
         }
-        else  if (_CurrentScore < 65000)
+        else  if (_CurrentScore < 75000)
         {
             return "50000 - 74999";
         }
@@ -2480,7 +2480,7 @@ public class GameController : MonoBehaviour {
         }
         else  if (_CurrentScore < 100000000)
         {
-            return "75000000 - 999999999";
+            return "75000000 - 99999999";
         }
         else  if (_CurrentScore < 250000000)
         {
@@ -3279,7 +3279,6 @@ public class GameController : MonoBehaviour {
 
         if (isFlappy == true)
         {
-            FlurryController.LogEvent("Each Run", "Type", "Finished");
             FlurryController.LogEvent("Each Run - Stats", "Distance ", getDistanceRate());
             FlurryController.LogEvent("Each Run - Stats", "Score", getFlappyScoreRate());
         }
@@ -3301,8 +3300,8 @@ public class GameController : MonoBehaviour {
             FlurryController.LogEvent("Each Run - Maths", "Life Wizard Appeared",lifeWizardAppeared.ToString());
             FlurryController.LogEvent("Each Run - Maths", "Chance Box Placed",chanceBoxPlaced.ToString());
             FlurryController.LogEvent("Each Run - Maths", "Chance Box Collected",chanceBoxCollected.ToString());
-            FlurryController.LogEvent("Each Run - Maths", "Accept Help from Map Wizard",acceptHelpFromQuickMathWizard.ToString());
-            FlurryController.LogEvent("Each Run - Maths", "Accept Help from Quick Math Wizard",acceptHelpFromMapWizard.ToString());
+            FlurryController.LogEvent("Each Run - Maths", "Accept Help from Map Wizard",acceptHelpFromMapWizard.ToString());
+            FlurryController.LogEvent("Each Run - Maths", "Accept Help from Quick Math Wizard",acceptHelpFromQuickMathWizard.ToString());
         }
     }
 
