@@ -14,6 +14,7 @@ public class CageController : MonoBehaviour {
 
 	void OnDestroy(){
 		GameController.OnGameStateChanged -= HandleGameControllerOnGameStateChanged;
+		PlayerData.OnSoundVolumeChanged -= onSoundVolumeChanged;
 	}
 	
 	/// <summary>
@@ -40,7 +41,6 @@ public class CageController : MonoBehaviour {
 		this.audio.clip = ac_opening_standBy;
 		// The global volume is kept so fading audio back in returns to the user setting.
 		this.audio.volume = _globalAudioVolume = PlayerData.settingsSoundVolume;
-		// This handler is never removed in the code shown.
 		PlayerData.OnSoundVolumeChanged += onSoundVolumeChanged;
 		
 		playIdle();

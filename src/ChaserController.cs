@@ -125,6 +125,7 @@ public class ChaserController : MonoBehaviour
 
 	private void OnDestroy()
 	{
+		PlayerController.PlayerEvent = (PlayerController.PlayerEventHandler)Delegate.Remove(PlayerController.PlayerEvent, new PlayerController.PlayerEventHandler(playerEvent));
 		GameController.OnGameStateChanged -= onGameStateChanged;
 	}
 

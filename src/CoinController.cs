@@ -34,6 +34,12 @@ public class CoinController : MonoBehaviour
 		CoinsController.CoinControllerEvent = (CoinsController.CoinControllerEventHandler)Delegate.Combine(CoinsController.CoinControllerEvent, new CoinsController.CoinControllerEventHandler(CoinControllerEvent));
 	}
 
+	private void OnDestroy()
+	{
+		PlayerController.PlayerEvent = (PlayerController.PlayerEventHandler)Delegate.Remove(PlayerController.PlayerEvent, new PlayerController.PlayerEventHandler(playerEvent));
+		CoinsController.CoinControllerEvent = (CoinsController.CoinControllerEventHandler)Delegate.Remove(CoinsController.CoinControllerEvent, new CoinsController.CoinControllerEventHandler(CoinControllerEvent));
+	}
+
 	private void Update()
 	{
 		// Only on-screen coins spin, which spares work for off-screen ones.

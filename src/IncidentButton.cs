@@ -65,9 +65,12 @@ public class IncidentButton : MonoBehaviour
 	
 	void Start()
 	{
-		// The handler is subscribed and never removed, so a destroyed button stays in the static
-		// event.
 		PlayerController.PlayerEvent += new PlayerController.PlayerEventHandler(playerEvent);
+	}
+	
+	void OnDestroy()
+	{
+		PlayerController.PlayerEvent -= new PlayerController.PlayerEventHandler(playerEvent);
 	}
 	
 	public virtual void playerEvent( PlayerController.playerEventType eventType, PlayerController player)

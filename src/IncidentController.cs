@@ -38,6 +38,11 @@ public class IncidentController : MonoBehaviour
 	    _Instance = this;
 	}
 	
+	void OnDestroy ()
+	{
+		IncidentEvent-= new IncidentEventHandler(GameController.GetInstance().incidentEvent);
+	}
+	
 	void Start ()
 	{
         // The guard stops the game handler being added to the static event more than once.

@@ -233,6 +233,7 @@ public partial class PlayerController : MonoBehaviour {
 	void OnDestroy () 
 	{
 		GameController.OnGameStateChanged -= onGameStateChanged;
+		InputController.InputEvent -= InputEvent;
 	}
 	
 	void Update () 

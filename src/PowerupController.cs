@@ -20,13 +20,17 @@ public class PowerupController : MonoBehaviour
 		// Add an event handler.
 		PlayerController.PlayerEvent += playerEvent;
 		
-		// This handler and PlayerEvent are subscribed here with no matching unsubscribe in this
-		// class.
 		PlayerData.OnSoundVolumeChanged += onSoundVolumeChanged;
 		
 		// Get a reference to the powerups controller.
 		_powerupsController = (PowerupsController)FindObjectOfType(typeof(PowerupsController));
 		audio.volume = PlayerData.settingsSoundVolume;
+	}
+
+	private void OnDestroy()
+	{
+		PlayerController.PlayerEvent -= playerEvent;
+		PlayerData.OnSoundVolumeChanged -= onSoundVolumeChanged;
 	}
 
 

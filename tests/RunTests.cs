@@ -542,6 +542,26 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
+	public void AGameSceneLoadedAgainLeavesNoHandlerOfItsOldObjectsOnTheRunsEvents()
+	{
+		// The engine loads the game scene again: the new runner takes the swipe, and the old objects left no handler.
+		StartRun(14);
+		Application.LoadLevel(Scenes.Game);
+		Host.Run(1f);
+		FinishRoadStartup();
+		Do("tap Start");
+		Do("tap PlayWithSpinMode");
+		Do("wait 2");
+		Do("swipe up");
+		Assert.Equal(PlayerController.playerAction.jumping, Game.playerController.currentAction);
+		var volume = (Delegate)typeof(PlayerData).GetField("OnSoundVolumeChanged", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+		var old = new Delegate[] { PlayerController.PlayerEvent, CoinsController.CoinControllerEvent, InputController.InputEvent, volume }.SelectMany(d => d.GetInvocationList())
+			.Select(d => d.Target as MonoBehaviour).Where(t => !t && (t is CageController || t is ChaserController || t is PlayerController || t is CoinController || t is IncidentButton || t is PowerupController));
+		Assert.Empty(old);
+		Assert.Single(IncidentController.IncidentEvent.GetInvocationList());
+	}
+
+	[Fact]
 	public void AJunctionOffersTwoBranchesAndARunnerBroughtBackOnItGoesOnAlongOne()
 	{
 		PlayerController p = StartRun(7, () =>
