@@ -166,7 +166,7 @@ public class IncidentController : MonoBehaviour
 		{
 			foreach( Material mat in obj.renderer.sharedMaterials)
 			{
-				if( mat.mainTexture != null)
+				if( mat != null && mat.mainTexture != null)
 				{
 					Texture t = mat.mainTexture;
 					if( t.name == String.Empty)

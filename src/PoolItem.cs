@@ -67,7 +67,7 @@ public abstract class PoolItem : IPoolItem
 		{
 			foreach(Material m in obj.renderer.sharedMaterials)
 			{
-				if (m.mainTexture != null)
+				if (m != null && m.mainTexture != null)
 				{
 					Texture t = m.mainTexture;
 					if(t.name==string.Empty)

@@ -381,7 +381,7 @@ public class PowerupsController : MonoBehaviour
 		{
 			foreach(Material m in obj.renderer.sharedMaterials)
 			{
-				if (m.mainTexture != null)
+				if (m != null && m.mainTexture != null)
 				{
 					Texture t = m.mainTexture;
 					if(t.name==string.Empty)

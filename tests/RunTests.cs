@@ -402,6 +402,8 @@ public class RunTests : GameTest
 		CameraController camera = Game.cameracontroller;
 		Assert.Equal("ForestSky", Camera.main.GetComponent<Skybox>().material.GetTexture("_FrontTex").name);
 		RoadTheme desert = Road.roadThemes[1];
+		// One desert tile's model has an empty material slot.
+		desert.tilePrefabs[0].prefab.renderer.sharedMaterials = new Material[1];
 		bool tunnelView = false;
 		Play(p, 120f, () =>
 		{
