@@ -147,14 +147,11 @@ public class IncidentController : MonoBehaviour
 				_instanceChance.GetComponent<ChanceButton>().randomizeType();
 				_instanceChance.transform.position = pos;
 				_instanceChance.transform.rotation = rot;
+				GameController.GetInstance().chanceBoxPlaced ++;
+				FlurryController.LogEvent("Wizard - Quick Math Wizard", "Chance Box Placed", _instanceChance.GetComponent<ChanceButton>().chanceType.ToString());
 			}
 			break;
 		}
-		
-		// The counter and the log run even when no chance instance exists, and the log then
-		// dereferences that missing instance.
-		GameController.GetInstance().chanceBoxPlaced ++;
-		FlurryController.LogEvent("Wizard - Quick Math Wizard", "Chance Box Placed", _instanceChance.GetComponent<ChanceButton>().chanceType.ToString());
 	}
 	
 	/// <summary>
