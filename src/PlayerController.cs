@@ -458,6 +458,7 @@ public partial class PlayerController : MonoBehaviour {
 		{
 			// Index 0 of the idle clips is left out of the random pool.
 			_clipsRemainingIdle.Clear();
+			_clipsCurrentIdle = null;
 			for(int i = 1; i < clipsIdle.Count; i++)
 				_clipsRemainingIdle.Add(clipsIdle[i]);
 			playRandomIdleAnimation();
@@ -482,11 +483,15 @@ public partial class PlayerController : MonoBehaviour {
 		_cellsTraversed = 0;
 		
 		_isInvisible = false;
+		_invisDistanceEnd = 0;
 		meshRenderer.material = matNormal;
 		
 		_magnetActive = false;
+		_magnetDistanceEnd = 0;
 		
 		_isBoosting = false;
+		_boostDistanceEnd = 0;
+		if(_bird) Destroy(_bird);
 		
 		_angelic = 0f;
 		
