@@ -374,9 +374,9 @@ public class CameraController : MonoBehaviour {
 				followDistanceY_RUN = 1.2f;
 				followDistanceZ_RUN = -1.2f;
 				lookAhead = 1.2f;
-				// Equals 1/deltaTime, so deltaTime*rate is 1 and the offset snaps to target each
-				// frame.
-				runCamLerp = 1/Time.deltaTime;
+				// A huge rate makes the Lerp factor exceed 1, so the offset snaps to target each
+				// frame; with time stopped the factor stays 0.
+				runCamLerp = 1000000;
 				break;
 			}
 		}
@@ -572,8 +572,8 @@ public class CameraController : MonoBehaviour {
 	
 	void resetSkybox ()
 	{
-		// Checks theme 0 for a texture but applies the current theme's, which may be null.
-		if(_skybox != null && RoadController.GetInstance().roadThemes[0].t_skybox != null)
+		// A theme without a texture leaves the sky as it is.
+		if(_skybox != null && RoadController.GetInstance().roadThemes[RoadController.GetInstance().roadThemesIndex].t_skybox != null)
 		{
 			for (int i=0; i < 4; ++i)
 			{
