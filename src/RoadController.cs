@@ -632,7 +632,8 @@ public class RoadController : MonoBehaviour
 		_totalCreatedCells++;
 		_totalCellsSinceLastThemeChange++;
 		//can override the cell-type/direction when provided with certain conditions
-		if(_newThemeRespite>0) 
+		bool respite=_newThemeRespite>0;
+		if(respite) 
 		{
 			_newThemeRespite--;
 			cellType = RoadCell.cellType.I_Tile;
@@ -640,7 +641,7 @@ public class RoadController : MonoBehaviour
 		}
 
 		// Tunnel tiles, respite tiles and a junction's first branch tiles (their side is given) skip all the overrides below.
-		if(cellType!=RoadCell.cellType.I_Tile_Tunnel && _newThemeRespite==0 && (_lastCreatedCell==null || _lastCreatedCell.type!=RoadCell.cellType.T_Tile))
+		if(cellType!=RoadCell.cellType.I_Tile_Tunnel && !respite && (_lastCreatedCell==null || _lastCreatedCell.type!=RoadCell.cellType.T_Tile))
 		{
 			//add an i-tile if it's about to run out of i-tiles
 			if(_createdCells==(numCellsPassedToAddCellType-2) || 
@@ -1383,7 +1384,7 @@ public class RoadController : MonoBehaviour
 			}
 			if(_createdCells==18 && _maxCellType+1==3)
 			{
-				_lastCreatedCell.cellMessage=(_lastCreatedCell.direction==RoadCell.cellDirection.north_east)?"SWIPE LEFT TO MAKE A TURN!":"SWIPE RIGHT TO MAKE A TURN!";
+				_lastCreatedCell.cellMessage=(_lastCreatedCell.direction==RoadCell.cellDirection.north_west || _lastCreatedCell.direction==RoadCell.cellDirection.east_north || _lastCreatedCell.direction==RoadCell.cellDirection.south_east || _lastCreatedCell.direction==RoadCell.cellDirection.west_south)?"SWIPE LEFT TO MAKE A TURN!":"SWIPE RIGHT TO MAKE A TURN!";
 			}
 			if(_createdCells==18 && (_maxCellType+1)==19)
 			{
