@@ -38,6 +38,11 @@ public class IncidentController : MonoBehaviour
 	    _Instance = this;
 	}
 	
+	void OnDestroy ()
+	{
+		IncidentEvent-= new IncidentEventHandler(GameController.GetInstance().incidentEvent);
+	}
+	
 	void Start ()
 	{
         // The guard stops the game handler being added to the static event more than once.
@@ -142,14 +147,11 @@ public class IncidentController : MonoBehaviour
 				_instanceChance.GetComponent<ChanceButton>().randomizeType();
 				_instanceChance.transform.position = pos;
 				_instanceChance.transform.rotation = rot;
+				GameController.GetInstance().chanceBoxPlaced ++;
+				FlurryController.LogEvent("Wizard - Quick Math Wizard", "Chance Box Placed", _instanceChance.GetComponent<ChanceButton>().chanceType.ToString());
 			}
 			break;
 		}
-		
-		// The counter and the log run even when no chance instance exists, and the log then
-		// dereferences that missing instance.
-		GameController.GetInstance().chanceBoxPlaced ++;
-		FlurryController.LogEvent("Wizard - Quick Math Wizard", "Chance Box Placed", _instanceChance.GetComponent<ChanceButton>().chanceType.ToString());
 	}
 	
 	/// <summary>
@@ -161,7 +163,7 @@ public class IncidentController : MonoBehaviour
 		{
 			foreach( Material mat in obj.renderer.sharedMaterials)
 			{
-				if( mat.mainTexture != null)
+				if( mat != null && mat.mainTexture != null)
 				{
 					Texture t = mat.mainTexture;
 					if( t.name == String.Empty)

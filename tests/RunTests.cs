@@ -402,6 +402,8 @@ public class RunTests : GameTest
 		CameraController camera = Game.cameracontroller;
 		Assert.Equal("ForestSky", Camera.main.GetComponent<Skybox>().material.GetTexture("_FrontTex").name);
 		RoadTheme desert = Road.roadThemes[1];
+		// One desert tile's model has an empty material slot.
+		desert.tilePrefabs[0].prefab.renderer.sharedMaterials = new Material[1];
 		bool tunnelView = false;
 		Play(p, 120f, () =>
 		{
@@ -539,6 +541,26 @@ public class RunTests : GameTest
 		p.cellProgress = 0.5f;
 		Assert.Equal(PlayerController.playerCollisionResult.noDuck, once.cellCollider.getCollisionResult(p));
 		Assert.Equal(R, once.cellCollider.getCollisionResult(p));
+	}
+
+	[Fact]
+	public void AGameSceneLoadedAgainLeavesNoHandlerOfItsOldObjectsOnTheRunsEvents()
+	{
+		// The engine loads the game scene again: the new runner takes the swipe, and the old objects left no handler.
+		StartRun(14);
+		Application.LoadLevel(Scenes.Game);
+		Host.Run(1f);
+		FinishRoadStartup();
+		Do("tap Start");
+		Do("tap PlayWithSpinMode");
+		Do("wait 2");
+		Do("swipe up");
+		Assert.Equal(PlayerController.playerAction.jumping, Game.playerController.currentAction);
+		var volume = (Delegate)typeof(PlayerData).GetField("OnSoundVolumeChanged", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+		var old = new Delegate[] { PlayerController.PlayerEvent, CoinsController.CoinControllerEvent, InputController.InputEvent, volume }.SelectMany(d => d.GetInvocationList())
+			.Select(d => d.Target as MonoBehaviour).Where(t => !t && (t is CageController || t is ChaserController || t is PlayerController || t is CoinController || t is IncidentButton || t is PowerupController));
+		Assert.Empty(old);
+		Assert.Single(IncidentController.IncidentEvent.GetInvocationList());
 	}
 
 	[Fact]
