@@ -716,8 +716,8 @@ public class GameController : MonoBehaviour {
 
         if (currentGameState == gameState.gameOver)
         {
-			// This branch runs on every frame while the state is gameOver, so for a challenge game
-			// the turn end is sent once per frame rather than once per run.
+			// This branch runs on every frame while the state is gameOver; sending the turn end
+			// clears isInChallengeGame, so it is sent once per run.
 			if (TurnBaseController.isInChallengeGame)
             {
                 Debug.Log("--isnotlocalplayerturn");
