@@ -7,7 +7,7 @@ using Xunit;
 using Muneris.AppEvent;
 using State = GameController.gameState;
 
-/// <summary>H: Google Play, challenges, the friends' ranking, analytics and ads.</summary>
+/// <summary>Google Play, challenges, the friends' ranking, analytics and ads.</summary>
 public class ServicesTests : GameTest
 {
 	/// <summary>From the title, the sign-in message closed, a new challenge: the device answers with its match.</summary>
