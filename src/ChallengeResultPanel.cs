@@ -98,10 +98,9 @@ public class ChallengeResultPanel : MonoBehaviour {
 		Debug.Log("-- ChallengeRoundNumber=0");
 		Debug.Log("-- turnlist.count = "+turnList.Count);
 		GameController.GetInstance().ChallengeRoundNumber = turnList.Count;
-		float temp = (float)GameController.GetInstance().ChallengeRoundNumber / 2f;
 		// Turns are played in pairs, so the round is floor(count / 2) + 1, e.g. 3 turns gives
 		// round 2.
-		GameController.GetInstance().ChallengeRoundNumber = (int)(Mathf.Floor (temp)+1);
+		GameController.GetInstance().ChallengeRoundNumber = (int)(Mathf.Floor (GameController.GetInstance().ChallengeRoundNumber / 2f)+1);
 		Debug.Log("-- challengeRoundNumber" + GameController.GetInstance().ChallengeRoundNumber.ToString());
 		Debug.Log("-- " + GameController.GetInstance().currentGameState.ToString());
 		if(GameController.GetInstance().currentGameState == GameController.gameState.challenge)
