@@ -166,32 +166,32 @@ public class ChallengeResultPanel : MonoBehaviour {
                 if ((i & 1) == 1)
                 {
                     //check who is bigger
-                    int islarger = 0;
+                    int roundWinner = 0;
 				
                     if(turnList[i].score != turnList[i-1].score)
                     {
                         // 1 means the column-1 player (even index) scored more, 2 means column 2
                         // did.
-                        islarger = turnList[i].score < turnList[i-1].score ? 1 : 2;
+                        roundWinner = turnList[i].score < turnList[i-1].score ? 1 : 2;
                     }
 					Debug.Log("-- MyTotalScore" + MyTotalScore.ToString());
 					Debug.Log("-- OpponentTotalScore" + OpponentTotalScore.ToString());
 					Debug.Log("-- MyFirstRoundScore" + turnList[0].score.ToString());
 					// turnList[1] exists here because i is at least 1.
 					Debug.Log("-- OpponentFirstRoundScore" + turnList[1].score.ToString());
-					if(islarger == 1)
+					if(roundWinner == 1)
 					{
 						p1Win ++;
 					}
-					else if (islarger == 2)
+					else if (roundWinner == 2)
 					{
 						p2Win ++;
 					}
 				
-                    if (islarger != 0)
+                    if (roundWinner != 0)
                     {
-                        score.color = islarger == 1 ? Color.white : Color.yellow;
-                        roundScores[i - 1].FindChild("Score").GetComponent<UILabel>().color = islarger == 1 ? Color.yellow : Color.white;
+                        score.color = roundWinner == 1 ? Color.white : Color.yellow;
+                        roundScores[i - 1].FindChild("Score").GetComponent<UILabel>().color = roundWinner == 1 ? Color.yellow : Color.white;
                     }
                 }
             }
