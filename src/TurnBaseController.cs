@@ -143,8 +143,8 @@ public class TurnBaseController : MonoBehaviour
             List<string> removeList = new List<string>();
             foreach (KeyValuePair<string, int> pair in matchInfoDict)
             {
-                GPGTurnBasedMatch foundMath = matches.Find(x => x.matchId == pair.Key);
-                if (foundMath == null || (foundMath.status != GPGTurnBasedMatchStatus.Active && foundMath.status != GPGTurnBasedMatchStatus.AutoMatching))
+                GPGTurnBasedMatch foundMatch = matches.Find(x => x.matchId == pair.Key);
+                if (foundMatch == null || (foundMatch.status != GPGTurnBasedMatchStatus.Active && foundMatch.status != GPGTurnBasedMatchStatus.AutoMatching))
                     removeList.Add(pair.Key);
             }
             foreach(string matchID in removeList)
