@@ -212,10 +212,10 @@ public class MunerisController : MonoBehaviour {
 
 	public void Report(string name, Hashtable param)
 	{
-        AppEventParams apep = new AppEventParams();
-        apep.name = name;
-        apep.param = param;
-        appEventParams.Add(apep);
+        AppEventParams eventParams = new AppEventParams();
+        eventParams.name = name;
+        eventParams.param = param;
+        appEventParams.Add(eventParams);
 	}
 
     private bool reportEventsRunning = false;

@@ -442,7 +442,7 @@ public class MunerisLogCallback
         // Formats each argument as its type name and value. A null argument prints "null" instead
         // of throwing, and a Hashtable is written through toJson so its entries appear rather than
         // the type name.
-        System.Func<object, string> Db = (p =>
+        System.Func<object, string> describeParam = (p =>
             {
                 if (p == null)
                     return "null";
@@ -451,7 +451,7 @@ public class MunerisLogCallback
             }
             );
 
-        var list = parameters.Select(Db);
+        var list = parameters.Select(describeParam);
         // The bracketed hex codes are NGUI colour tags and [-] ends the current one. Format
         // argument {2} is the callback's colour, used only for the method name, and the frame and
         // labels stay grey 999999.
