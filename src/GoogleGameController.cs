@@ -134,9 +134,9 @@ public class GoogleGameController : MonoBehaviour {
 	 ******************************************************/	
 	
 	
-	public void clickedBtn( GoogleGameBtnType ggbt ) {
+	public void clickedBtn( GoogleGameBtnType btnType ) {
 	
-		switch( ggbt ) 
+		switch( btnType ) 
 		{
 		case GoogleGameBtnType.Login: 
 			
