@@ -127,9 +127,9 @@ public class FacebookRankingController : MonoBehaviour {
 	/// <summary>
 	/// Photos that arrive for ids without a row are dropped.
 	/// </summary>
-	void placeTexture(string s, Texture t){
-		if(this._facebookUserMap.ContainsKey(s)){
-			this._facebookUserMap[s].uiTexture_UserPic.mainTexture = t;
+	void placeTexture(string fbID, Texture t){
+		if(this._facebookUserMap.ContainsKey(fbID)){
+			this._facebookUserMap[fbID].uiTexture_UserPic.mainTexture = t;
 		}
 	}
 	
