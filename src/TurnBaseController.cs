@@ -224,11 +224,9 @@ public class TurnBaseController : MonoBehaviour
     {
         matchInfoDict = new Dictionary<string, int>();
 
-        string strMatchInfo;
         if (PlayerPrefs.HasKey("MatchInfo"))
         {
-            strMatchInfo = PlayerPrefs.GetString("MatchInfo");
-            string[] details = strMatchInfo.Split(new char[] { ';' });
+            string[] details = PlayerPrefs.GetString("MatchInfo").Split(new char[] { ';' });
             if (details.Length < 2)
                 return;
 
