@@ -65,19 +65,19 @@ public class ChangeThemeViewController : MonoBehaviour
 		{
 			// The value before this frame's increment is kept so each threshold fires exactly
 			// once, on the frame that crosses it.
-			float timeSinceShowing = this.timeSinceShowing;
+			float lastTimeSinceShowing = this.timeSinceShowing;
 			this.timeSinceShowing += Time.deltaTime;
 			// At 0.5 s the distance label types in, at 0.75 s the coin count, and at 3 s the view
 			// is removed.
-			if (timeSinceShowing < 0.5f && 0.5f <= this.timeSinceShowing)
+			if (lastTimeSinceShowing < 0.5f && 0.5f <= this.timeSinceShowing)
 			{
 				StartCoroutine("setDistanceLabel");
 			}
-			if (timeSinceShowing < 0.75f && 0.75f <= this.timeSinceShowing)
+			if (lastTimeSinceShowing < 0.75f && 0.75f <= this.timeSinceShowing)
 			{
 				StartCoroutine("setStageGetCoins");
 			}
-			if (timeSinceShowing < 3f && 3f <= this.timeSinceShowing)
+			if (lastTimeSinceShowing < 3f && 3f <= this.timeSinceShowing)
 			{
 				MenuController.GetInstance().RemoveView(UIViewType.ChangeTheme);
 			}
@@ -118,20 +118,20 @@ public class ChangeThemeViewController : MonoBehaviour
 			{
 				themeMarker[i].spriteName = disableMapMarker;
 			}
-			TweenColor component = themeMarker[i].GetComponent<TweenColor>();
-			TweenScale component2 = themeMarker[i].GetComponent<TweenScale>();
+			TweenColor tweenColor = themeMarker[i].GetComponent<TweenColor>();
+			TweenScale tweenScale = themeMarker[i].GetComponent<TweenScale>();
 			// Each marker needs both a TweenColor and a TweenScale, or this throws.
 			if (i == currentTheme)
 			{
-				component.enabled = true;
-				component2.enabled = true;
-				component2.Play(true);
-				component.Play(true);
+				tweenColor.enabled = true;
+				tweenScale.enabled = true;
+				tweenScale.Play(true);
+				tweenColor.Play(true);
 			}
 			else
 			{
-				component2.enabled = false;
-				component.enabled = false;
+				tweenScale.enabled = false;
+				tweenColor.enabled = false;
 			}
 		}
 		startDoterLineAnimation(currentTheme);
@@ -222,16 +222,16 @@ public class ChangeThemeViewController : MonoBehaviour
 		}
 		for (int j = 0; j < themeMarker.Count; j++)
 		{
-			TweenColor component = themeMarker[j].GetComponent<TweenColor>();
-			TweenScale component2 = themeMarker[j].GetComponent<TweenScale>();
+			TweenColor tweenColor = themeMarker[j].GetComponent<TweenColor>();
+			TweenScale tweenScale = themeMarker[j].GetComponent<TweenScale>();
 			// Scale and colour are set directly because the tweens are stopped mid-way and would
 			// otherwise leave markers enlarged or tinted.
 			themeMarker[j].transform.localScale = new Vector3(26f, 26f, 26f);
 			themeMarker[j].color = new Color(1f, 1f, 1f, 1f);
-			component2.Reset();
-			component.Reset();
-			component.enabled = false;
-			component2.enabled = false;
+			tweenScale.Reset();
+			tweenColor.Reset();
+			tweenColor.enabled = false;
+			tweenScale.enabled = false;
 		}
 	}
 
@@ -303,9 +303,9 @@ public class ChangeThemeViewController : MonoBehaviour
 	/// Fires only when leaving the playing/pause pair for any other state; moving between playing
 	/// and pause keeps the map.
 	/// </summary>
-	private void HandleGameControllerOnGameStateChanged(GameController.gameState arg1, GameController.gameState arg2)
+	private void HandleGameControllerOnGameStateChanged(GameController.gameState oldState, GameController.gameState currentState)
 	{
-		if ((arg1 == GameController.gameState.playing || arg1 == GameController.gameState.pauseMenu) && arg2 != GameController.gameState.playing && arg2 != GameController.gameState.pauseMenu)
+		if ((oldState == GameController.gameState.playing || oldState == GameController.gameState.pauseMenu) && currentState != GameController.gameState.playing && currentState != GameController.gameState.pauseMenu)
 		{
 			resetMap();
 			if (MenuController.GetInstance().ContainsView(UIViewType.ChangeTheme))
