@@ -156,7 +156,6 @@ public class ChangeThemeViewController : MonoBehaviour
 	private void doterLineAnimation()
 	{
 		// The theme index must be below themeDoterLine.Count, or this throws.
-		int count = themeDoterLine[_currentTheme].doterLine.Count;
 		_currentDoterLine = themeDoterLine[_currentTheme];
 		for (int i = 0; i < _currentDoterLine.doterLine.Count; i++)
 		{
@@ -242,15 +241,11 @@ public class ChangeThemeViewController : MonoBehaviour
 	public IEnumerator setDistanceLabel()
 	{
 		uiLabel_DistanceToNext.enabled = false;
-		UILabel obj = uiLabel_DistanceToNext;
 		// The distance to the next theme is metres per cell times cells per theme; for example 10
 		// × 50 gives "500M".
-		int num = GlobalSettings.GetInstance().roadDistancePerCell * GlobalSettings.GetInstance().numCellsToSwitchTheme;
-		obj.text = num.ToString() + "M";
-		TypewriterEffect twe = null;
-		TypewriterEffect typewriterEffect;
-		twe = (typewriterEffect = uiLabel_DistanceToNext.GetComponent<TypewriterEffect>());
-		if (typewriterEffect != null)
+		uiLabel_DistanceToNext.text = (GlobalSettings.GetInstance().roadDistancePerCell * GlobalSettings.GetInstance().numCellsToSwitchTheme).ToString() + "M";
+		TypewriterEffect twe = uiLabel_DistanceToNext.GetComponent<TypewriterEffect>();
+		if (twe != null)
 		{
 			UnityEngine.Object.Destroy(twe);
 		}
@@ -263,13 +258,9 @@ public class ChangeThemeViewController : MonoBehaviour
 	public IEnumerator setStageGetCoins()
 	{
 		uiLabel_StageGetCoins.enabled = false;
-		UILabel obj = uiLabel_StageGetCoins;
-		int numCoinsUsedLastRound = GameController.GetInstance().numCoinsUsedLastRound;
-		obj.text = numCoinsUsedLastRound.ToString();
-		TypewriterEffect twe = null;
-		TypewriterEffect typewriterEffect;
-		twe = (typewriterEffect = uiLabel_StageGetCoins.GetComponent<TypewriterEffect>());
-		if (typewriterEffect != null)
+		uiLabel_StageGetCoins.text = GameController.GetInstance().numCoinsUsedLastRound.ToString();
+		TypewriterEffect twe = uiLabel_StageGetCoins.GetComponent<TypewriterEffect>();
+		if (twe != null)
 		{
 			UnityEngine.Object.Destroy(twe);
 		}
@@ -287,8 +278,7 @@ public class ChangeThemeViewController : MonoBehaviour
 		updateMap(rt.themeIndex);
 		MenuController.GetInstance().AddView(UIViewType.ChangeTheme);
 		mapObject.SetActive(true);
-		Localization instance = Localization.instance;
-		uiLabel_ThemeName.text = instance.Get(rt.themeName);
+		uiLabel_ThemeName.text = Localization.instance.Get(rt.themeName);
 		uiLabel_DistanceToNext.enabled = false;
 		uiLabel_StageGetCoins.enabled = false;
 		GameController.GetInstance().playerController.turnEnable = false;
