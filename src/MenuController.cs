@@ -263,110 +263,110 @@ public class MenuController : MonoBehaviour
         }
     }
 
-    private void HandleGameControllerOnAchievedMissionsChanged(int obj)
+    private void HandleGameControllerOnAchievedMissionsChanged(int achievedMissionCount)
     {
         changeProperty(UIPropertyType.string_Multiplier, "x" + GameController.GetInstance().currentMultiplier);
     }
 
-    private void HandleGameControllerOnResurrectVisible(bool obj)
+    private void HandleGameControllerOnResurrectVisible(bool visible)
     {
-        changeProperty(UIPropertyType.bool_ResurrectButton, obj);
+        changeProperty(UIPropertyType.bool_ResurrectButton, visible);
     }
 
-    private void HandleGameControllerOnAhead2500Visible(bool obj)
+    private void HandleGameControllerOnAhead2500Visible(bool visible)
     {
-        changeProperty(UIPropertyType.bool_Boost2500Button, obj);
+        changeProperty(UIPropertyType.bool_Boost2500Button, visible);
     }
 
-    private void HandleGameControllerOnAhead1000Visible(bool obj)
+    private void HandleGameControllerOnAhead1000Visible(bool visible)
     {
-        changeProperty(UIPropertyType.bool_Boost1000Button, obj);
+        changeProperty(UIPropertyType.bool_Boost1000Button, visible);
     }
 
-    private void HandleGameControllerOnHealthBootsChanged(float obj)
+    private void HandleGameControllerOnHealthBootsChanged(float health)
     {
         // Negative health is shown as 0.
-        changeProperty(UIPropertyType.string_HealthBoots, (obj >= 0f ? obj : 0f).ToString());
+        changeProperty(UIPropertyType.string_HealthBoots, (health >= 0f ? health : 0f).ToString());
     }
 
-    private void HandleGameControllerOnHealthShieldChanged(float obj)
+    private void HandleGameControllerOnHealthShieldChanged(float health)
     {
-        changeProperty(UIPropertyType.string_HealthShield, (obj >= 0f ? obj : 0f).ToString());
+        changeProperty(UIPropertyType.string_HealthShield, (health >= 0f ? health : 0f).ToString());
     }
 
-    private void HandleGameControllerOnHealthHelmChanged(float obj)
+    private void HandleGameControllerOnHealthHelmChanged(float health)
     {
-        changeProperty(UIPropertyType.string_HealthHelm, (obj >= 0f ? obj : 0f).ToString());
+        changeProperty(UIPropertyType.string_HealthHelm, (health >= 0f ? health : 0f).ToString());
     }
 
-    private void HandleGameControllerOnDistanceChanged(int obj)
+    private void HandleGameControllerOnDistanceChanged(int distance)
     {
-        changeProperty(UIPropertyType.int_Distance, obj);
+        changeProperty(UIPropertyType.int_Distance, distance);
     }
 
     /// <summary>
     /// Level 0 lights no star, 1 the top, 2 top and centre, 3 or more all three.
     /// </summary>
-    private void HandleGameControllerOnStarSegmentLevelChanged(int obj)
+    private void HandleGameControllerOnStarSegmentLevelChanged(int level)
     {
-        changeProperty(UIPropertyType.bool_StarTop, obj > 0);
-        changeProperty(UIPropertyType.bool_StarCentre, obj > 1);
-        changeProperty(UIPropertyType.bool_StarBottom, obj > 2);
+        changeProperty(UIPropertyType.bool_StarTop, level > 0);
+        changeProperty(UIPropertyType.bool_StarCentre, level > 1);
+        changeProperty(UIPropertyType.bool_StarBottom, level > 2);
     }
 
     /// <summary>
     /// Only the table for the given camera mode is updated; other modes leave the per-mode scores
     /// alone.
     /// </summary>
-    private void HandleGameControllerOnNewHighscore(int obj, CameraController.RunningCameraMode mode)
+    private void HandleGameControllerOnNewHighscore(int score, CameraController.RunningCameraMode mode)
     {
         if (mode == CameraController.RunningCameraMode.SelfRotation)
         {
-            changeProperty(UIPropertyType.string_TopScoreWithTwirl, obj.ToString());
+            changeProperty(UIPropertyType.string_TopScoreWithTwirl, score.ToString());
         }
         else if(mode == CameraController.RunningCameraMode.Swing)
         {
-            changeProperty(UIPropertyType.string_TopScoreWithSwing, obj.ToString());
+            changeProperty(UIPropertyType.string_TopScoreWithSwing, score.ToString());
         }
         else if(mode == CameraController.RunningCameraMode.ReleaseMode)
         {
-            changeProperty(UIPropertyType.string_TopScoreWithSpin, obj.ToString());
+            changeProperty(UIPropertyType.string_TopScoreWithSpin, score.ToString());
         }
 
         // updateStats has already stored a new overall best, so the top score rises when this score
         // is that best.
-        if (obj >= PlayerData.highestScore)
+        if (score >= PlayerData.highestScore)
         {
-            changeProperty(UIPropertyType.string_TopScore, obj.ToString());
+            changeProperty(UIPropertyType.string_TopScore, score.ToString());
         }
     }
 
-    private void HandleGameControllerOnScoreChanged(int obj)
+    private void HandleGameControllerOnScoreChanged(int score)
     {
         // Flappy scores use four digits, other runs eight: 42 shows as 00000042.
         if (GameController.GetInstance().isFlappy)
         {
-            changeProperty(UIPropertyType.string_Score, obj.ToString("D4"));
+            changeProperty(UIPropertyType.string_Score, score.ToString("D4"));
         }
         else
         {
-            changeProperty(UIPropertyType.string_Score, obj.ToString("D8"));
+            changeProperty(UIPropertyType.string_Score, score.ToString("D8"));
         }
     }
 
-    private void HandleGameControllerOnCoinsChanged(int obj)
+    private void HandleGameControllerOnCoinsChanged(int coins)
     {
-        changeProperty(UIPropertyType.string_Coins, obj.ToString("D4"));
+        changeProperty(UIPropertyType.string_Coins, coins.ToString("D4"));
     }
 
-    private void HandleGameControllerOnCoinsToNextStarSegmentChanged(int obj)
+    private void HandleGameControllerOnCoinsToNextStarSegmentChanged(int coins)
     {
-        changeProperty(UIPropertyType.float_CoinsToNextStarSegment, ((float)obj));
+        changeProperty(UIPropertyType.float_CoinsToNextStarSegment, ((float)coins));
     }
 
-    private void HandleGameControllerOnComboBonusRequirementChanged(float obj)
+    private void HandleGameControllerOnComboBonusRequirementChanged(float requirement)
     {
-        changeProperty(UIPropertyType.float_CoinComboBonusRequirement, obj);
+        changeProperty(UIPropertyType.float_CoinComboBonusRequirement, requirement);
     }
 
     private void HandleGameControllerOnMathsChanged()
@@ -406,7 +406,7 @@ public class MenuController : MonoBehaviour
     /// <summary>
     /// A duplicate key is logged and ignored, so the first value stays.
     /// </summary>
-    private void addProperty(UIPropertyType property, object obj)
+    private void addProperty(UIPropertyType property, object value)
     {
         if (_dict_properties.ContainsKey(property))
         {
@@ -414,19 +414,19 @@ public class MenuController : MonoBehaviour
             return;
         }
 
-        _dict_properties.Add(property, obj);
+        _dict_properties.Add(property, value);
         if (OnPropertyChanged != null)
-            OnPropertyChanged.Invoke(property, obj);
+            OnPropertyChanged.Invoke(property, value);
 
         UIPropertyWatch p_watch = new UIPropertyWatch();
         p_watch.name = property.ToString();
-        // obj must not be null, or ToString throws after the value is already stored and
+        // value must not be null, or ToString throws after it is already stored and
         // broadcast.
-        p_watch.value = obj.ToString();
+        p_watch.value = value.ToString();
         list_watch_properties.Add(p_watch);
     }
 
-    private void changeProperty(UIPropertyType property, object obj)
+    private void changeProperty(UIPropertyType property, object value)
     {
         if (!_dict_properties.ContainsKey(property))
         {
@@ -434,16 +434,16 @@ public class MenuController : MonoBehaviour
             return;
         }
 
-        _dict_properties[property] = obj;
+        _dict_properties[property] = value;
         if (OnPropertyChanged != null)
-            OnPropertyChanged.Invoke(property, obj);
+            OnPropertyChanged.Invoke(property, value);
 
         // Watch entries are matched by enum name; only the first match is updated.
         foreach (UIPropertyWatch p_watch in list_watch_properties)
         {
             if (p_watch.name.ToString() == property.ToString())
             {
-                p_watch.value = obj.ToString();
+                p_watch.value = value.ToString();
                 break;
             }
         }
