@@ -134,7 +134,7 @@ public class MenuController : MonoBehaviour
         addProperty(UIPropertyType.bool_HasMunerisOffers, MunerisController.GetInstance().HasOffers());
         addProperty(UIPropertyType.string_MathsCorrect, GameController.GetInstance().currentMathsCorrect.ToString() + " / " + GameController.GetInstance().currentMathsAttempt.ToString());
 		// Divided as floats, as the change handler does: 3 correct of 4 gives 75.00%.
-		addProperty(UIPropertyType.string_MathsAccuracy, (GameController.GetInstance().currentMathsAttempt==0?0:(float)GameController.GetInstance().currentMathsCorrect/(float)GameController.GetInstance().currentMathsAttempt*100).ToString("F2")+"%");
+		addProperty(UIPropertyType.string_MathsAccuracy, (GameController.GetInstance().currentMathsAttempt==0?0:(float)GameController.GetInstance().currentMathsCorrect/GameController.GetInstance().currentMathsAttempt*100).ToString("F2")+"%");
 		// Announces the title view once the properties exist, so listeners can read them at once.
 		if (OnViewChanged != null)
 			OnViewChanged.Invoke(UIViewType.None, UIViewType.Title);
@@ -372,7 +372,7 @@ public class MenuController : MonoBehaviour
     private void HandleGameControllerOnMathsChanged()
     {
         changeProperty(UIPropertyType.string_MathsCorrect, GameController.GetInstance().currentMathsCorrect.ToString() + " / " + GameController.GetInstance().currentMathsAttempt.ToString());
-        changeProperty(UIPropertyType.string_MathsAccuracy, (GameController.GetInstance().currentMathsAttempt==0?0:(float)GameController.GetInstance().currentMathsCorrect/(float)GameController.GetInstance().currentMathsAttempt*100).ToString("F2")+"%");
+        changeProperty(UIPropertyType.string_MathsAccuracy, (GameController.GetInstance().currentMathsAttempt==0?0:(float)GameController.GetInstance().currentMathsCorrect/GameController.GetInstance().currentMathsAttempt*100).ToString("F2")+"%");
     }
 
     /// <summary>
