@@ -117,10 +117,10 @@ public class PopupController : MonoBehaviour
         case PopupType.QuitGame:
             // Seconds since first login; DateTime.Parse throws if the stored date string is not
             // parseable.
-            float quitFrom = (float)(TimeManager.GetCurrentDateTime() - DateTime.Parse(PlayerData.firstTimeLoginDate)).TotalSeconds;
+            float secondsSinceFirstLogin = (float)(TimeManager.GetCurrentDateTime() - DateTime.Parse(PlayerData.firstTimeLoginDate)).TotalSeconds;
             // 177280 seconds is a little over two days; players inside that window since first
             // login get the first quit text.
-            if (quitFrom > 0 && quitFrom < 177280f)
+            if (secondsSinceFirstLogin > 0 && secondsSinceFirstLogin < 177280f)
             {
                 showQuitDialog(AppConfigController.GetCurrentAppConfig().quitAppDesc1, AppConfigController.GetCurrentAppConfig().quitAppConfirmText, AppConfigController.GetCurrentAppConfig().quitAppCancelText);
             }
