@@ -36,10 +36,10 @@ public class UIEnable : MonoBehaviour
 
     private void init()
     {
-        object obj = MenuController.GetInstance().GetProperty(property);
+        object value = MenuController.GetInstance().GetProperty(property);
         // Deactivating this object does not stop it hearing changes, since the listener is removed
         // only in OnDestroy.
-        active = reverse ? !(bool)obj : (bool)obj;
+        active = reverse ? !(bool)value : (bool)value;
         gameObject.SetActive(active);
     }
 
