@@ -100,10 +100,10 @@ public class GlobalSettings : MonoBehaviour {
 	/// <summary>
 	/// Scales only start and max speed. Boost, jump, duck and stumble stay as set.
 	/// </summary>
-	public void setSpeed( float s )
+	public void setSpeed( float factor )
 	{
-		playerSpeedStart = _playerSpeedStart * s;
-		playerSpeedMax   = _playerSpeedMax * s;
+		playerSpeedStart = _playerSpeedStart * factor;
+		playerSpeedMax   = _playerSpeedMax * factor;
 	}
 	
 	
