@@ -60,9 +60,7 @@ public class UILocalizeWithFont : MonoBehaviour {
 	/// Looks up any key through the shared Localization instance without changing this widget.
 	/// </summary>
 	public string GetLocalization(string key) {
-		Localization loc = Localization.instance;
-		string val = loc.Get(key);
-		return val;
+		return Localization.instance.Get(key);
 	}
 
 }
