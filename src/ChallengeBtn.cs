@@ -174,6 +174,6 @@ public void OnActiveGameNumberChanged(int activeGameNum, int myTurnGameNum)
 		}
 		
 		
-		ContinueButtonLabel.text = UILocalizeWithFont.GetStance().GetLocalization("Continue") + "(" + TurnBaseController.totalActiveGameNum + ")";
+		ContinueButtonLabel.text = UILocalizeWithFont.GetInstance().GetLocalization("Continue") + "(" + TurnBaseController.totalActiveGameNum + ")";
 	}
 }

@@ -56,14 +56,14 @@ public class ContinueBtn : MonoBehaviour {
 	{
 		
 		// Label format is "Continue (3)", with a space before the count.
-		ContinueButtonLabel.text = UILocalizeWithFont.GetStance().GetLocalization("Continue") + " (" + TurnBaseController.totalActiveGameNum + ")";
+		ContinueButtonLabel.text = UILocalizeWithFont.GetInstance().GetLocalization("Continue") + " (" + TurnBaseController.totalActiveGameNum + ")";
 	
 	}
 	
 	void OnClick()
 	{
 		
-		ContinueButtonLabel.text = UILocalizeWithFont.GetStance().GetLocalization("Continue") + " (" + TurnBaseController.totalActiveGameNum + ")";
+		ContinueButtonLabel.text = UILocalizeWithFont.GetInstance().GetLocalization("Continue") + " (" + TurnBaseController.totalActiveGameNum + ")";
 	}
 	
 
@@ -81,7 +81,7 @@ public class ContinueBtn : MonoBehaviour {
 		
 		// Recounts from the controller before writing the label.
 		TurnBaseController.instance.updatetotalactivegamenumber();
-		ContinueButtonLabel.text = UILocalizeWithFont.GetStance().GetLocalization("Continue") + " (" + TurnBaseController.totalActiveGameNum + ")";
+		ContinueButtonLabel.text = UILocalizeWithFont.GetInstance().GetLocalization("Continue") + " (" + TurnBaseController.totalActiveGameNum + ")";
 		Debug.Log("-- TotalActiveGameNum3:"+TurnBaseController.totalActiveGameNum);
 	}
 	
@@ -91,7 +91,7 @@ public class ContinueBtn : MonoBehaviour {
 		Debug.Log("-- OnloadMatchesCompleted");
 		// The arguments are ignored; the label is redrawn from the static total whether or not the
 		// load succeeded.
-		ContinueButtonLabel.text = UILocalizeWithFont.GetStance().GetLocalization("Continue") + " (" + TurnBaseController.totalActiveGameNum + ")";
+		ContinueButtonLabel.text = UILocalizeWithFont.GetInstance().GetLocalization("Continue") + " (" + TurnBaseController.totalActiveGameNum + ")";
 		
 	}
 	
@@ -104,7 +104,7 @@ public class ContinueBtn : MonoBehaviour {
 			
 		TurnBaseController.instance.updatetotalactivegamenumber();
 			
-		ContinueButtonLabel.text = UILocalizeWithFont.GetStance().GetLocalization("Continue") + " (" + TurnBaseController.totalActiveGameNum + ")";
+		ContinueButtonLabel.text = UILocalizeWithFont.GetInstance().GetLocalization("Continue") + " (" + TurnBaseController.totalActiveGameNum + ")";
 			
 			
 		Debug.Log("-- TotalActiveGameNum:"+TurnBaseController.totalActiveGameNum);
@@ -123,7 +123,7 @@ public class ContinueBtn : MonoBehaviour {
 	{
 
 	
-		ContinueButtonLabel.text = UILocalizeWithFont.GetStance().GetLocalization("Continue") + " (" + TurnBaseController.totalActiveGameNum + ")";
+		ContinueButtonLabel.text = UILocalizeWithFont.GetInstance().GetLocalization("Continue") + " (" + TurnBaseController.totalActiveGameNum + ")";
 	}
 	
 }

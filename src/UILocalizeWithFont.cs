@@ -24,7 +24,7 @@ public class UILocalizeWithFont : MonoBehaviour {
 	}
 	
 	private static UILocalizeWithFont _Instance = null;
-	public static UILocalizeWithFont GetStance() { return _Instance; }
+	public static UILocalizeWithFont GetInstance() { return _Instance; }
 	
 	/// <summary>
 	/// Skips work when neither the key nor the language has changed since the last translation.
