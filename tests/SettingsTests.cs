@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Muneris.AppEvent;
 
-/// <summary>G: settings, language and the views.</summary>
+/// <summary>Settings, language and the views.</summary>
 public class SettingsTests : GameTest
 {
 	[Fact]

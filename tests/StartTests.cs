@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>A: start-up, from the boot scene to the title.</summary>
+/// <summary>Start-up, from the boot scene to the title.</summary>
 public class StartTests : GameTest
 {
 	[Fact]
