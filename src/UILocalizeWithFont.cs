@@ -24,7 +24,7 @@ public class UILocalizeWithFont : MonoBehaviour {
 	}
 	
 	private static UILocalizeWithFont _Instance = null;
-	public static UILocalizeWithFont GetStance() { return _Instance; }
+	public static UILocalizeWithFont GetInstance() { return _Instance; }
 	
 	/// <summary>
 	/// Skips work when neither the key nor the language has changed since the last translation.
@@ -60,9 +60,7 @@ public class UILocalizeWithFont : MonoBehaviour {
 	/// Looks up any key through the shared Localization instance without changing this widget.
 	/// </summary>
 	public string GetLocalization(string key) {
-		Localization loc = Localization.instance;
-		string val = loc.Get(key);
-		return val;
+		return Localization.instance.Get(key);
 	}
 
 }
