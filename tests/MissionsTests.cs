@@ -34,7 +34,7 @@ static class Play
 	}
 }
 
-/// <summary>E: missions.</summary>
+/// <summary>Missions.</summary>
 public class MissionsTests : GameTest
 {
 	[Fact]

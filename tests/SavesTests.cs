@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>I: the player's data in PlayerPrefs and the XML saves.</summary>
+/// <summary>The player's data in PlayerPrefs and the XML saves.</summary>
 public class SavesTests : GameTest
 {
 	const string Key = "YOUR_TEA_KEY_16C";

@@ -2,7 +2,7 @@ using Muneris.VirtualStore;
 using UnityEngine;
 using Xunit;
 
-/// <summary>F. Stores and economy, through the game started from its scenes: the power-up store, consumables and gear,
+/// <summary>Stores and economy, through the game started from its scenes: the power-up store, consumables and gear,
 /// the character store, in-app purchases, the daily bonus and the popups; then the rules they rest on.</summary>
 public class StoreTests : GameTest
 {
@@ -25,7 +25,7 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
-	public void F1_PowerUpStoreUpgradesTheMagnetForItsPriceUpToLevelFive()
+	public void PowerUpStoreUpgradesTheMagnetForItsPriceUpToLevelFive()
 	{
 		AtTitleWith(2300);
 		Assert.Equal("touched Store", Do("tap Store"));
@@ -47,7 +47,7 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
-	public void F2_ConsumablesAndGearLevelsAreBoughtWithCoins()
+	public void ConsumablesAndGearLevelsAreBoughtWithCoins()
 	{
 		AtTitleWith(1200);
 		Do("tap Store");
@@ -70,7 +70,7 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
-	public void F3_CharacterStoreBrowsesBuysAndSelectsACharacter()
+	public void CharacterStoreBrowsesBuysAndSelectsACharacter()
 	{
 		AtTitleWith(6000);
 		PlayerData.setCharacterUnlocked("penguin", false);
@@ -101,7 +101,7 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
-	public void F3_TheGearPanelStaysOpenAfterATripToTheCoinPacks()
+	public void TheGearPanelStaysOpenAfterATripToTheCoinPacks()
 	{
 		AtTitleWith(0);
 		PlayerData.isFirstTimeInCharStore = false;
@@ -115,7 +115,7 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
-	public void F4_ACoinPackIsGrantedOnlyWhenTheStoreDeliversIt()
+	public void ACoinPackIsGrantedOnlyWhenTheStoreDeliversIt()
 	{
 		AtTitleWith(0);
 		Do("tap IAP");
@@ -137,7 +137,7 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
-	public void F5_TheThirdDailyStampPlaysTheGiftAndGivesAHeadStart()
+	public void TheThirdDailyStampPlaysTheGiftAndGivesAHeadStart()
 	{
 		// A day after the second stamp the player starts the game: the third shows after the sign-in.
 		PlayerData.numCollectedStamp = 2;
@@ -155,7 +155,7 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
-	public void F6_TheBackKeyAtTheTitleAsksBeforeQuitting()
+	public void TheBackKeyAtTheTitleAsksBeforeQuitting()
 	{
 		AtTitleWith(0);
 		Do("key Escape");
