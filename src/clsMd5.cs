@@ -8,13 +8,13 @@ public sealed class clsMd5
 {
     public string Encrypt(string originalData)
     {
-        byte[] sorgun, sonuc;
+        byte[] inputBytes, hashBytes;
         MD5CryptoServiceProvider md = new MD5CryptoServiceProvider();
         // UnicodeEncoding.Default is Encoding.Default, the platform's default encoding. The same
         // key may hash differently on another platform.
-        sorgun = UnicodeEncoding.Default.GetBytes(originalData);
-        sonuc = md.ComputeHash(sorgun);
+        inputBytes = UnicodeEncoding.Default.GetBytes(originalData);
+        hashBytes = md.ComputeHash(inputBytes);
 
-        return System.BitConverter.ToString(sonuc);
+        return System.BitConverter.ToString(hashBytes);
     }
 }
