@@ -72,9 +72,9 @@ public sealed class TEA : iTEA
             clsMd5 md5 = new clsMd5();
             uint[] CodedKey = this.FormatKey(md5.Encrypt(Key));
 
-            int result = 0;
+            int discarded = 0;
             // Odd-length or padded hex is padded with zero bytes here, as in Encrypt.
-            Byte[] InputBytes = HexEncoding.GetBytes(Data, out result);
+            Byte[] InputBytes = HexEncoding.GetBytes(Data, out discarded);
 
             //Pad the Byte Array to ensure that the length is a whole multiple of 8 (64Bits)
             if (InputBytes.Length % 8 != 0)
@@ -203,8 +203,8 @@ public sealed class TEA : iTEA
     /// </summary>
     private UInt32 ConvertHexStringToUInt(string Input)
     {
-        int result = 0;
-        Byte[] inputBytes = HexEncoding.GetBytes(Input, out result);
+        int discarded = 0;
+        Byte[] inputBytes = HexEncoding.GetBytes(Input, out discarded);
         UInt32 output = inputBytes[0];
 
         output += (uint)inputBytes[1] << 8;
