@@ -177,7 +177,7 @@ public sealed class TEA : iTEA
     {
         string returnString = string.Empty;
 
-        int i = (int)bByte;
+        int i = bByte;
 
         // Two lowercase hex digits, e.g. 10 becomes "0a".
         returnString += string.Format("{0:x2}", System.Convert.ToUInt32(i.ToString()));
@@ -218,7 +218,7 @@ public sealed class TEA : iTEA
     {
         UInt32 output;
 
-        output = (UInt32)a;
+        output = a;
         output += (UInt32)b << 8;
         output += (UInt32)c << 16;
         output += (UInt32)d << 24;

@@ -153,7 +153,7 @@ public class UpgradeBtnController : MonoBehaviour {
 		string _name = string.Empty;
 		// A character not listed here gives an empty prefix, and the icon name is then the suffix
 		// alone.
-		switch(characterShopController.getCurrentPlayerCharacters() as string){
+		switch(characterShopController.getCurrentPlayerCharacters()){
 		case "panda":
 			_name = "Panda_";
 			break;
