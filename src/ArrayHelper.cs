@@ -35,10 +35,10 @@ public static class ArrayHelper
 		// Redimensions a existing array but keeps existing contents intact
 		//-----------------------------------------------------	
 		
-		Type Type = inputArray.GetType();
+		Type arrayType = inputArray.GetType();
 		// Makes a new array of the same element type. Growing fills with default values, e.g.
 		// byte[5] to 8 adds three zero bytes; shrinking drops the tail.
-		Array outputArray = Array.CreateInstance(Type.GetElementType(), newSize);
+		Array outputArray = Array.CreateInstance(arrayType.GetElementType(), newSize);
 		Array.Copy(inputArray, outputArray, Math.Min(inputArray.Length, outputArray.Length));
 		
 		return outputArray;
