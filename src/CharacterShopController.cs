@@ -152,7 +152,7 @@ public class CharacterShopController : MonoBehaviour {
         }
     }
 
-    private void OnApplicationPause(bool b) {
+    private void OnApplicationPause(bool pauseStatus) {
     }
 
     /// <summary>

@@ -38,8 +38,8 @@ public class DailyBonusController : MonoBehaviour {
 		this.backEvent.guiEventType = GuiEvents.GuiEventType.MainMenu;
 	}
 	
-	void OnApplicationPause(bool b){
-		if(!b){
+	void OnApplicationPause(bool pauseStatus){
+		if(!pauseStatus){
 			this.checkGetStamp();
 			
 			if(GameController.GetInstance().currentGameState == GameController.gameState.incident ||

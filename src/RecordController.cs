@@ -38,9 +38,9 @@ public class RecordController : MonoBehaviour
         }
     }
 
-    void OnApplicationPause(bool b)
+    void OnApplicationPause(bool pauseStatus)
     {
-        Debug.Log("OnApplicationPause: " + b);
+        Debug.Log("OnApplicationPause: " + pauseStatus);
         Debug.Log("-- TotalActiveGameNum:" + TurnBaseController.totalActiveGameNum);
     }
 
