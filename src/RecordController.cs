@@ -27,9 +27,9 @@ public class RecordController : MonoBehaviour
         GameController.OnGameStateChanged -= HandleOnGameStateChanged;
     }
 
-    private void HandleOnGameStateChanged(GameController.gameState arg1, GameController.gameState arg2)
+    private void HandleOnGameStateChanged(GameController.gameState oldState, GameController.gameState newState)
     {
-        if (arg2 == GameController.gameState.gameOver)
+        if (newState == GameController.gameState.gameOver)
         {
             Debug.Log("arg2 == GameController.gameState.gameOver");
             // The button appears only if _isRecording is true; onPrepareRun always sets it false
