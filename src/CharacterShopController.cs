@@ -269,8 +269,8 @@ public class CharacterShopController : MonoBehaviour {
     /// Opening picks a character before the tutorial or upgrade panel runs, since both read
     /// _currentSelectedCharType.
     /// </summary>
-    public void enableShop(bool b) {
-        if (b) {
+    public void enableShop(bool enable) {
+        if (enable) {
             // Cancels a pending delayed close so it cannot hide the shop that is just opening.
             CancelInvoke("closeShop");
             ui_Camera.enabled = true;
@@ -370,10 +370,10 @@ public class CharacterShopController : MonoBehaviour {
     }
 
     /// <summary>
-    /// A locked character always forces the panel closed and the camera back to normal, whatever b
+    /// A locked character always forces the panel closed and the camera back to normal, whatever enable
     /// asks for.
     /// </summary>
-    private void enableUpgradePanel(bool b) {
+    private void enableUpgradePanel(bool enable) {
         if (!PlayerData.getCharacterUnlocked(_currentSelectedCharType)) {
             _isInUpgradePanel = false;
             characterStoreUpgradeBtn.uiBtnTween_DisplayUpgrade.enabled = false;
@@ -382,7 +382,7 @@ public class CharacterShopController : MonoBehaviour {
             toNormalMode();
             return;
         }
-        if (b) {
+        if (enable) {
             _isInUpgradePanel = true;
             // Refreshes the upgrade items, closes the info panel (the two are never shown
             // together) and moves the camera to the upgrade focus point.

@@ -209,27 +209,27 @@ public class UpgradeBtnController : MonoBehaviour {
 		equip(!isEquipped());
 	}
 	
-	private void equip(bool b){
+	private void equip(bool equipped){
 		
 		if(utilityType == UtilityType.Boots){
-			PlayerData.isUtilsBootsEquipied = b;
+			PlayerData.isUtilsBootsEquipied = equipped;
 		}
 		if(utilityType == UtilityType.Helmet){
-			PlayerData.isUtilsHelmetEquipied = b;
+			PlayerData.isUtilsHelmetEquipied = equipped;
 		}
 		if(utilityType == UtilityType.Shield){
-			PlayerData.isUtilsShieldEquipied = b;
+			PlayerData.isUtilsShieldEquipied = equipped;
 		}
 		
-		uis_ItemOnOff.spriteName = b ? itemOnBtnName : itemOffBtnName;
+		uis_ItemOnOff.spriteName = equipped ? itemOnBtnName : itemOffBtnName;
 		
 		initLocalize();
 		Localization localization = Localization.instance;
-		uiLabel_ItemOnOff.text = localization.Get(b ? "On" : "Off");
+		uiLabel_ItemOnOff.text = localization.Get(equipped ? "On" : "Off");
 		
 		
 		if(OnUtilEquiped != null)
-			OnUtilEquiped(utilityType, b);
+			OnUtilEquiped(utilityType, equipped);
 	}
 	
 	private bool isEquipped(){
@@ -253,17 +253,17 @@ public class UpgradeBtnController : MonoBehaviour {
 		// other row close instead of open.
 		enableInfoDesc(!_openedInfoDesc);
 	}
-	private void enableInfoDesc(bool b){
-		_openedInfoDesc = b;
+	private void enableInfoDesc(bool enable){
+		_openedInfoDesc = enable;
 		//bg
-		infoDescBox.enabled = b;
+		infoDescBox.enabled = enable;
 		//info
-		uiLabel_InfoDesc.enabled = b;
-		uiLabel_infoTitle.enabled = b;
+		uiLabel_InfoDesc.enabled = enable;
+		uiLabel_infoTitle.enabled = enable;
 		//cancel box
-		infoCancelBox.enabled = b;
+		infoCancelBox.enabled = enable;
 		uis_InfoIcon.spriteName = _openedInfoDesc ? infoDescOn : infoDescOff;
-		if(b){
+		if(enable){
 			Localization localization = Localization.instance;
 			uiLabel_InfoDesc.text = localization.Get(getInfoDescMsgKey());
 			// A new TypewriterEffect is added each time the box opens, so the text is typed out
