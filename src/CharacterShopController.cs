@@ -470,7 +470,7 @@ public class CharacterShopController : MonoBehaviour {
         return previewOrder.Length;
     }
 
-    public string getCurrentPlayerCharacters() {
+    public string getCurrentPlayerCharacter() {
         return _currentSelectedCharType;
     }
 
@@ -601,9 +601,9 @@ public class CharacterShopController : MonoBehaviour {
         infoDisplay.SetActive(isDisplay);
         string returnInfo = string.Empty;
         if (isDisplay) {
-            FlurryController.LogEvent("Character - Watched Character Info", "Character", GetInstance().getCurrentPlayerCharacters());
+            FlurryController.LogEvent("Character - Watched Character Info", "Character", GetInstance().getCurrentPlayerCharacter());
         }
-        List<string> infoList = getDescriptionByCharacter(GetInstance().getCurrentPlayerCharacters());
+        List<string> infoList = getDescriptionByCharacter(GetInstance().getCurrentPlayerCharacter());
         foreach(string s in infoList) {
             // Each entry goes through Localization, including the "\n" separators.
             returnInfo += Localization.Localize(s);

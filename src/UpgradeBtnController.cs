@@ -46,7 +46,7 @@ public class UpgradeBtnController : MonoBehaviour {
 			if(OnPurchaseUpgradeNotEnoughCoins != null)
 				OnPurchaseUpgradeNotEnoughCoins();
 
-			FlurryController.LogEvent("Game - Not Enough Coins","From Character Store Upgrade " + characterShopController.getCurrentPlayerCharacters(), utilityType.ToString()+"_"+getCurrentItemLv());
+			FlurryController.LogEvent("Game - Not Enough Coins","From Character Store Upgrade " + characterShopController.getCurrentPlayerCharacter(), utilityType.ToString()+"_"+getCurrentItemLv());
 			return;
 		}
 		PlayerData.currency -= _reqCoins;
@@ -153,7 +153,7 @@ public class UpgradeBtnController : MonoBehaviour {
 		string _name = string.Empty;
 		// A character not listed here gives an empty prefix, and the icon name is then the suffix
 		// alone.
-		switch(characterShopController.getCurrentPlayerCharacters()){
+		switch(characterShopController.getCurrentPlayerCharacter()){
 		case "panda":
 			_name = "Panda_";
 			break;
