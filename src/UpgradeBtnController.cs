@@ -268,8 +268,8 @@ public class UpgradeBtnController : MonoBehaviour {
 			uiLabel_InfoDesc.text = localization.Get(getInfoDescMsgKey());
 			// A new TypewriterEffect is added each time the box opens, so the text is typed out
 			// again.
-			TypewriterEffect HittingTyper =  uiLabel_InfoDesc.gameObject.AddComponent<TypewriterEffect>();
-			HittingTyper.charsPerSecond = 60;
+			TypewriterEffect typewriter =  uiLabel_InfoDesc.gameObject.AddComponent<TypewriterEffect>();
+			typewriter.charsPerSecond = 60;
 
 		}
 	}
