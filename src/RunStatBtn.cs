@@ -32,16 +32,16 @@ public class RunStatBtn : MonoBehaviour {
   /// <summary>
   /// Icon sprite names follow the pattern character + "_icon".
   /// </summary>
-  public static string characterToIconName(string s)
+  public static string characterToIconName(string character)
   {
-    return s + "_icon";
+    return character + "_icon";
   }
 
 	/// <summary>
 	/// Unknown characters map to an empty string rather than a localized label.
 	/// </summary>
-	public static string characterToMathsType(string s){
-		switch(s){
+	public static string characterToMathsType(string character){
+		switch(character){
 		case "panda":
 			return Localization.Localize("Baby Math");
 		case "lizard":
