@@ -66,24 +66,24 @@ public class StoreCharacter : MonoBehaviour {
     }
 
     /// <summary>
-    /// Also retargets the button to pc, so a later click buys the character now shown.
+    /// Also retargets the button to charType, so a later click buys the character now shown.
     /// </summary>
-    public void updatePriceBtn(string pc)  {
-        character = pc;
+    public void updatePriceBtn(string charType)  {
+        character = charType;
         // An owned character hides the whole button including its children; otherwise coins or an
         // IAP price are shown by the currency type.
         if (PlayerData.getCharacterUnlocked(character)) {
             gameObject.SetActiveRecursively(false);
         } else {
             gameObject.SetActiveRecursively(true);
-            if(GameCharSceneSetting.GetGameCharSceneSetting().getBuyCharCurrencyType(pc) == CurrencyType.Coins) {
+            if(GameCharSceneSetting.GetGameCharSceneSetting().getBuyCharCurrencyType(charType) == CurrencyType.Coins) {
                 costLabel.enabled = true;
                 if(uis_coinIcon != null)
                     uis_coinIcon.enabled = true;
                 if (iapLabel != null)
                     iapLabel.enabled = false;
                 costLabel.text = PurchaseController.GetInstance().getRequiredCoinsForPurchase(character).ToString("#,##0");
-            }else if(GameCharSceneSetting.GetGameCharSceneSetting().getBuyCharCurrencyType(pc) == CurrencyType.IAP) {
+            }else if(GameCharSceneSetting.GetGameCharSceneSetting().getBuyCharCurrencyType(charType) == CurrencyType.IAP) {
                 costLabel.enabled = false;
                 if (uis_coinIcon != null)
                     uis_coinIcon.enabled = false;
