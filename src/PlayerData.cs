@@ -829,12 +829,11 @@ public static class PlayerData
 	/// key gives level 0.
 	/// </summary>
 	public static CharactarData GetCharacterData (string playerCharacter) {
-		var charData = new CharactarData {
+		return new CharactarData {
 			helmetLv = PlayerPrefs.HasKey ("utilsHelmet_" + playerCharacter) ? Int32.Parse (Decrypt (PlayerPrefs.GetString ("utilsHelmet_" + playerCharacter))) : 0,
 			bootsLv = PlayerPrefs.HasKey ("utilsBoots_" + playerCharacter) ? Int32.Parse (Decrypt (PlayerPrefs.GetString ("utilsBoots_" + playerCharacter))) : 0,
 			shieldLv = PlayerPrefs.HasKey ("utilsShield_" + playerCharacter) ? Int32.Parse (Decrypt (PlayerPrefs.GetString ("utilsShield_" + playerCharacter))) : 0,
 		};
-		return charData;
 	}
 
 	public static int GetNumCharacterUsed (string playerCharacter) {
@@ -1114,8 +1113,7 @@ public static class PlayerData
 	public static List<string> getWrongMathsHistory()
 	{
 		if (PlayerPrefs.HasKey ("WrongMathsHistory")) {
-			List<string> questionAnswerTime = Decrypt(PlayerPrefs.GetString ("WrongMathsHistory")).Split (',').ToList ();
-			return questionAnswerTime;
+			return Decrypt(PlayerPrefs.GetString ("WrongMathsHistory")).Split (',').ToList ();
 		}
 
 		// Returns null rather than an empty list when no history exists.
