@@ -1226,10 +1226,10 @@ public static class PlayerData
 			var lastResults = Decrypt (PlayerPrefs.GetString ("Last10MathsResult")).Split('\n');
 			foreach(var res in lastResults)
 			{
-				var r = res.Split(',');
+				var fields = res.Split(',');
 				// Fields are parsed by position. The time field is read as an int, so it is stored
 				// and read back as a whole number.
-				retVal.Add(new MathsDisplay.MathsResult(int.Parse(r[0]), int.Parse(r[1]), int.Parse(r[2]), r[3], r[4]));
+				retVal.Add(new MathsDisplay.MathsResult(int.Parse(fields[0]), int.Parse(fields[1]), int.Parse(fields[2]), fields[3], fields[4]));
 			}
 		}
 
@@ -1244,8 +1244,8 @@ public static class PlayerData
 			var bestResults = Decrypt (PlayerPrefs.GetString ("Best10MathsResult")).Split('\n');
 			foreach(var res in bestResults)
 			{
-				var r = res.Split(',');
-				retVal.Add(new MathsDisplay.MathsResult(int.Parse(r[0]), int.Parse(r[1]), int.Parse(r[2]), r[3], r[4]));
+				var fields = res.Split(',');
+				retVal.Add(new MathsDisplay.MathsResult(int.Parse(fields[0]), int.Parse(fields[1]), int.Parse(fields[2]), fields[3], fields[4]));
 			}
 		}
 
