@@ -1084,9 +1084,9 @@ public class MissionsController : MonoBehaviour
     /// <summary>
     /// This keeps the mission sound's volume in step with the saved setting.
     /// </summary>
-    private void onSoundVolumeChanged(float v)
+    private void onSoundVolumeChanged(float volume)
     {
-        audio.volume = v;
+        audio.volume = volume;
     }
 
 }
