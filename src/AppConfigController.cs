@@ -8,7 +8,7 @@ public static class AppConfigController {
 	
 	public static AppConfig GetCurrentAppConfig() {
 		if(_currentAppConfig == null) {
-			_currentAppConfig = ESXMLSerializer.Deserialize2<AppConfig>((Resources.Load("AppConfig") as TextAsset).text);
+			_currentAppConfig = ESXMLSerializer.DeserializeText<AppConfig>((Resources.Load("AppConfig") as TextAsset).text);
 		}
 		return _currentAppConfig;
 	}

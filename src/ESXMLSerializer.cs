@@ -83,7 +83,7 @@ public class ESXMLSerializer
 	/// <summary>
 	/// Same as Deserialize, but parses the given XML text instead of loading a file.
 	/// </summary>
-	public static T Deserialize2<T>(string data)
+	public static T DeserializeText<T>(string data)
 	{
 		try {
 			XmlSerializer serializer = new XmlSerializer(typeof(T));

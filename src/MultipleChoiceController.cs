@@ -13,7 +13,7 @@ public class MultipleChoiceController
 	/// </summary>
 	private MultipleChoiceController ()
 	{
-		multipleChoiceQAs = ESXMLSerializer.Deserialize2<List<MultipleChoiceQA>>( ( Resources.Load("mutlipleChoices") as TextAsset).text);
+		multipleChoiceQAs = ESXMLSerializer.DeserializeText<List<MultipleChoiceQA>>( ( Resources.Load("mutlipleChoices") as TextAsset).text);
 	}
 	
 	public static MultipleChoiceController GetInstance ()

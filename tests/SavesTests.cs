@@ -78,7 +78,7 @@ public class SavesTests : GameTest
 		Assert.Equal(config.bundleID, loaded.bundleID);
 		Assert.Equal(config.platform, loaded.platform);
 		Assert.Null(ESXMLSerializer.Deserialize<AppConfig>("nothing"));
-		Assert.Null(ESXMLSerializer.Deserialize2<AppConfig>("<!DOCTYPE AppConfig [<!ENTITY x \"y\">]><AppConfig><publisher>&x;</publisher></AppConfig>"));
+		Assert.Null(ESXMLSerializer.DeserializeText<AppConfig>("<!DOCTYPE AppConfig [<!ENTITY x \"y\">]><AppConfig><publisher>&x;</publisher></AppConfig>"));
 
 		LocalSaveConfig.IsEncryptionOn = true;
 		LocalSaveConfig.Init();
