@@ -829,12 +829,11 @@ public static class PlayerData
 	/// key gives level 0.
 	/// </summary>
 	public static CharactarData GetCharacterData (string playerCharacter) {
-		var charData = new CharactarData {
+		return new CharactarData {
 			helmetLv = PlayerPrefs.HasKey ("utilsHelmet_" + playerCharacter) ? Int32.Parse (Decrypt (PlayerPrefs.GetString ("utilsHelmet_" + playerCharacter))) : 0,
 			bootsLv = PlayerPrefs.HasKey ("utilsBoots_" + playerCharacter) ? Int32.Parse (Decrypt (PlayerPrefs.GetString ("utilsBoots_" + playerCharacter))) : 0,
 			shieldLv = PlayerPrefs.HasKey ("utilsShield_" + playerCharacter) ? Int32.Parse (Decrypt (PlayerPrefs.GetString ("utilsShield_" + playerCharacter))) : 0,
 		};
-		return charData;
 	}
 
 	public static int GetNumCharacterUsed (string playerCharacter) {
@@ -1114,8 +1113,7 @@ public static class PlayerData
 	public static List<string> getWrongMathsHistory()
 	{
 		if (PlayerPrefs.HasKey ("WrongMathsHistory")) {
-			List<string> questionAnswerTime = Decrypt(PlayerPrefs.GetString ("WrongMathsHistory")).Split (',').ToList ();
-			return questionAnswerTime;
+			return Decrypt(PlayerPrefs.GetString ("WrongMathsHistory")).Split (',').ToList ();
 		}
 
 		// Returns null rather than an empty list when no history exists.
@@ -1228,10 +1226,10 @@ public static class PlayerData
 			var lastResults = Decrypt (PlayerPrefs.GetString ("Last10MathsResult")).Split('\n');
 			foreach(var res in lastResults)
 			{
-				var r = res.Split(',');
+				var fields = res.Split(',');
 				// Fields are parsed by position. The time field is read as an int, so it is stored
 				// and read back as a whole number.
-				retVal.Add(new MathsDisplay.MathsResult(int.Parse(r[0]), int.Parse(r[1]), int.Parse(r[2]), r[3], r[4]));
+				retVal.Add(new MathsDisplay.MathsResult(int.Parse(fields[0]), int.Parse(fields[1]), int.Parse(fields[2]), fields[3], fields[4]));
 			}
 		}
 
@@ -1246,8 +1244,8 @@ public static class PlayerData
 			var bestResults = Decrypt (PlayerPrefs.GetString ("Best10MathsResult")).Split('\n');
 			foreach(var res in bestResults)
 			{
-				var r = res.Split(',');
-				retVal.Add(new MathsDisplay.MathsResult(int.Parse(r[0]), int.Parse(r[1]), int.Parse(r[2]), r[3], r[4]));
+				var fields = res.Split(',');
+				retVal.Add(new MathsDisplay.MathsResult(int.Parse(fields[0]), int.Parse(fields[1]), int.Parse(fields[2]), fields[3], fields[4]));
 			}
 		}
 
