@@ -151,13 +151,13 @@ public class MapWizard : Wizard
 		case RewardType.Boost:
 			// The boost length is converted to a distance: seconds times boosting speed times road
 			// distance per cell, truncated to an int.
-			int speed = (int)(duration * GlobalSettings.GetInstance().playerBoostingSpeed * GlobalSettings.GetInstance().roadDistancePerCell);
-			Debug.Log ("Boost for" + duration + " seconds, " + speed + " m.");
+			int distance = (int)(duration * GlobalSettings.GetInstance().playerBoostingSpeed * GlobalSettings.GetInstance().roadDistancePerCell);
+			Debug.Log ("Boost for" + duration + " seconds, " + distance + " m.");
 			// Below minCorrect the duration is 0, so no boost is started, but the reward counter
 			// below is still incremented.
 			if(correctAnswer >= minCorrect)
 			{
-				GameController.GetInstance().playerController.startBoost(speed);		
+				GameController.GetInstance().playerController.startBoost(distance);		
 			}
 			break;
 		default:

@@ -253,10 +253,10 @@ public class QuickMathWizard : Wizard
 	public override void getReward()
 	{	
 		int duration = getRewardDuration();
-		// This is a distance rather than a speed: duration times the player's current speed times
-		// road distance per cell. Invisibility, magnet and coin rewards all receive it.
-		int speed = (int)(duration * GameController.GetInstance().playerController.playerSpeed * GlobalSettings.GetInstance().roadDistancePerCell);
-		Debug.Log ("Get reward for " + duration + " seconds, " + speed + " m.");
+		// A distance: duration times the player's current speed times road distance per cell.
+		// Invisibility, magnet and coin rewards all receive it.
+		int distance = (int)(duration * GameController.GetInstance().playerController.playerSpeed * GlobalSettings.GetInstance().roadDistancePerCell);
+		Debug.Log ("Get reward for " + duration + " seconds, " + distance + " m.");
 		GameController.GetInstance().currentHelpByQuickMathWizard ++;
 		FlurryController.LogEvent ("Wizard - Quick Math Wizard (" + PlayerData.currentCharacter + ")","Time Used (Correct Answer:" + correctAnswer + ")("
 			+ (chanceType == ChanceType.Rand? "Random Box": "Not Random Box" ) + ")", (getTimer() - (int)FortuneTellerController.GetInstance().timeLeft ).ToString());
@@ -285,14 +285,14 @@ public class QuickMathWizard : Wizard
 			FortuneTellerController.GetInstance().bootSprite.gameObject.SetActive( true );
 			break;
 		case QuickMathWizard.RewardType.Invisible:
-			GameController.GetInstance().playerController.makeInvisible(speed);
+			GameController.GetInstance().playerController.makeInvisible(distance);
 			break;
 		case QuickMathWizard.RewardType.Magnet:
-			GameController.GetInstance().playerController.startMagnet( speed );
+			GameController.GetInstance().playerController.startMagnet( distance );
 			break;
 		case QuickMathWizard.RewardType.AddCoins:
 			GameController.GetInstance().playerController.pickPowerup( PowerupsController.PowerupType.MegaCoin);
-			GameController.GetInstance().addCoin( speed );
+			GameController.GetInstance().addCoin( distance );
 			break;
 		default:
 			break;
