@@ -208,16 +208,16 @@ public class QuickMathWizard : Wizard
 		case ChanceType.Chance:
 			// Each sub-enum picks a random member, and its int value is cast into RewardType; with
 			// one member per enum the result is fixed.
-			System.Array A = System.Enum.GetValues(typeof(ChanceRewardType));
-			currentReward = (RewardType)(int) A.GetValue(Random.Range(0, A.Length)); 
+			System.Array rewards = System.Enum.GetValues(typeof(ChanceRewardType));
+			currentReward = (RewardType)(int) rewards.GetValue(Random.Range(0, rewards.Length)); 
 			break;
 		case ChanceType.Invis:
-			A = System.Enum.GetValues(typeof(InvisRewardType));
-			currentReward = (RewardType)(int) A.GetValue(Random.Range(0, A.Length)); 
+			rewards = System.Enum.GetValues(typeof(InvisRewardType));
+			currentReward = (RewardType)(int) rewards.GetValue(Random.Range(0, rewards.Length)); 
 			break;
 		case ChanceType.Rand:
-			A = System.Enum.GetValues(typeof(RandRewardType));
-			currentReward = (RewardType)(int) A.GetValue(Random.Range(0, A.Length)); 
+			rewards = System.Enum.GetValues(typeof(RandRewardType));
+			currentReward = (RewardType)(int) rewards.GetValue(Random.Range(0, rewards.Length)); 
 			// A different character is drawn until it differs from the current one; with only the
 			// current character in previewOrder this loop never ends.
 			do
@@ -228,8 +228,8 @@ public class QuickMathWizard : Wizard
 			while(randBoxCharacter == PlayerData.currentCharacter);
 			break;
 		case ChanceType.Util:
-			A = System.Enum.GetValues(typeof(UtilRewardType));
-			currentReward = (RewardType)(int) A.GetValue(Random.Range(0, A.Length)); 
+			rewards = System.Enum.GetValues(typeof(UtilRewardType));
+			currentReward = (RewardType)(int) rewards.GetValue(Random.Range(0, rewards.Length)); 
 			break;
 		default:
 			currentReward = RewardType.None;
