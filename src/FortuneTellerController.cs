@@ -338,9 +338,7 @@ public class FortuneTellerController : MonoBehaviour {
 	/// </summary>
 	public IEnumerator answerCorrect() {
 		
-		bool canContinue = currentWizard.canContinue(true);
-		
-		if(canContinue) {
+		if(currentWizard.canContinue(true)) {
 			yield return new WaitForSeconds(1f);
 		} else {
 			if(currentWizard == quickMathWizard) { quickMathWizard.switchRewardSprite(); }
@@ -359,9 +357,7 @@ public class FortuneTellerController : MonoBehaviour {
 	/// </summary>
 	public IEnumerator answerWrong() {
 		
-		bool canContinue = currentWizard.canContinue(false);
-		
-		if(canContinue) {
+		if(currentWizard.canContinue(false)) {
 			yield return new WaitForSeconds(1f);
 		} else {
 			if(currentIncident == IncidentController.IncidentType.Quiz) {
@@ -392,8 +388,7 @@ public class FortuneTellerController : MonoBehaviour {
 	}
 	
 	private string getTimeOutDescription() {
-		string name = string.Empty;
-		return name;
+		return string.Empty;
 	}
 	
 	public enum State {

@@ -58,8 +58,7 @@ public class MathsMCController : MathsQuestionController {
       {
         // The element name must be a loadable type name that deserializes to a
         // MathsQuestionGenerator.
-        Type theType = System.Type.GetType(type.Name.ToString());
-        XmlSerializer mySerializer = new XmlSerializer(theType);
+        XmlSerializer mySerializer = new XmlSerializer(System.Type.GetType(type.Name.ToString()));
         do
         {
           MathsQuestion mathsQuestion = ((MathsQuestionGenerator)mySerializer.Deserialize(type.CreateReader())).generateQuestion(isLifeWizard);
@@ -73,8 +72,7 @@ public class MathsMCController : MathsQuestionController {
       }
     }
     Debug.LogError("the sum of weight should be 1");
-    MathsQuestion mathsQuestion2 = new MathsQuestionGenerator().generateQuestion(isLifeWizard);
-    currentQuestion = MathsMCGenerator.GetInstance().createMathsMultipleChoiceQuestionAnswer(mathsQuestion2);
+    currentQuestion = MathsMCGenerator.GetInstance().createMathsMultipleChoiceQuestionAnswer(new MathsQuestionGenerator().generateQuestion(isLifeWizard));
     lastQuestion = currentQuestion;
     return currentQuestion;
   }

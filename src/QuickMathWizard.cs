@@ -246,8 +246,7 @@ public class QuickMathWizard : Wizard
 	{
 		// Remaining time is rounded down and then one second is added, so 4.6 seconds left gives a
 		// duration of 5.
-		int duration = (int) FortuneTellerController.GetInstance().timeLeft + 1;
-		return duration;
+		return (int) FortuneTellerController.GetInstance().timeLeft + 1;
 	}
 	
 	public override void getReward()
