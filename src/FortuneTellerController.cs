@@ -90,12 +90,12 @@ public class FortuneTellerController : MonoBehaviour {
 		removeListener();
 	}
 	
-	void onCountDownUpdated(int i) {
-		updateCountDownLabel(i);
+	void onCountDownUpdated(int secondsLeft) {
+		updateCountDownLabel(secondsLeft);
 	}
 	
-	void updateCountDownLabel(int i) {
-		uiLabel_CountDown.text = i.ToString();
+	void updateCountDownLabel(int secondsLeft) {
+		uiLabel_CountDown.text = secondsLeft.ToString();
 	}
 	
 	/// <summary>

@@ -51,22 +51,22 @@ public class QuestionContinueController : MonoBehaviour {
 		closeQuestionPage();
 	}
 	
-	void onCountDownUpdated(int i)
+	void onCountDownUpdated(int secondsLeft)
 	{
-		updateCountDownLabel(i);
+		updateCountDownLabel(secondsLeft);
 	}
 	
 	/// <summary>
 	/// Running out of time ends the run the same way as a wrong answer.
 	/// </summary>
-	void onCountDownCompleted(string s)
+	void onCountDownCompleted(string questionID)
 	{
 		gameController.toMissionReport();
 	}
 	
-	void updateCountDownLabel(int i)
+	void updateCountDownLabel(int secondsLeft)
 	{
-		uiLabel_CountDown.text = i.ToString();
+		uiLabel_CountDown.text = secondsLeft.ToString();
 	}
 	
 	/// <summary>
