@@ -53,9 +53,9 @@ public class MathsMultipleChoiceQuestionAnswer : MathsQuestion{
 		public string text;
 		public Choice(){}
 		
-		public Choice(String s, string ss){
-			this.ID = s;
-			this.text = ss;
+		public Choice(String id, string text){
+			this.ID = id;
+			this.text = text;
 		}
 	}
 }
