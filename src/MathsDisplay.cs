@@ -224,8 +224,8 @@ public class MathsDisplay : MonoBehaviour {
 		}
 	}
 	
-	public void switchReport(MathsDisplayBtn.BtnType type){ // next previous
-		if(type == MathsDisplayBtn.BtnType.Switch){
+	public void switchReport(MathsDisplayBtn.BtnType btnType){ // next previous
+		if(btnType == MathsDisplayBtn.BtnType.Switch){
 			currentDisplay++;
 			// Switch wraps from the last panel back to the first.
 			currentDisplay %= panelList.Count;
@@ -233,7 +233,7 @@ public class MathsDisplay : MonoBehaviour {
 				TweenTransform tm = panelList[i].GetComponent<TweenTransform>();
 				tm.Play(i == currentDisplay ? true : false);
 			}
-		}else if(type == MathsDisplayBtn.BtnType.Next){
+		}else if(btnType == MathsDisplayBtn.BtnType.Next){
 			// Each panel is expected to carry two TweenTransforms: index 0 brings it in and index
 			// 1 sends it out. Previous plays the same pair backwards.
 			if(currentDisplay < panelList.Count - 1){
@@ -244,7 +244,7 @@ public class MathsDisplay : MonoBehaviour {
 				ttlist = panelList[currentDisplay].GetComponents<TweenTransform>();
 				ttlist[0].Play(true);
 			}
-		}else if(type == MathsDisplayBtn.BtnType.Previous){
+		}else if(btnType == MathsDisplayBtn.BtnType.Previous){
 			if(currentDisplay > 0){
 				TweenTransform[] ttlist;
 				ttlist = panelList[currentDisplay].GetComponents<TweenTransform>();
@@ -257,12 +257,12 @@ public class MathsDisplay : MonoBehaviour {
 	}
 	
 	private void genWrongQuestionBtn(){
-		List<string> strs = new List<string>();
+		List<string> wrongQuestions = new List<string>();
 		if(type == DisplayType.MathsReport){
 			// Only the report fills this list; the stats screen builds no missed-question rows.
-			strs = GameController.GetInstance().currentWrongAnswerList;
+			wrongQuestions = GameController.GetInstance().currentWrongAnswerList;
 		}
-		for(int i = 0; i < strs.Count; i++){
+		for(int i = 0; i < wrongQuestions.Count; i++){
 			wrongQuestionList.Add (NGUITools.AddChild(wrongQuestionGrid.gameObject, wrongQuestionPrefab));
 			wrongQuestionList[i].transform.localScale = Vector3.one;
 			
@@ -272,7 +272,7 @@ public class MathsDisplay : MonoBehaviour {
 			UILabel label = wrongQuestionList[i].GetComponentInChildren<UILabel>();
 			if(label != null){
 				// Reads the list from the end, so the most recent missed question appears first.
-				label.text = strs[strs.Count - 1 - i];
+				label.text = wrongQuestions[wrongQuestions.Count - 1 - i];
 			}
 		}
 		
@@ -322,7 +322,7 @@ public class MathsDisplay : MonoBehaviour {
 			last10List.Add(newObj);
 			UILabel last10Grade = newObj.GetComponent<RunStatBtn>().grade;
 			UILabel last10Attempt = newObj.GetComponent<RunStatBtn>().totalAttempt;
-			UILabel last10TIme = newObj.GetComponent<RunStatBtn>().time;
+			UILabel last10Time = newObj.GetComponent<RunStatBtn>().time;
 			UILabel last10Latest = newObj.GetComponent<RunStatBtn>().latest;
 			UILabel last10TimeStamp = newObj.GetComponent<RunStatBtn>().timeStamp;
 			UILabel last10MathsLabel = newObj.GetComponent<RunStatBtn>().mathsLabel;
@@ -333,9 +333,9 @@ public class MathsDisplay : MonoBehaviour {
 			last10MathsLabel.text = RunStatBtn.characterToMathsType(last10[i].character).ToUpper();
 			last10MathsSprite.spriteName = RunStatBtn.characterToIconName(last10[i].character);
 			if(last10[i].time < 60){
-				last10TIme.text = last10[i].time.ToString() + " sec";
+				last10Time.text = last10[i].time.ToString() + " sec";
 			}else{
-				last10TIme.text = (last10[i].time/60).ToString() + " m " + (last10[i].time%60).ToString() + " sec";
+				last10Time.text = (last10[i].time/60).ToString() + " m " + (last10[i].time%60).ToString() + " sec";
 			}
 			// Only the first row gets the latest marker, so the list is assumed to be newest
 			// first.
