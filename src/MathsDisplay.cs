@@ -194,7 +194,7 @@ public class MathsDisplay : MonoBehaviour {
 		if(correct == 0)
 			return "D";
 		
-		float correctRate = (float)correct/(float)attempt;
+		float correctRate = (float)correct/attempt;
 		if(correctRate >= 0.8 && attempt >= 20) return "A";
 		else if(correctRate >= 0.7) return "B";
 		else if(correctRate >= 0.6) return "C";

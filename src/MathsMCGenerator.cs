@@ -31,7 +31,7 @@ public class MathsMCGenerator{
     {
       if (i == correctChoice)
       {
-        mathsMultipleChoiceQuestionAnswer.addChoice(new MathsMultipleChoiceQuestionAnswer.Choice(i.ToString(), mathsMultipleChoiceQuestionAnswer.answerID.ToString()));
+        mathsMultipleChoiceQuestionAnswer.addChoice(new MathsMultipleChoiceQuestionAnswer.Choice(i.ToString(), mathsMultipleChoiceQuestionAnswer.answerID));
       }
       else
       {

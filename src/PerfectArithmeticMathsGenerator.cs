@@ -269,7 +269,7 @@ public class PerfectSubtractionGenerator : PerfectArithmeticMathsGenerator
 						// Each digit of the subtrahend is at most the matching digit left in
 						// total, less one for each operand still to come, so no column needs to
 						// borrow.
-						temp += UnityEngine.Random.Range(1, (int) total % (int)Math.Pow(10,i+1) / (int)Math.Pow(10,i) - (noOperand-n-1))* (int)Math.Pow(10,i);
+						temp += UnityEngine.Random.Range(1, total % (int)Math.Pow(10,i+1) / (int)Math.Pow(10,i) - (noOperand-n-1))* (int)Math.Pow(10,i);
 					}
 					listAnswer.Add(temp); // normal
 					total -= temp;

@@ -256,7 +256,7 @@ public class TreeArithmeticQuestionGenerator : MathsQuestionGenerator
 				question.questionString = question.answer.ToString();
 			}
 			if(_hasBracket){
-				question.questionString = "(" + question.questionString.ToString() + ")";
+				question.questionString = "(" + question.questionString + ")";
 			}
 			questionAnswer = question;
 			return question;
