@@ -54,7 +54,7 @@ public class MathsReportDisplay : MonoBehaviour
       contents.draggablePanel = uiDragPanel;
     }
     
-    string characterToBeUnlocked = getRandomUnlockedCharacterWithCharacterAsSeed(currentCharacter);
+    string characterToBeUnlocked = getNextLockedCharacter(currentCharacter);
     
     // Premium characters hide both the unlock suggestion and the character choice.
     if (GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().isPremium)
@@ -95,12 +95,11 @@ public class MathsReportDisplay : MonoBehaviour
   }
 
   /// <summary>
-  /// Despite the name, nothing random happens: each character has a fixed order, and the first
-  /// locked entry is returned. An unknown character or an all-unlocked list returns an empty
-  /// string.
+  /// Each character has a fixed order, and the first locked entry is returned. An unknown
+  /// character or an all-unlocked list returns an empty string.
   /// </summary>
-  public string getRandomUnlockedCharacterWithCharacterAsSeed(string character)   // returns the first character of this list that is still locked
-  {                                                                               // please update this list if a new character has been introduced to the game
+  public string getNextLockedCharacter(string character)   // returns the first character of this list that is still locked
+  {                                                        // please update this list if a new character has been introduced to the game
     List<string> list = new List<string>();
     switch (character)
     {
@@ -132,10 +131,10 @@ public class MathsReportDisplay : MonoBehaviour
         break;
     }
 
-    foreach (string character2 in list)
+    foreach (string candidate in list)
     {
-      if (!PlayerData.getCharacterUnlocked(character2))
-        return character2;
+      if (!PlayerData.getCharacterUnlocked(candidate))
+        return candidate;
     }
     return string.Empty;
   }
