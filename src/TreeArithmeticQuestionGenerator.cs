@@ -17,7 +17,7 @@ public class TreeArithmeticQuestionGenerator : MathsQuestionGenerator
 		// QUESTION
 		currentQuestion.question = question.questionString + "=_";
 		// randomize answer position
-		int rand = UnityEngine.Random.Range(0, 3);
+		int answerSlot = UnityEngine.Random.Range(0, 3);
 		currentQuestion.answerID = question.answer.ToString();
 		
 		// Distractors are spaced about a tenth of the answer apart, never less than 1; answer 57
@@ -25,12 +25,12 @@ public class TreeArithmeticQuestionGenerator : MathsQuestionGenerator
 		int scale = Math.Max(question.answer / 10, 1);
 		currentQuestion.choices.Clear();
 		for(int i=0;i<3;i++){
-			if(i == rand){
+			if(i == answerSlot){
 				currentQuestion.choices.Add(new MathsMultipleChoiceQuestionAnswer.Choice(i.ToString(), question.answer.ToString()));
 			} else {
 				// The distractors differ from the answer by whole multiples of scale, so the three
 				// choices are always distinct.
-				currentQuestion.choices.Add(new MathsMultipleChoiceQuestionAnswer.Choice(i.ToString(), (question.answer+(i-rand)*scale).ToString()));
+				currentQuestion.choices.Add(new MathsMultipleChoiceQuestionAnswer.Choice(i.ToString(), (question.answer+(i-answerSlot)*scale).ToString()));
 			}
 		}
 		return currentQuestion;
