@@ -175,24 +175,24 @@ public class PerfectAdditionGenerator : PerfectArithmeticMathsGenerator
 		}
 
 		// QUESTION
-		// find total number of operand and see question boundary
-		int total_no_operand = 0;
+		// find which operand is left blank (noOperand: the total)
+		int blankIndex = 0;
 		// Life-wizard mode hides operand 1 and shows the total; otherwise the total is blanked.
 		if (isLifeWizard) {
-			total_no_operand = 1;
+			blankIndex = 1;
 		} else {
-			total_no_operand = noOperand;
+			blankIndex = noOperand;
 		}
 		
 		// generate question
-		if(total_no_operand == 0){
+		if(blankIndex == 0){
 			// Only reached when noOperand is 0, which the default above rules out.
 			currentQuestion.setQuestion("_");
 		}else{
 			currentQuestion.setQuestion(listAnswer[0].ToString());
 		}
 		for(int i=1;i<noOperand;i++){
-			if(i == total_no_operand){
+			if(i == blankIndex){
 				currentQuestion.setQuestion(currentQuestion.getQuestion() + " + _");
 			}else{
 				currentQuestion.setQuestion(currentQuestion.getQuestion() + " + " + listAnswer[i].ToString());
@@ -200,12 +200,12 @@ public class PerfectAdditionGenerator : PerfectArithmeticMathsGenerator
 		}
 		
 		// get answer in setAnswer boundary
-		if(total_no_operand == noOperand){
+		if(blankIndex == noOperand){
 			currentQuestion.setQuestion(currentQuestion.getQuestion() + " = _");
 			currentQuestion.setAnswer(total.ToString());
 		}else{
 			currentQuestion.setQuestion(currentQuestion.getQuestion() + " = " + total);
-			currentQuestion.setAnswer(listAnswer[total_no_operand].ToString());
+			currentQuestion.setAnswer(listAnswer[blankIndex].ToString());
 		
 		}
 
@@ -291,22 +291,22 @@ public class PerfectSubtractionGenerator : PerfectArithmeticMathsGenerator
 			}
 		}
 		// QUESTION
-		// find total number of operand and see question boundary
-		int total_no_operand = 0;
+		// find which operand is left blank (noOperand: the total)
+		int blankIndex = 0;
 		if (isLifeWizard) {
-			total_no_operand = 1;
+			blankIndex = 1;
 		} else {
-			total_no_operand = noOperand;
+			blankIndex = noOperand;
 		}
 		
 		// generate question
-		if(total_no_operand == 0){
+		if(blankIndex == 0){
 			currentQuestion.setQuestion("_");
 		}else{
 			currentQuestion.setQuestion(listAnswer[0].ToString());
 		}
 		for(int i=1;i<noOperand;i++){
-			if(i == total_no_operand){
+			if(i == blankIndex){
 				currentQuestion.setQuestion(currentQuestion.getQuestion() + " - _");
 			}else{
 				currentQuestion.setQuestion(currentQuestion.getQuestion() + " - " + listAnswer[i].ToString());
@@ -314,12 +314,12 @@ public class PerfectSubtractionGenerator : PerfectArithmeticMathsGenerator
 		}
 		
 		// get answer in setAnswer boundary
-		if(total_no_operand == noOperand){
+		if(blankIndex == noOperand){
 			currentQuestion.setQuestion(currentQuestion.getQuestion() + " = _");
 			currentQuestion.setAnswer(total.ToString());
 		}else{
 			currentQuestion.setQuestion(currentQuestion.getQuestion() + " = " + total);
-			currentQuestion.setAnswer(listAnswer[total_no_operand].ToString());
+			currentQuestion.setAnswer(listAnswer[blankIndex].ToString());
 		}
 		
 		return currentQuestion;
@@ -405,24 +405,24 @@ public class PerfectMultiplicationGenerator : PerfectArithmeticMathsGenerator
 			}
 		default:{
 				// QUESTION
-				// find total number of operand and see question boundary
-				int total_no_operand = 0;
+				// find which operand is left blank (noOperand: the total)
+				int blankIndex = 0;
 				if (isLifeWizard) {
 					// Here life-wizard hides the first operand and shows the product, unlike
 					// addition and subtraction, which hide the second.
-					total_no_operand = 0;
+					blankIndex = 0;
 				} else {
-					total_no_operand = noOperand;
+					blankIndex = noOperand;
 				}
 				
 				// generate question
-				if(total_no_operand == 0){
+				if(blankIndex == 0){
 					currentQuestion.setQuestion("_");
 				}else{
 					currentQuestion.setQuestion(list[0].ToString());
 				}
 				for(int i=1;i<noOperand;i++){
-					if(i == total_no_operand){
+					if(i == blankIndex){
 						currentQuestion.setQuestion(currentQuestion.getQuestion() + " x _");
 					}else{
 						currentQuestion.setQuestion(currentQuestion.getQuestion() + " x " + list[i].ToString());
@@ -430,12 +430,12 @@ public class PerfectMultiplicationGenerator : PerfectArithmeticMathsGenerator
 				}
 				
 				// get answer in setAnswer boundary
-				if(total_no_operand == noOperand){
+				if(blankIndex == noOperand){
 					currentQuestion.setQuestion(currentQuestion.getQuestion() + " = _");
 					currentQuestion.setAnswer(total.ToString());
 				}else{
 					currentQuestion.setQuestion(currentQuestion.getQuestion() + " = " + total);
-					currentQuestion.setAnswer(list[total_no_operand].ToString());
+					currentQuestion.setAnswer(list[blankIndex].ToString());
 				}
 				break;
 			}
@@ -489,22 +489,22 @@ public class PerfectDivisionGenerator : PerfectArithmeticMathsGenerator
 		list.Add(divisor);
 		
 		// QUESTION
-		// find total number of operand and see question boundary
-		int total_no_operand = 0;
+		// find which operand is left blank (noOperand: the total)
+		int blankIndex = 0;
 		if (isLifeWizard) {
-			total_no_operand = 0;
+			blankIndex = 0;
 		} else {
-			total_no_operand = noOperand;
+			blankIndex = noOperand;
 		}
 		
 		// generate question
-		if(total_no_operand == 0){
+		if(blankIndex == 0){
 			currentQuestion.setQuestion("_");
 		}else{
 			currentQuestion.setQuestion(list[0].ToString());
 		}
 		for(int i=1;i<noOperand;i++){
-			if(i == total_no_operand){
+			if(i == blankIndex){
 				currentQuestion.setQuestion(currentQuestion.getQuestion() + " / _");
 			}else{
 				// Only two values are built, so noOperand above 2 reads past the end of list.
@@ -513,12 +513,12 @@ public class PerfectDivisionGenerator : PerfectArithmeticMathsGenerator
 		}
 		
 		// get answer in setAnswer boundary
-		if(total_no_operand == noOperand){
+		if(blankIndex == noOperand){
 			currentQuestion.setQuestion(currentQuestion.getQuestion() + " = _");
 			currentQuestion.setAnswer(total.ToString());
 		}else{
 			currentQuestion.setQuestion(currentQuestion.getQuestion() + " = " + total);
-			currentQuestion.setAnswer(list[total_no_operand].ToString());
+			currentQuestion.setAnswer(list[blankIndex].ToString());
 		}
 
 		return currentQuestion;
