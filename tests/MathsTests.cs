@@ -6,7 +6,7 @@ using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>C: the maths quizzes, through the game started from the scenes.</summary>
+/// <summary>The maths quizzes, through the game started from the scenes.</summary>
 public class MathsTests : GameTest
 {
 	/// <summary>A fresh game: no handler of an earlier test's objects is left in the game's static events.</summary>
