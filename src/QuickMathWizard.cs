@@ -208,16 +208,16 @@ public class QuickMathWizard : Wizard
 		case ChanceType.Chance:
 			// Each sub-enum picks a random member, and its int value is cast into RewardType; with
 			// one member per enum the result is fixed.
-			System.Array A = System.Enum.GetValues(typeof(ChanceRewardType));
-			currentReward = (RewardType)(int) A.GetValue(Random.Range(0, A.Length)); 
+			System.Array rewards = System.Enum.GetValues(typeof(ChanceRewardType));
+			currentReward = (RewardType)(int) rewards.GetValue(Random.Range(0, rewards.Length)); 
 			break;
 		case ChanceType.Invis:
-			A = System.Enum.GetValues(typeof(InvisRewardType));
-			currentReward = (RewardType)(int) A.GetValue(Random.Range(0, A.Length)); 
+			rewards = System.Enum.GetValues(typeof(InvisRewardType));
+			currentReward = (RewardType)(int) rewards.GetValue(Random.Range(0, rewards.Length)); 
 			break;
 		case ChanceType.Rand:
-			A = System.Enum.GetValues(typeof(RandRewardType));
-			currentReward = (RewardType)(int) A.GetValue(Random.Range(0, A.Length)); 
+			rewards = System.Enum.GetValues(typeof(RandRewardType));
+			currentReward = (RewardType)(int) rewards.GetValue(Random.Range(0, rewards.Length)); 
 			// A different character is drawn until it differs from the current one; with only the
 			// current character in previewOrder this loop never ends.
 			do
@@ -228,8 +228,8 @@ public class QuickMathWizard : Wizard
 			while(randBoxCharacter == PlayerData.currentCharacter);
 			break;
 		case ChanceType.Util:
-			A = System.Enum.GetValues(typeof(UtilRewardType));
-			currentReward = (RewardType)(int) A.GetValue(Random.Range(0, A.Length)); 
+			rewards = System.Enum.GetValues(typeof(UtilRewardType));
+			currentReward = (RewardType)(int) rewards.GetValue(Random.Range(0, rewards.Length)); 
 			break;
 		default:
 			currentReward = RewardType.None;
@@ -246,17 +246,16 @@ public class QuickMathWizard : Wizard
 	{
 		// Remaining time is rounded down and then one second is added, so 4.6 seconds left gives a
 		// duration of 5.
-		int duration = (int) FortuneTellerController.GetInstance().timeLeft + 1;
-		return duration;
+		return (int) FortuneTellerController.GetInstance().timeLeft + 1;
 	}
 	
 	public override void getReward()
 	{	
 		int duration = getRewardDuration();
-		// This is a distance rather than a speed: duration times the player's current speed times
-		// road distance per cell. Invisibility, magnet and coin rewards all receive it.
-		int speed = (int)(duration * GameController.GetInstance().playerController.playerSpeed * GlobalSettings.GetInstance().roadDistancePerCell);
-		Debug.Log ("Get reward for " + duration + " seconds, " + speed + " m.");
+		// A distance: duration times the player's current speed times road distance per cell.
+		// Invisibility, magnet and coin rewards all receive it.
+		int distance = (int)(duration * GameController.GetInstance().playerController.playerSpeed * GlobalSettings.GetInstance().roadDistancePerCell);
+		Debug.Log ("Get reward for " + duration + " seconds, " + distance + " m.");
 		GameController.GetInstance().currentHelpByQuickMathWizard ++;
 		FlurryController.LogEvent ("Wizard - Quick Math Wizard (" + PlayerData.currentCharacter + ")","Time Used (Correct Answer:" + correctAnswer + ")("
 			+ (chanceType == ChanceType.Rand? "Random Box": "Not Random Box" ) + ")", (getTimer() - (int)FortuneTellerController.GetInstance().timeLeft ).ToString());
@@ -285,14 +284,14 @@ public class QuickMathWizard : Wizard
 			FortuneTellerController.GetInstance().bootSprite.gameObject.SetActive( true );
 			break;
 		case QuickMathWizard.RewardType.Invisible:
-			GameController.GetInstance().playerController.makeInvisible(speed);
+			GameController.GetInstance().playerController.makeInvisible(distance);
 			break;
 		case QuickMathWizard.RewardType.Magnet:
-			GameController.GetInstance().playerController.startMagnet( speed );
+			GameController.GetInstance().playerController.startMagnet( distance );
 			break;
 		case QuickMathWizard.RewardType.AddCoins:
 			GameController.GetInstance().playerController.pickPowerup( PowerupsController.PowerupType.MegaCoin);
-			GameController.GetInstance().addCoin( speed );
+			GameController.GetInstance().addCoin( distance );
 			break;
 		default:
 			break;
