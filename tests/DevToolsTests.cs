@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Muneris.AppEvent;
 
-/// <summary>J: the developer tools in the code: the log console, the debug panel, pools and the inventory example.</summary>
+/// <summary>The developer tools in the code: the log console, the debug panel, pools and the inventory example.</summary>
 public class DevToolsTests : GameTest
 {
 	[Fact]

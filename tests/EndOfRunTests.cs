@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using State = GameController.gameState;
 
-/// <summary>D: death, continue and the end of a run.</summary>
+/// <summary>Death, continue and the end of a run.</summary>
 public class EndOfRunTests : GameTest
 {
 	/// <summary>The run goes on, unsteered, until the player falls.</summary>
@@ -163,7 +163,7 @@ public class EndOfRunTests : GameTest
 	}
 
 	[Fact]
-	public void D1_ADeathAfterTheGameSceneIsLoadedAgainOpensTheWizardOnce()
+	public void ADeathAfterTheGameSceneIsLoadedAgainOpensTheWizardOnce()
 	{
 		Random.seed = 5;
 		StartGame();

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>B. A run: started from the title, played by reading the cells ahead as a player does.</summary>
+/// <summary>A run: started from the title, played by reading the cells ahead as a player does.</summary>
 public class RunTests : GameTest
 {
 	public RunTests()
@@ -108,10 +108,10 @@ public class RunTests : GameTest
 		Assert.True(used.Select(c => c.position).Distinct().Count() == used.Count, "two road cells on one spot " + when);
 	}
 
-	// ---- one test a job ----
+	// ---- tests ----
 
 	[Fact]
-	public void B1_RunStartsInTheChosenCameraModeOrARandomOne()
+	public void RunStartsInTheChosenCameraModeOrARandomOne()
 	{
 		StartGame();
 		FinishRoadStartup();
@@ -145,7 +145,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void B2_RunnerJumpsDucksLeansAndTurnsBySwipeKeyAndButton()
+	public void RunnerJumpsDucksLeansAndTurnsBySwipeKeyAndButton()
 	{
 		PlayerController p = StartRun(3);
 		Do("tilt 0.15");
@@ -186,7 +186,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void B3_RoadIsLaidAheadFromEveryKindOfTileOnReusedCells()
+	public void RoadIsLaidAheadFromEveryKindOfTileOnReusedCells()
 	{
 		PlayerController p = StartRun(4);
 		var passed = new List<RoadCell>();
@@ -218,7 +218,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void B4_CoinsAreCollectedIntoStarSegmentsWorthMoreUnderAHigherMagnetAndSetsComeBackWhole()
+	public void CoinsAreCollectedIntoStarSegmentsWorthMoreUnderAHigherMagnetAndSetsComeBackWhole()
 	{
 		PlayerController p = StartRun(5, () => PlayerData.powerupMagnet = 3);
 		reachForPickups = false;
@@ -256,7 +256,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void B5_PowerUpsArePickedUpLastTheirDistanceAndAnotherPickUpExtendsThem()
+	public void PowerUpsArePickedUpLastTheirDistanceAndAnotherPickUpExtendsThem()
 	{
 		PlayerController p = StartRun(6, () =>
 		{
@@ -289,7 +289,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void B6_HudShowsScoreDistanceCoinsMultiplierGearAndItems()
+	public void HudShowsScoreDistanceCoinsMultiplierGearAndItems()
 	{
 		PlayerData.highestScoreWithSpin = 1234;
 		PlayerController p = StartRun(7, () =>
@@ -315,7 +315,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void B7_ChaserFollowsAndCatchesAStumblingRunner()
+	public void ChaserFollowsAndCatchesAStumblingRunner()
 	{
 		PlayerController p = StartRun(8);
 		ChaserController chaser = Game.chaserController;
@@ -329,7 +329,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void B8_AheadBoostResurrectAndGearTakeTheHits()
+	public void AheadBoostResurrectAndGearTakeTheHits()
 	{
 		PlayerController p = StartRun(9, () =>
 		{
@@ -371,7 +371,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void B9_PauseResumeBackKeyAndApplicationPause()
+	public void PauseResumeBackKeyAndApplicationPause()
 	{
 		PlayerController p = StartRun(10);
 		Do("tap Pause");
@@ -396,7 +396,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void B10_TunnelLeadsIntoTheNextTheme()
+	public void TunnelLeadsIntoTheNextTheme()
 	{
 		PlayerController p = StartRun(11);
 		CameraController camera = Game.cameracontroller;
@@ -435,7 +435,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void B11_BombsHitAnUnleaningRunnerAndChanceBoxesOpenTheWizard()
+	public void BombsHitAnUnleaningRunnerAndChanceBoxesOpenTheWizard()
 	{
 		PlayerController p = StartRun(12, () =>
 		{
@@ -454,7 +454,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void B12_FirstRunTeachesTheRoadOnce()
+	public void FirstRunTeachesTheRoadOnce()
 	{
 		var messages = new List<string>();
 		PlayerController p = StartRun(13);
@@ -478,7 +478,7 @@ public class RunTests : GameTest
 		Assert.False(GameObject.Find("TutorText").GetComponent<UILabel>().enabled, "no tutorial on a later run");
 	}
 
-	// ---- the rules the jobs rest on ----
+	// ---- the rules a run rests on ----
 
 	[Fact]
 	public void CollisionsFollowTheCellTypeAndWhatTheRunnerDoes()
@@ -600,7 +600,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void B10_LeavingARunDuringTheThemesMusicFadeKeepsTheTitleMusic()
+	public void LeavingARunDuringTheThemesMusicFadeKeepsTheTitleMusic()
 	{
 		PlayerController p = StartRun(11);
 		// The player leaves the app as the music starts its fade into the new theme's, and goes from the pause to the title.
