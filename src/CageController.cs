@@ -18,18 +18,17 @@ public class CageController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// arg1 is the old state and arg2 the new one; leaving the main menu stops the cage before the
-	/// new state is handled.
+	/// Leaving the main menu stops the cage before the new state is handled.
 	/// </summary>
-	void HandleGameControllerOnGameStateChanged (GameController.gameState arg1, GameController.gameState arg2)
+	void HandleGameControllerOnGameStateChanged (GameController.gameState oldState, GameController.gameState newState)
 	{
-		if(arg1 == GameController.gameState.startMenu){
+		if(oldState == GameController.gameState.startMenu){
 			this.stop();
 		}
 
-		if(arg2 == GameController.gameState.startMenu){
+		if(newState == GameController.gameState.startMenu){
 			this.playIdle();
-		}else if(arg2 == GameController.gameState.opening){
+		}else if(newState == GameController.gameState.opening){
 			this.playActive();
 		}
 	}
@@ -116,20 +115,20 @@ public class CageController : MonoBehaviour {
 	/// the cage animation; other series return false.
 	/// </summary>
 	bool checkCanPlayAnimation(){
-		bool b = false;
+		bool canPlay = false;
 		if(GameCharSceneSetting.GetGameCharSceneSetting().getGameSeriesType() == GameSeries.AstroBoy_Run){
 			if(PlayerData.currentCharacter == "AstroBoy"
 			|| PlayerData.currentCharacter == "Atom2"
 			|| PlayerData.currentCharacter == "Atom3"){
-				b = true;
+				canPlay = true;
 				Debug.Log("can play animation atom");
 			}else{
-				b = false;
+				canPlay = false;
 			}
 		}else if(GameCharSceneSetting.GetGameCharSceneSetting().getGameSeriesType() == GameSeries.EinsteinBoy_Run){
-			b = true;
+			canPlay = true;
 		}
 		
-		return b;
+		return canPlay;
 	}
 }
