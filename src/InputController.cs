@@ -15,7 +15,7 @@ public class InputController : MonoBehaviour {
 	private bool _isEnabledForNewInput = true;
 	private float _sensitivity;
 	
-	private bool _startTouchCount;
+	private bool _touchStarted;
 	private Vector3 _v_startPosition;
 	
 	public bool initialized = false;	
@@ -82,7 +82,7 @@ public class InputController : MonoBehaviour {
 		// ************     Touch events        **********
 		if(Input.touchCount == 0) {
 			_isEnabledForNewInput = true;
-			_startTouchCount = false;
+			_touchStarted = false;
 		}
 			
 		if(_isEnabledForNewInput && Input.touchCount > 0) {
@@ -91,12 +91,12 @@ public class InputController : MonoBehaviour {
 			
 			// The first frame of a touch records its start point; later frames measure drag
 			// distance from it.
-			if(!_startTouchCount) {
+			if(!_touchStarted) {
 				_v_startPosition = touch.position;
-				_startTouchCount = true;
+				_touchStarted = true;
 			}
 			
-			if(_startTouchCount) {
+			if(_touchStarted) {
 				
 				Vector3 pos = touch.position;
 			
@@ -134,7 +134,7 @@ public class InputController : MonoBehaviour {
 		}
 	}
 	
-	void onGameStateChanged(GameController.gameState arg1, GameController.gameState arg2)
+	void onGameStateChanged(GameController.gameState oldState, GameController.gameState newState)
 	{
 		activeInputControlRelated();
 	}
