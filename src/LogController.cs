@@ -68,7 +68,7 @@ public class LogController : MonoBehaviour {
 	/// <summary>
 	/// Does nothing until an instance exists or while logging is switched off.
 	/// </summary>
-	public static void Log(string key) {
+	public static void Log(string message) {
 		if(_instance == null) {return;}
 		if(!_instance._setLog) {return;}
 		// Past 10000 characters the whole buffer is cleared rather than trimmed.
@@ -77,14 +77,14 @@ public class LogController : MonoBehaviour {
 			log.Capacity = 0;
 		}
 		// Newest entry goes first, followed by its newline, so the display reads newest to oldest.
-		log.Insert(0,key);
-		log.Insert(key.Length,"\n");
+		log.Insert(0,message);
+		log.Insert(message.Length,"\n");
 		
 		if(_instance != null) {
 			_instance.uiLabel_log.text = log.ToString();
 		}
 		
-		if(logInConsole) {Debug.Log("[LogController] " + key);}
+		if(logInConsole) {Debug.Log("[LogController] " + message);}
 	}
 	
 	public void toggleLog() {
@@ -140,9 +140,9 @@ public class LogController : MonoBehaviour {
 			// second.
 			string[] strSplit = uiLabel_message.text.Split(new char[]{' ','|'});
 			if(strSplit.Length > 2) {
-				float tempFloat = 1;
-				if(float.TryParse(strSplit[1], out tempFloat)) {
-					GlobalSettings.GetInstance().setSpeed(tempFloat);
+				float speed = 1;
+				if(float.TryParse(strSplit[1], out speed)) {
+					GlobalSettings.GetInstance().setSpeed(speed);
 				}
 			}
 		}
