@@ -64,27 +64,27 @@ public class InGameTutorController : MonoBehaviour {
         GameControlType gameControlType = GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().gameControlType;
         // The bound check above uses inGameTutorData, so inGameTutorData_Btn needs at least as
         // many entries when it is chosen.
-        InGameTutorData[] temp_inGameTutorData = inGameTutorData;
+        InGameTutorData[] tutorData = inGameTutorData;
         if (inGameTutorData_Btn.Length > 0) {
-            temp_inGameTutorData = (gameControlType == GameControlType.Swipe) ? inGameTutorData : inGameTutorData_Btn;
+            tutorData = (gameControlType == GameControlType.Swipe) ? inGameTutorData : inGameTutorData_Btn;
         }
         
-        for (int i = 0; i < temp_inGameTutorData.Length; i++) {            
+        for (int i = 0; i < tutorData.Length; i++) {            
             if (i == index) {
                 // Step 3 is the turn step; its icon depends on the turn direction, and other
                 // directions keep the previous sprite.
                 if (i != 3) {                    
-                    this.uis_Icon.spriteName = temp_inGameTutorData[i].iconSpriteName[0];
+                    this.uis_Icon.spriteName = tutorData[i].iconSpriteName[0];
                 }
                 else {
                     if (direction == RoadCell.cellDirection.north_east) {
-                        this.uis_Icon.spriteName = temp_inGameTutorData[i].iconSpriteName[1];
+                        this.uis_Icon.spriteName = tutorData[i].iconSpriteName[1];
                     }
                     else if (direction == RoadCell.cellDirection.north_west) {
-                        this.uis_Icon.spriteName = temp_inGameTutorData[i].iconSpriteName[0];
+                        this.uis_Icon.spriteName = tutorData[i].iconSpriteName[0];
                     }
                 }
-                this._UILocalizeWithFont_tutorialDescSwipe.key = temp_inGameTutorData[i].descriptionKey;
+                this._UILocalizeWithFont_tutorialDescSwipe.key = tutorData[i].descriptionKey;
                 this._UILocalizeWithFont_tutorialDescSwipe.Localize();
                 // Each shown step hides itself after two seconds; disableTutor also runs when a
                 // new run is prepared.
