@@ -327,9 +327,9 @@ public partial class PlayerController : MonoBehaviour {
 		}
 		else
 		{
-			RoadCell.cellDirection randomDrection = RoadController.GetInstance().getDirectionAfterT_Random(_currentCell);
-			pendingDirection = randomDrection;
-			currentDirection = randomDrection;
+			RoadCell.cellDirection randomDirection = RoadController.GetInstance().getDirectionAfterT_Random(_currentCell);
+			pendingDirection = randomDirection;
+			currentDirection = randomDirection;
 		}
 
 		// The speed is pulled 1/5 of the way back to the start speed; for example 10 with a start
