@@ -1399,7 +1399,7 @@ public partial class PlayerController : MonoBehaviour {
 		if(_clipsCurrentIdle != null)
 			_clipsRemainingIdle.Add(_clipsCurrentIdle);
 		
-		_clipsCurrentIdle = (AnimationClip)animation.GetClip(getRandomAnimation(_clipsRemainingIdle));
+		_clipsCurrentIdle = animation.GetClip(getRandomAnimation(_clipsRemainingIdle));
 		_clipsRemainingIdle.Remove(_clipsCurrentIdle);			
 		
 		playAnimation(_clipsCurrentIdle.name);
