@@ -75,40 +75,40 @@ public class CoinController : MonoBehaviour
 		}
 		// The limit is compared with a squared distance. The magnet range is doubled and boosting
 		// widens the normal one by 16%.
-		float num = ((!player.magnetActive) ? GlobalSettings.GetInstance().coinCollectDistance : GlobalSettings.GetInstance().coinMagnetCollectDistance);
+		float collectLimit = ((!player.magnetActive) ? GlobalSettings.GetInstance().coinCollectDistance : GlobalSettings.GetInstance().coinMagnetCollectDistance);
 		if (player.magnetActive)
 		{
-			num *= 2f;
+			collectLimit *= 2f;
 		}
 		else if (player.isBoosting)
 		{
-			num *= 1.16f;
+			collectLimit *= 1.16f;
 		}
-		float num2 = 0f;
+		float behind = 0f;
 		// Tests points 0 and 0.5 behind the player; the loop starts at 1, so the third pass reuses
 		// 0.5.
 		for (int i = 1; i < 4; i++)
 		{
 			if (i == 0)
 			{
-				num2 = -0.3f;
+				behind = -0.3f;
 			}
 			else if (i == 1)
 			{
-				num2 = 0f;
+				behind = 0f;
 			}
 			else if (i == 2)
 			{
-				num2 = 0.5f;
+				behind = 0.5f;
 			}
-			Vector3 vector = player.rootTransform.position - player.transform.forward * num2;
-			float num3 = Vector3.SqrMagnitude(base.transform.position - vector);
+			Vector3 point = player.rootTransform.position - player.transform.forward * behind;
+			float sqrDistance = Vector3.SqrMagnitude(base.transform.position - point);
 			// Within a squared distance of 8 a magnet pulls the coin towards the player.
-			if (player.magnetActive && num3 < 8f)
+			if (player.magnetActive && sqrDistance < 8f)
 			{
 				base.transform.position = Vector3.Slerp(base.transform.position, player.rootTransform.position, Time.deltaTime * 18f);
 			}
-			if (num3 < num)
+			if (sqrDistance < collectLimit)
 			{
 				base.renderer.enabled = false;
 				if ((bool)shadow && shadow.active)
