@@ -69,7 +69,7 @@ public class CoinController : MonoBehaviour
 		{
 			return;
 		}
-		if ((bool)shadow && !shadow.active)
+		if (shadow && !shadow.active)
 		{
 			shadow.active = true;
 		}
@@ -111,7 +111,7 @@ public class CoinController : MonoBehaviour
 			if (sqrDistance < collectLimit)
 			{
 				base.renderer.enabled = false;
-				if ((bool)shadow && shadow.active)
+				if (shadow && shadow.active)
 				{
 					shadow.active = false;
 				}
