@@ -326,20 +326,20 @@ public class ChaserController : MonoBehaviour
 	/// </summary>
 	private void configureAnimations()
 	{
-		foreach (AnimationClip clipsJump in this.clipsJump)
+		foreach (AnimationClip clip in clipsJump)
 		{
-			animation[clipsJump.name].wrapMode = WrapMode.Once;
-			animation[clipsJump.name].speed = 1.25f;
+			animation[clip.name].wrapMode = WrapMode.Once;
+			animation[clip.name].speed = 1.25f;
 		}
-		foreach (AnimationClip clipsDuck in this.clipsDuck)
+		foreach (AnimationClip clip in clipsDuck)
 		{
-			animation[clipsDuck.name].wrapMode = WrapMode.Once;
-			animation[clipsDuck.name].speed = 0.75f;
+			animation[clip.name].wrapMode = WrapMode.Once;
+			animation[clip.name].speed = 0.75f;
 		}
-		foreach (AnimationClip clipsRun in this.clipsRun)
+		foreach (AnimationClip clip in clipsRun)
 		{
-			animation[clipsRun.name].wrapMode = WrapMode.Loop;
-			animation[clipsRun.name].speed = 1f;
+			animation[clip.name].wrapMode = WrapMode.Loop;
+			animation[clip.name].speed = 1f;
 		}
 	}
 
