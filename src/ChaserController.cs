@@ -221,7 +221,7 @@ public class ChaserController : MonoBehaviour
 		}
 		if (_currentCell.cellCollider != null)
 		{
-			PlayerController.playerCollisionResult getCollisionResult = _currentCell.cellCollider.getCollisionResult(this);
+			_currentCell.cellCollider.getCollisionResult(this);
 		}
 		if (gameController.playerController != null)
 		{
