@@ -274,7 +274,7 @@ public class ChaserController : MonoBehaviour
 		case RoadCell.cellType.I_Tile_Broken:
 			// The dirt effect and sound play once per obstacle cell after 40% of the cell; the
 			// flag is cleared on the next plain cell.
-			if (dirtParticle != null && !((double)cellProgress <= 0.4) && !_enteredObstacle)
+			if (dirtParticle != null && !(cellProgress <= 0.4) && !_enteredObstacle)
 			{
 				Vector3 position = _currentCell.mesh.transform.position;
 				dirtParticle.transform.position = new Vector3(position.x, position.y, position.z);
@@ -284,7 +284,7 @@ public class ChaserController : MonoBehaviour
 			}
 			break;
 		default:
-			if (dirtParticle != null && !((double)cellProgress <= 0.4) && _enteredObstacle)
+			if (dirtParticle != null && !(cellProgress <= 0.4) && _enteredObstacle)
 			{
 				_enteredObstacle = false;
 			}
