@@ -205,19 +205,19 @@ public class CameraController : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// x picks the next style outside challenges; during a challenge y is replaced by the round
-	/// number, rounds 1 to 3 mapping to fixed styles and later rounds keeping the current style.
+	/// choice picks the next style outside challenges; during a challenge roundNumber is read again
+	/// from the game, rounds 1 to 3 mapping to fixed styles and later rounds keeping the current style.
 	/// </summary>
-	public void randomCameraMode(int x,int y)
+	public void randomCameraMode(int choice,int roundNumber)
 	{
 		if (GameController.GetInstance().currentGameState == GameController.gameState.challenge)
 		{
 			Debug.Log("-- Challenge mode camera control");
 			Debug.Log("-- Challenge round number"+GameController.GetInstance().ChallengeRoundNumber);
-			Debug.Log("-- y="+y);
-			y = GameController.GetInstance().ChallengeRoundNumber;
+			Debug.Log("-- y="+roundNumber);
+			roundNumber = GameController.GetInstance().ChallengeRoundNumber;
 			
-			switch(y)
+			switch(roundNumber)
 			{
 			case 1:
 				runningCameraMode = RunningCameraMode.Swing;
@@ -234,7 +234,7 @@ public class CameraController : MonoBehaviour {
 		{
 			if (runningCameraMode == RunningCameraMode.Swing)
 			{
-				switch(x)
+				switch(choice)
 				{
 				case 1:
 					runningCameraMode = RunningCameraMode.SelfRotation;
@@ -246,7 +246,7 @@ public class CameraController : MonoBehaviour {
 			}
 			else if (runningCameraMode == RunningCameraMode.SelfRotation)
 			{
-				switch(x)
+				switch(choice)
 				{
 				case 1:
 					runningCameraMode = RunningCameraMode.Swing;
@@ -258,7 +258,7 @@ public class CameraController : MonoBehaviour {
 			}
 			else if (runningCameraMode == RunningCameraMode.ReleaseMode)
 			{
-				switch(x)
+				switch(choice)
 				{
 				case 1:
 					runningCameraMode = RunningCameraMode.Swing;
