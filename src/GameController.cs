@@ -2749,37 +2749,37 @@ public class GameController : MonoBehaviour {
 
     private string getTimeRange()
     {
-        var a = Time.time - startRunTime;
+        var runTime = Time.time - startRunTime;
         
         if (isFlappy == true)
         {
-            if (a < 300.0f)
+            if (runTime < 300.0f)
             {
                 // Flappy runs under 300 s are bucketed by 5 s, so 123 s gives "120 - 125". Longer
                 // runs use 300 s buckets, so 450 s gives "300 - 600".
-                int range = ((int)(a / 5) * 5);
+                int range = ((int)(runTime / 5) * 5);
                 return range.ToString() + " - " + (range + 5).ToString();
 
             }
             else
             {
-                int range = ((int)(a / (60 * 5)) * (60 * 5));
+                int range = ((int)(runTime / (60 * 5)) * (60 * 5));
                 return range.ToString() + " - " + (range + (60 * 5)).ToString();
             }
         }
         else
         {
-            if (a < 2400.0f)
+            if (runTime < 2400.0f)
             {
                 // Other runs under 2400 s are bucketed by 20 s, so 75 s gives "60 - 80". Longer
                 // runs use 600 s buckets.
-                int range = ((int)(a / 20) * 20);
+                int range = ((int)(runTime / 20) * 20);
                 return range.ToString() + " - " + (range + 20).ToString();
 
             }
             else
             {
-                int range = ((int)(a / 600) * 600);
+                int range = ((int)(runTime / 600) * 600);
                 return range.ToString() + " - " + (range + 600).ToString();
             }
         }
@@ -2787,19 +2787,19 @@ public class GameController : MonoBehaviour {
 
     private string getMathTimeRange()
     {
-        var a = _CurrentMathsTime;
+        var mathsTime = _CurrentMathsTime;
         
-        if (a < 20 * 60f)
+        if (mathsTime < 20 * 60f)
         {
             // Maths time under 20 minutes is bucketed by 10 s, so 95 s gives "90 - 100". Longer
             // times use 600 s buckets.
-            int range = ((int)(a / 10) * 10);
+            int range = ((int)(mathsTime / 10) * 10);
             return range.ToString() + " - " + (range + 10).ToString();
 
         }
         else
         {
-            int range = ((int)(a / (60 * 10)) * (60 * 10));
+            int range = ((int)(mathsTime / (60 * 10)) * (60 * 10));
             return range.ToString() + " - " + (range + (60 * 10)).ToString();
         }
     }
