@@ -864,7 +864,6 @@ public class GameController : MonoBehaviour {
             // below.
             int normalCoins = _NormalCoinsCollected / 100;
             int numPUsCollected = numPowerupsCollected;
-            int orgScore = _CurrentScore;
 
             if (isFlappy)
             {
