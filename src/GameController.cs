@@ -2619,7 +2619,7 @@ public class GameController : MonoBehaviour {
         if (_CurrentMathsAttempt == 0)
             accurate = 0;
         else
-            accurate = ((float)_CurrentMathsCorrect / (float)_CurrentMathsAttempt) * 100.0f;
+            accurate = ((float)_CurrentMathsCorrect / _CurrentMathsAttempt) * 100.0f;
 
         if (accurate < 1.0f)
         {
