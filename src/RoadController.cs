@@ -58,7 +58,7 @@ public class RoadController : MonoBehaviour
 	private int _numThemesChanged;
 	private StaticModel_PoolItem _newArch;
 	private StaticModel_PoolItem _newDeco;
-	private StaticModel_PoolItem _pI;
+	private StaticModel_PoolItem _newTile;
 	private RoadCell _newCell;
 	private int _newThemeRespite;
 
@@ -689,9 +689,9 @@ public class RoadController : MonoBehaviour
 
 		// A tile that cannot be fetched from the pool is skipped entirely, so _lastCreatedCell and
 		// the counters below stay as they were. The counters above have already been incremented.
-		_pI=roadThemes[roadThemesIndex].fetchTile(cellType);
+		_newTile=roadThemes[roadThemesIndex].fetchTile(cellType);
 
-		if(_pI==null)
+		if(_newTile==null)
 		{
 			Debug.LogWarning("Can Create Tile?"+canCreateCell(cellType));
 			Debug.LogError("CreateCell FAIL: cannot fetch poolItem - "+cellType);
@@ -712,7 +712,7 @@ public class RoadController : MonoBehaviour
 		// _roadCells holds a fixed 30 cells from Start. This takes the first free one, and
 		// canCreateCell is what guarantees there is one.
 		_newCell=_roadCells.Find(obj =>obj.inUse==false);
-		_newCell.initialise(_pI.prefabInstance,devPos,cellDir, cellType,roadThemes[roadThemesIndex].subSet, _lastCreatedCell, roadThemesIndex);
+		_newCell.initialise(_newTile.prefabInstance,devPos,cellDir, cellType,roadThemes[roadThemesIndex].subSet, _lastCreatedCell, roadThemesIndex);
 
 		if(GameController.GetInstance().isMathsFortuneTeller == true && RoadTutorialController.LatestTutorialTriggered == RoadTutorialController.LastTutorialIndex
 		   && _totalCellsSinceLastThemeChange >= 10 && _totalCreatedCells >= 40 
@@ -1399,9 +1399,9 @@ public class RoadController : MonoBehaviour
 	/// </summary>
 	void createTunnelInteriorCell()
 	{
-		_pI=(StaticModel_PoolItem)_tilesTunnelInterior.fetch();
+		_newTile=(StaticModel_PoolItem)_tilesTunnelInterior.fetch();
 		
-		if(_pI==null)
+		if(_newTile==null)
 		{
 			return;
 		}
@@ -1409,7 +1409,7 @@ public class RoadController : MonoBehaviour
 		Vector3 devPos=RoadCell.GetRelativeMeshPosition(_lastCreatedCell);
 		
 		_newCell=_roadCells.Find(obj =>obj.inUse==false);
-        _newCell.initialise(_pI.prefabInstance, devPos, _lastCreatedCell.direction, RoadCell.cellType.I_Tile_TunnelInterior,RoadTheme.roadThemeSubSet.A, _lastCreatedCell,-1);
+        _newCell.initialise(_newTile.prefabInstance, devPos, _lastCreatedCell.direction, RoadCell.cellType.I_Tile_TunnelInterior,RoadTheme.roadThemeSubSet.A, _lastCreatedCell,-1);
 		_newCell.isTunnelInterior = true;
 		_lastCreatedCell=_newCell;
 
