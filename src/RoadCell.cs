@@ -98,21 +98,21 @@ public class RoadCell
 	public RoadCellCollider cellCollider;
 
 	/// <summary>
-	/// Takes the cell into use devPos away from previous (at devPos itself when there is none),
+	/// Takes the cell into use offset away from previous (at offset itself when there is none),
 	/// links the two on that side and lays the mesh there, turned to fit dir.
 	/// </summary>
-	public void initialise(GameObject mesh, Vector3 devPos, cellDirection dir, cellType type, RoadTheme.roadThemeSubSet subSet, RoadCell previous, int themeIndex)
+	public void initialise(GameObject mesh, Vector3 offset, cellDirection dir, cellType type, RoadTheme.roadThemeSubSet subSet, RoadCell previous, int themeIndex)
 	{
 		this.mesh = mesh;
 		this.type = type;
 		direction = dir;
 		roadThemeSubSet = subSet;
 		roadThemesIndex = themeIndex;
-		position = devPos;
+		position = offset;
 		if(previous!=null)
 		{
 			position += previous.position;
-			cellDirection side = headingOf(devPos);
+			cellDirection side = headingOf(offset);
 			previous.setNeighbour(side, this);
 			setNeighbour(getOppositeDirection(side), previous);
 		}

@@ -698,21 +698,21 @@ public class RoadController : MonoBehaviour
 			return;
 		}
 		
-		Vector3 devPos=Vector3.zero;	
+		Vector3 offset=Vector3.zero;	
 		if(_lastCreatedCell!=null)
 		{
 			// After a junction, the offset depends on which branch this tile starts.
-			devPos=RoadCell.GetRelativeMeshPosition(_lastCreatedCell);
+			offset=RoadCell.GetRelativeMeshPosition(_lastCreatedCell);
 			if(_lastCreatedCell.type==RoadCell.cellType.T_Tile)
 			{
-				devPos = RoadCell.GetRelativeMeshPositionT(_lastCreatedCell,cellDir);
+				offset = RoadCell.GetRelativeMeshPositionT(_lastCreatedCell,cellDir);
 			}
 		}
 
 		// _roadCells holds a fixed 30 cells from Start. This takes the first free one, and
 		// canCreateCell is what guarantees there is one.
 		_newCell=_roadCells.Find(obj =>obj.inUse==false);
-		_newCell.initialise(_newTile.prefabInstance,devPos,cellDir, cellType,roadThemes[roadThemesIndex].subSet, _lastCreatedCell, roadThemesIndex);
+		_newCell.initialise(_newTile.prefabInstance,offset,cellDir, cellType,roadThemes[roadThemesIndex].subSet, _lastCreatedCell, roadThemesIndex);
 
 		if(GameController.GetInstance().isMathsFortuneTeller == true && RoadTutorialController.LatestTutorialTriggered == RoadTutorialController.LastTutorialIndex
 		   && _totalCellsSinceLastThemeChange >= 10 && _totalCreatedCells >= 40 
@@ -1406,10 +1406,10 @@ public class RoadController : MonoBehaviour
 			return;
 		}
 		
-		Vector3 devPos=RoadCell.GetRelativeMeshPosition(_lastCreatedCell);
+		Vector3 offset=RoadCell.GetRelativeMeshPosition(_lastCreatedCell);
 		
 		_newCell=_roadCells.Find(obj =>obj.inUse==false);
-        _newCell.initialise(_newTile.prefabInstance, devPos, _lastCreatedCell.direction, RoadCell.cellType.I_Tile_TunnelInterior,RoadTheme.roadThemeSubSet.A, _lastCreatedCell,-1);
+        _newCell.initialise(_newTile.prefabInstance, offset, _lastCreatedCell.direction, RoadCell.cellType.I_Tile_TunnelInterior,RoadTheme.roadThemeSubSet.A, _lastCreatedCell,-1);
 		_newCell.isTunnelInterior = true;
 		_lastCreatedCell=_newCell;
 
