@@ -947,21 +947,21 @@ public class RoadController : MonoBehaviour
 			traverseFindLast(Tcell.neighbourW,RoadCell.cellDirection.east);
 		}
 		
-		RoadCell.cellDirection probDirection=RoadCell.getOppositeDirection(dir);
+		RoadCell.cellDirection otherDirection=RoadCell.getOppositeDirection(dir);
 		
-		if(probDirection==RoadCell.cellDirection.north)
+		if(otherDirection==RoadCell.cellDirection.north)
 		{
 			traverseVisitCells(Tcell.neighbourN,RoadCell.cellDirection.south);
 		}	
-		if(probDirection==RoadCell.cellDirection.south)
+		if(otherDirection==RoadCell.cellDirection.south)
 		{
 			traverseVisitCells(Tcell.neighbourS,RoadCell.cellDirection.north);
 		}	
-		if(probDirection==RoadCell.cellDirection.east)
+		if(otherDirection==RoadCell.cellDirection.east)
 		{
 			traverseVisitCells(Tcell.neighbourE,RoadCell.cellDirection.west);
 		}	
-		if(probDirection==RoadCell.cellDirection.west)
+		if(otherDirection==RoadCell.cellDirection.west)
 		{
 			traverseVisitCells(Tcell.neighbourW,RoadCell.cellDirection.east);
 		}
