@@ -803,8 +803,8 @@ public class RoadController : MonoBehaviour
 
 		if(cellType==RoadCell.cellType.I_Tile_Switch)
 		{
-			// A switch tile flips the theme subset between 0 and 1 for the tiles that follow.
-			roadThemes[roadThemesIndex].subSet=(RoadTheme.roadThemeSubSet)((int)roadThemes[roadThemesIndex].subSet==0?1:0);
+			// A switch tile flips the theme subset between A and B for the tiles that follow.
+			roadThemes[roadThemesIndex].subSet=roadThemes[roadThemesIndex].subSet==RoadTheme.roadThemeSubSet.A?RoadTheme.roadThemeSubSet.B:RoadTheme.roadThemeSubSet.A;
 		}
 	
 	}
