@@ -150,8 +150,7 @@ public class BombsController : MonoBehaviour {
 	{
 		StaticModel_Pool pool = getPool (cellType);
 		
-		StaticModel_PoolItem i = (StaticModel_PoolItem) pool.fetch();
-		return i;
+		return (StaticModel_PoolItem) pool.fetch();
 	}
 	
 	/// <summary>
