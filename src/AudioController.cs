@@ -101,7 +101,7 @@ public class AudioController : MonoBehaviour {
 		}
 	}
 	
-	void onGameFinishedDistance(int obj){
+	void onGameFinishedDistance(int distance){
 		_isFadingOutMusic = false;
 		this.audio.Stop();
 	}
