@@ -397,7 +397,7 @@ public class CameraController : MonoBehaviour {
 			
 			Vector3 target = targetTransform.position + (targetTransform.forward * _lookAhead);
 			
-			// The anchor's facing is only copied when isCameraOnFlurry allows it; otherwise a
+			// The anchor's facing is only copied when followsAnchorRotation allows it; otherwise a
 			// fixed 45 degree pitch is used.
 			_anchor.transform.LookAt(target);
 			
@@ -447,7 +447,7 @@ public class CameraController : MonoBehaviour {
 					else
 						this.transform.rotation = Quaternion.Euler(new Vector3(this.transform.eulerAngles.x, 0 , 0));
 				}
-				if (isCameraOnFlurry(runningCameraMode, _cameraMode))
+				if (followsAnchorRotation(runningCameraMode, _cameraMode))
 				{
 					this.transform.rotation = Quaternion.Slerp (this.transform.rotation, _anchor.transform.rotation, Time.deltaTime * _damp);
 				}
@@ -466,7 +466,7 @@ public class CameraController : MonoBehaviour {
 	/// True when the camera should ease its rotation toward the anchor; false means a fixed pitch
 	/// is used instead.
 	/// </summary>
-	private bool isCameraOnFlurry (RunningCameraMode runningCameraMode, cameraMode cameraMode)
+	private bool followsAnchorRotation (RunningCameraMode runningCameraMode, cameraMode cameraMode)
 	{
 		switch (runningCameraMode)
 		{
