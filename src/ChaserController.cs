@@ -221,7 +221,7 @@ public class ChaserController : MonoBehaviour
 		}
 		if (_currentCell.cellCollider != null)
 		{
-			PlayerController.playerCollisionResult getCollisionResult = _currentCell.cellCollider.getCollisionResult(this);
+			_currentCell.cellCollider.getCollisionResult(this);
 		}
 		if (gameController.playerController != null)
 		{
@@ -274,7 +274,7 @@ public class ChaserController : MonoBehaviour
 		case RoadCell.cellType.I_Tile_Broken:
 			// The dirt effect and sound play once per obstacle cell after 40% of the cell; the
 			// flag is cleared on the next plain cell.
-			if (dirtParticle != null && !((double)cellProgress <= 0.4) && !_enteredObstacle)
+			if (dirtParticle != null && !(cellProgress <= 0.4) && !_enteredObstacle)
 			{
 				Vector3 position = _currentCell.mesh.transform.position;
 				dirtParticle.transform.position = new Vector3(position.x, position.y, position.z);
@@ -284,7 +284,7 @@ public class ChaserController : MonoBehaviour
 			}
 			break;
 		default:
-			if (dirtParticle != null && !((double)cellProgress <= 0.4) && _enteredObstacle)
+			if (dirtParticle != null && !(cellProgress <= 0.4) && _enteredObstacle)
 			{
 				_enteredObstacle = false;
 			}
@@ -326,20 +326,20 @@ public class ChaserController : MonoBehaviour
 	/// </summary>
 	private void configureAnimations()
 	{
-		foreach (AnimationClip clipsJump in this.clipsJump)
+		foreach (AnimationClip clip in clipsJump)
 		{
-			animation[clipsJump.name].wrapMode = WrapMode.Once;
-			animation[clipsJump.name].speed = 1.25f;
+			animation[clip.name].wrapMode = WrapMode.Once;
+			animation[clip.name].speed = 1.25f;
 		}
-		foreach (AnimationClip clipsDuck in this.clipsDuck)
+		foreach (AnimationClip clip in clipsDuck)
 		{
-			animation[clipsDuck.name].wrapMode = WrapMode.Once;
-			animation[clipsDuck.name].speed = 0.75f;
+			animation[clip.name].wrapMode = WrapMode.Once;
+			animation[clip.name].speed = 0.75f;
 		}
-		foreach (AnimationClip clipsRun in this.clipsRun)
+		foreach (AnimationClip clip in clipsRun)
 		{
-			animation[clipsRun.name].wrapMode = WrapMode.Loop;
-			animation[clipsRun.name].speed = 1f;
+			animation[clip.name].wrapMode = WrapMode.Loop;
+			animation[clip.name].speed = 1f;
 		}
 	}
 

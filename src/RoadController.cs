@@ -58,7 +58,7 @@ public class RoadController : MonoBehaviour
 	private int _numThemesChanged;
 	private StaticModel_PoolItem _newArch;
 	private StaticModel_PoolItem _newDeco;
-	private StaticModel_PoolItem _pI;
+	private StaticModel_PoolItem _newTile;
 	private RoadCell _newCell;
 	private int _newThemeRespite;
 
@@ -689,30 +689,30 @@ public class RoadController : MonoBehaviour
 
 		// A tile that cannot be fetched from the pool is skipped entirely, so _lastCreatedCell and
 		// the counters below stay as they were. The counters above have already been incremented.
-		_pI=roadThemes[roadThemesIndex].fetchTile(cellType);
+		_newTile=roadThemes[roadThemesIndex].fetchTile(cellType);
 
-		if(_pI==null)
+		if(_newTile==null)
 		{
 			Debug.LogWarning("Can Create Tile?"+canCreateCell(cellType));
 			Debug.LogError("CreateCell FAIL: cannot fetch poolItem - "+cellType);
 			return;
 		}
 		
-		Vector3 devPos=Vector3.zero;	
+		Vector3 offset=Vector3.zero;	
 		if(_lastCreatedCell!=null)
 		{
 			// After a junction, the offset depends on which branch this tile starts.
-			devPos=RoadCell.GetRelativeMeshPosition(_lastCreatedCell);
+			offset=RoadCell.GetRelativeMeshPosition(_lastCreatedCell);
 			if(_lastCreatedCell.type==RoadCell.cellType.T_Tile)
 			{
-				devPos = RoadCell.GetRelativeMeshPositionT(_lastCreatedCell,cellDir);
+				offset = RoadCell.GetRelativeMeshPositionT(_lastCreatedCell,cellDir);
 			}
 		}
 
 		// _roadCells holds a fixed 30 cells from Start. This takes the first free one, and
 		// canCreateCell is what guarantees there is one.
 		_newCell=_roadCells.Find(obj =>obj.inUse==false);
-		_newCell.initialise(_pI.prefabInstance,devPos,cellDir, cellType,roadThemes[roadThemesIndex].subSet, _lastCreatedCell, roadThemesIndex);
+		_newCell.initialise(_newTile.prefabInstance,offset,cellDir, cellType,roadThemes[roadThemesIndex].subSet, _lastCreatedCell, roadThemesIndex);
 
 		if(GameController.GetInstance().isMathsFortuneTeller == true && RoadTutorialController.LatestTutorialTriggered == RoadTutorialController.LastTutorialIndex
 		   && _totalCellsSinceLastThemeChange >= 10 && _totalCreatedCells >= 40 
@@ -803,8 +803,8 @@ public class RoadController : MonoBehaviour
 
 		if(cellType==RoadCell.cellType.I_Tile_Switch)
 		{
-			// A switch tile flips the theme subset between 0 and 1 for the tiles that follow.
-			roadThemes[roadThemesIndex].subSet=(RoadTheme.roadThemeSubSet)((int)roadThemes[roadThemesIndex].subSet==0?1:0);
+			// A switch tile flips the theme subset between A and B for the tiles that follow.
+			roadThemes[roadThemesIndex].subSet=roadThemes[roadThemesIndex].subSet==RoadTheme.roadThemeSubSet.A?RoadTheme.roadThemeSubSet.B:RoadTheme.roadThemeSubSet.A;
 		}
 	
 	}
@@ -947,21 +947,21 @@ public class RoadController : MonoBehaviour
 			traverseFindLast(Tcell.neighbourW,RoadCell.cellDirection.east);
 		}
 		
-		RoadCell.cellDirection probDirection=RoadCell.getOppositeDirection(dir);
+		RoadCell.cellDirection otherDirection=RoadCell.getOppositeDirection(dir);
 		
-		if(probDirection==RoadCell.cellDirection.north)
+		if(otherDirection==RoadCell.cellDirection.north)
 		{
 			traverseVisitCells(Tcell.neighbourN,RoadCell.cellDirection.south);
 		}	
-		if(probDirection==RoadCell.cellDirection.south)
+		if(otherDirection==RoadCell.cellDirection.south)
 		{
 			traverseVisitCells(Tcell.neighbourS,RoadCell.cellDirection.north);
 		}	
-		if(probDirection==RoadCell.cellDirection.east)
+		if(otherDirection==RoadCell.cellDirection.east)
 		{
 			traverseVisitCells(Tcell.neighbourE,RoadCell.cellDirection.west);
 		}	
-		if(probDirection==RoadCell.cellDirection.west)
+		if(otherDirection==RoadCell.cellDirection.west)
 		{
 			traverseVisitCells(Tcell.neighbourW,RoadCell.cellDirection.east);
 		}
@@ -1399,17 +1399,17 @@ public class RoadController : MonoBehaviour
 	/// </summary>
 	void createTunnelInteriorCell()
 	{
-		_pI=(StaticModel_PoolItem)_tilesTunnelInterior.fetch();
+		_newTile=(StaticModel_PoolItem)_tilesTunnelInterior.fetch();
 		
-		if(_pI==null)
+		if(_newTile==null)
 		{
 			return;
 		}
 		
-		Vector3 devPos=RoadCell.GetRelativeMeshPosition(_lastCreatedCell);
+		Vector3 offset=RoadCell.GetRelativeMeshPosition(_lastCreatedCell);
 		
 		_newCell=_roadCells.Find(obj =>obj.inUse==false);
-        _newCell.initialise(_pI.prefabInstance, devPos, _lastCreatedCell.direction, RoadCell.cellType.I_Tile_TunnelInterior,RoadTheme.roadThemeSubSet.A, _lastCreatedCell,-1);
+        _newCell.initialise(_newTile.prefabInstance, offset, _lastCreatedCell.direction, RoadCell.cellType.I_Tile_TunnelInterior,RoadTheme.roadThemeSubSet.A, _lastCreatedCell,-1);
 		_newCell.isTunnelInterior = true;
 		_lastCreatedCell=_newCell;
 
