@@ -15,7 +15,7 @@ public class ChallengeResultPanel : MonoBehaviour {
 
 	void Awake(){
 		// Registers itself in a static on TurnBaseController so turn logic can reach this panel.
-		TurnBaseController.reulstPanel = this;
+		TurnBaseController.resultPanel = this;
 	}
 
 

@@ -47,13 +47,13 @@ public class FacebookRankingController : MonoBehaviour {
 	
 	void addListener(){
 		FBLeaderboardController.OnScoresGet += this.onScoreGet;
-		FBLeaderboardController.OnThumbnailGet += this.onThmubnailGet;
+		FBLeaderboardController.OnThumbnailGet += this.onThumbnailGet;
 		GameController.OnGameStateChanged += onGameStateChanged;
 	}
 	
 	void removeListener(){
 		FBLeaderboardController.OnScoresGet -= this.onScoreGet;
-		FBLeaderboardController.OnThumbnailGet -= this.onThmubnailGet;
+		FBLeaderboardController.OnThumbnailGet -= this.onThumbnailGet;
 		GameController.OnGameStateChanged -= onGameStateChanged;
 	}
 	
@@ -74,7 +74,7 @@ public class FacebookRankingController : MonoBehaviour {
 		genFacebookFdScore(ls);
 	}
 	
-	void onThmubnailGet(string id, Texture t){
+	void onThumbnailGet(string id, Texture t){
 		this.placeTexture(id, t);
 	}
 	

@@ -18,7 +18,7 @@ public class TurnBaseController : MonoBehaviour
 
     public static bool isInChallengeGame;
     public static bool isChallengeGameOver;
-    public static ChallengeResultPanel reulstPanel;
+    public static ChallengeResultPanel resultPanel;
     
     public static int myTurnGameNum;
     public static int activeGameNum;
@@ -103,7 +103,7 @@ public class TurnBaseController : MonoBehaviour
         GPGTurnBasedManager.matchChangedEvent += new Action<GPGTurnBasedMatch>(matchChanged);
         GPGTurnBasedManager.dismissMatchCompletedEvent += new Action<bool, string>(DismissMatchEvent);
 
-        GPGTurnBasedManager.loadMatchesCompletedEvent += new Action<bool, string, List<GPGTurnBasedMatch>>(OnLoadMatcheseEvent);
+        GPGTurnBasedManager.loadMatchesCompletedEvent += new Action<bool, string, List<GPGTurnBasedMatch>>(OnLoadMatchesEvent);
 
         GPGTurnBasedManager.takeTurnCompletedEvent += new Action<bool, string>(OnTakeTurnCompletedEvent);
  
@@ -111,10 +111,10 @@ public class TurnBaseController : MonoBehaviour
         GPGTurnBasedManager.onInvitationReceivedEvent += new Action<string>(OnInvitationReceived);
     }
 
-    void DismissMatchEvent(bool didSuccessd, string error)
+    void DismissMatchEvent(bool didSucceed, string error)
     {
         Debug.Log("-- In DismissMatchEvent");
-        if (didSuccessd)
+        if (didSucceed)
         {
             Debug.Log("-- DismissMatchEvent succed");
         }
@@ -127,7 +127,7 @@ public class TurnBaseController : MonoBehaviour
         Debug.Log("-- TotalActiveGameNum:" + TurnBaseController.totalActiveGameNum);
     }
 
-    void OnLoadMatcheseEvent(bool didSucceed, string error, List<GPGTurnBasedMatch> matches)
+    void OnLoadMatchesEvent(bool didSucceed, string error, List<GPGTurnBasedMatch> matches)
     {        
         if (didSucceed)
         {
@@ -279,8 +279,8 @@ public class TurnBaseController : MonoBehaviour
                 if (GameController.GetCurrentGameState() == GameController.gameState.startMenu)
                 {
                     Debug.Log("-- show challenge panel1");
-                    reulstPanel.ui_challenge.SetActive(true);
-                    reulstPanel.panel.SetActive(true);
+                    resultPanel.ui_challenge.SetActive(true);
+                    resultPanel.panel.SetActive(true);
                     Debug.Log("-- show challenge panel1");
                 }                
                 return;
@@ -405,19 +405,19 @@ public class TurnBaseController : MonoBehaviour
 
         // The result string from the panel decides the outcome. Any other value sends an empty
         // result list.
-        if (reulstPanel.ChallengeResult == "Draw")
+        if (resultPanel.ChallengeResult == "Draw")
         {
             Debug.Log("-- GPGDraw");
             result.Add(new GPGTurnBasedParticipantResult(_currentMatch.localParticipantId, GPGTurnBasedParticipantResultStatus.GPGDraw));
             result.Add(new GPGTurnBasedParticipantResult(nextPlayerID, GPGTurnBasedParticipantResultStatus.GPGDraw));
         }
-        else if (reulstPanel.ChallengeResult == "Player1Win")
+        else if (resultPanel.ChallengeResult == "Player1Win")
         {
             Debug.Log("-- GPGPlayer1win");
             result.Add(new GPGTurnBasedParticipantResult(_currentMatch.localParticipantId, GPGTurnBasedParticipantResultStatus.GPGWin));
             result.Add(new GPGTurnBasedParticipantResult(nextPlayerID, GPGTurnBasedParticipantResultStatus.GPGLost));
         }
-        else if (reulstPanel.ChallengeResult == "Player2Win")
+        else if (resultPanel.ChallengeResult == "Player2Win")
         {
             Debug.Log("-- GPGPlayer2win");
             result.Add(new GPGTurnBasedParticipantResult(_currentMatch.localParticipantId, GPGTurnBasedParticipantResultStatus.GPGLost));
@@ -562,7 +562,7 @@ public class TurnBaseController : MonoBehaviour
         // first.
         turnList[turnList.Count - 1].score = score;
         GameController.GetInstance().guiEvent(GuiEvents.GuiEventType.ChallengePanel);
-        reulstPanel.UpdateRoundUI(turnList, false, false, true);
+        resultPanel.UpdateRoundUI(turnList, false, false, true);
         Debug.Log("-- turnList.Count:" + turnList.Count.ToString());
         DebugIDBeforeEndGame();
         // Six turns (three rounds each) ends the match instead of passing the turn.
@@ -624,7 +624,7 @@ public class TurnBaseController : MonoBehaviour
             SaveMatchInfo();
         }
         GameController.GetInstance().guiEvent(GuiEvents.GuiEventType.ChallengePanel);
-        reulstPanel.UpdateRoundUI(turnList, _currentMatch.isLocalPlayersTurn, _currentMatch.status == GPGTurnBasedMatchStatus.Complete
+        resultPanel.UpdateRoundUI(turnList, _currentMatch.isLocalPlayersTurn, _currentMatch.status == GPGTurnBasedMatchStatus.Complete
             || _currentMatch.status == GPGTurnBasedMatchStatus.Canceled || _currentMatch.status == GPGTurnBasedMatchStatus.Deleted, false);
     }
 
@@ -635,7 +635,7 @@ public class TurnBaseController : MonoBehaviour
         {
             Debug.Log("-- _currentMatch is null");
         }
-        if (reulstPanel.isQuitButton())
+        if (resultPanel.isQuitButton())
         {
             Debug.Log("--leaveOutOfTurn1--");
             GPGTurnBasedMultiplayer.leaveOutOfTurn(_currentMatch.matchId);

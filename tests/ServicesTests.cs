@@ -95,7 +95,7 @@ public class ServicesTests : GameTest
 	{
 		StartGame();
 		NewChallenge();
-		ChallengeResultPanel panel = TurnBaseController.reulstPanel;
+		ChallengeResultPanel panel = TurnBaseController.resultPanel;
 		string me = TurnBaseController.playerID;
 		// Two rounds to one for me, but the other player's totals are higher.
 		var turns = Turn.ParseToList(me + ";10;0;5;p_2;5;0;5;" + me + ";1;1;7;p_2;50;1;7;" + me + ";10;2;9;p_2;5;2;9;" + me + ";1");
